@@ -1,0 +1,113 @@
+#region Using Directives
+
+
+using MelriNo;
+using MelriNo.Jobs;
+using MelriNo.Hsi.Connection;
+using MelriNo.Hsi.Device;
+using MelriNo.Hsi.Device.TestBench;
+using MelriNo.Hsi.Jobs;
+#endregion
+
+namespace MelriNo.Hsi.Jobs
+    {
+    /// <summary>
+    /// Runs five test-bench sub-jobs in a fixed order, first the two receive jobs and then the
+    /// three transmit jobs, advancing progress by 0.2 after each.
+    /// </summary>
+    public class TransferTestBenchDataJobClass : JobClass
+        {
+        #region TransferTestBenchDataJobClass(DeviceClass device)
+
+        public TransferTestBenchDataJobClass(DeviceClass device) : base(device)
+            {
+            }
+
+        #endregion
+
+        #region void ExecuteEmbeddedBp(BpConnectionClass connection)
+
+        public override void ExecuteEmbeddedBp(BpConnectionClass connection)
+            {
+            progressValue = 0.0f;
+
+            ReceiveTestBenchInputDataJobClass recvInputDataJob = new ReceiveTestBenchInputDataJobClass(device);
+            // On this path the result of each sub-job is not checked, so later steps still run
+            // after an earlier one fails.
+            recvInputDataJob.Execute();
+
+            progressValue = 0.2f;
+            ReceiveTestBenchInputPanelDataJobClass recvInputPanelJob = new ReceiveTestBenchInputPanelDataJobClass(device);
+            recvInputPanelJob.Execute();
+            progressValue = 0.4f;
+
+            TransmitTestBenchOutputDataJobClass txOutputDataJob = new TransmitTestBenchOutputDataJobClass(device);
+            txOutputDataJob.Execute();
+            progressValue = 0.6f;
+
+            TransmitTestBenchOutputPanelDataJobClass txOutputPanelJob = new TransmitTestBenchOutputPanelDataJobClass(device);
+            txOutputPanelJob.Execute();
+            progressValue = 0.8f;
+
+            TransmitTestBenchOptionsJobClass txOptionsJob = new TransmitTestBenchOptionsJobClass(device);
+            txOptionsJob.Execute();
+            progressValue = 1.0f;
+
+            progressText = HsiLibrary.Texts.TransferedTestBenchData;
+            }
+
+        #endregion
+        #region void ExecuteEmbeddedHcsiP(HcsiPConnectionClass connection)
+
+        public override void ExecuteEmbeddedHcsiP(HcsiPConnectionClass connection)
+            {
+            progressValue = 0.0f;
+
+            ReceiveTestBenchInputDataJobClass recvInputDataJob = new ReceiveTestBenchInputDataJobClass(device);
+            ResultClass result = recvInputDataJob.Execute();
+            // Each failed sub-job stops the sequence here, so later transmit steps never run after
+            // a failed receive.
+            if (!result)
+                {
+                throw new UserException(result);
+                }
+
+            progressValue = 0.2f;
+            ReceiveTestBenchInputPanelDataJobClass recvInputPanelJob = new ReceiveTestBenchInputPanelDataJobClass(device);
+            result = recvInputPanelJob.Execute();
+            if (!result)
+                {
+                throw new UserException(result);
+                }
+
+            progressValue = 0.4f;
+            TransmitTestBenchOutputDataJobClass txOutputDataJob = new TransmitTestBenchOutputDataJobClass(device);
+            result = txOutputDataJob.Execute();
+            if (!result)
+                {
+                throw new UserException(result);
+                }
+
+            progressValue = 0.6f;
+            TransmitTestBenchOutputPanelDataJobClass txOutputPanelJob = new TransmitTestBenchOutputPanelDataJobClass(device);
+            result = txOutputPanelJob.Execute();
+            if (!result)
+                {
+                throw new UserException(result);
+                }
+
+            progressValue = 0.8f;
+            TransmitTestBenchOptionsJobClass txOptionsJob = new TransmitTestBenchOptionsJobClass(device);
+            result = txOptionsJob.Execute();
+            if (!result)
+                {
+                throw new UserException(result);
+                }
+            progressValue = 1.0f;
+
+            progressText = HsiLibrary.Texts.TransferedTestBenchData;
+            }
+
+        #endregion
+        }
+    }

@@ -1,0 +1,9 @@
+namespace MelriNo.Recording
+{
+    public enum ChannelOptionEnum
+    {
+        None,
+        One,
+        All,
+    }
+}

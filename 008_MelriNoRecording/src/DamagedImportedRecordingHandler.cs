@@ -1,0 +1,4 @@
+namespace MelriNo.Recording
+{
+    public delegate bool DamagedImportedRecordingHandler(object sender, string errorMessage);
+}

@@ -1,0 +1,10 @@
+namespace MelriNo.Recording.Data
+{
+    public enum RecordingDataTypeEnum
+    {
+        Int32,
+        Int64,
+        Single,
+        Double,
+    }
+}

@@ -1,0 +1,9 @@
+namespace MelriNo.Recording.Data
+{
+    public enum TimeNotationEnum
+    {
+		None,
+        Isochronous,
+        TimeStamps,
+    }
+}

@@ -1,0 +1,11 @@
+namespace MelriNo.Recording.Export
+{
+    public enum DataFormatEnum
+    {
+        TabStop,
+        CSV,
+        FormattedText,
+        TDMS,
+        Custom,
+    }
+}

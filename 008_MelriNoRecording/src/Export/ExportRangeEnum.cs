@@ -1,0 +1,8 @@
+namespace MelriNo.Recording.Export
+{
+	public enum ExportRangeEnum
+    {
+        CompleteRecording,
+        CurrentView,
+    }
+}

@@ -1,0 +1,8 @@
+namespace MelriNo.Recording.Export
+{
+	public enum FileNameEnum
+	{
+		FromRecording,
+		AskForNewName,
+	}
+}

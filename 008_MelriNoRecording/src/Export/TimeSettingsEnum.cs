@@ -1,0 +1,9 @@
+namespace MelriNo.Recording.Export
+{
+    public enum TimeSettingsEnum
+    {
+        Seconds,
+        Text,
+		Windows,
+    }
+}

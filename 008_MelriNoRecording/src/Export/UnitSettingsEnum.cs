@@ -1,0 +1,9 @@
+namespace MelriNo.Recording.Export
+{
+    public enum UnitSettingsEnum
+    {
+        NoUnit,
+        BehindName,
+        InOwnRow,
+    }
+}

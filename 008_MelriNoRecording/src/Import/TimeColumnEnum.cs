@@ -1,0 +1,10 @@
+namespace MelriNo.Recording.Import
+{
+    public enum TimeColumnEnum
+    {
+        None,
+        TimeStamps,
+        FileTimeInSeconds,
+        UserIsochronous,
+    }
+}

@@ -1,0 +1,10 @@
+namespace MelriNo.Recording
+{
+    public enum MinMaxVisibleEnum
+    {
+        Current,
+        Min,
+        Max,
+        Specific,
+    }
+}

@@ -1,0 +1,13 @@
+namespace MelriNo.Recording.Presentation
+{
+	public enum GraphicToolEnum
+    {
+        None,
+        Zoom,
+		Shift,
+        Track,
+        DeltaTrack,
+        ZoomY,
+		ShiftY,
+    }
+}

@@ -1,0 +1,9 @@
+namespace MelriNo.Recording.Presentation
+{
+	public enum TrackerModeEnum
+	{
+		None,
+		Single,
+		Delta,
+	}
+}

@@ -1,0 +1,4 @@
+namespace MelriNo.Recording
+{
+    public delegate void RemarkDeletedEventHandler(int index);
+}

@@ -1,0 +1,8 @@
+namespace MelriNo.Recording
+{
+    public enum TimeOptionEnum
+    {
+        PointOfTime,
+        TimeSpan,
+    }
+}

@@ -1,0 +1,8 @@
+namespace MelriNo.Recording.View
+{
+    public enum RemarkDisplayEnum
+    {
+        Marker,
+        Text,
+    }
+}

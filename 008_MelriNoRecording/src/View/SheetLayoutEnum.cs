@@ -1,0 +1,13 @@
+namespace MelriNo.Recording.View
+{
+    public enum SheetLayoutEnum
+    {
+        One,
+        TwoVertical,
+        TwoHorizontal,
+        Three,
+        Four,
+        Five,
+        Six,
+    }
+}

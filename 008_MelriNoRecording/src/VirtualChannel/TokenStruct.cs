@@ -1,0 +1,8 @@
+namespace MelriNo.Recording.VirtualChannel
+{
+    public struct TokenStruct
+    {
+        public short Number;
+        public short Position;
+    }
+}
