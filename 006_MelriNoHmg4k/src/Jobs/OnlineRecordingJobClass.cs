@@ -29,6 +29,8 @@ namespace MelriNo.Hmg4k.Jobs
             500,
             500,
             500,
+            500,
+            500,
             500
         };
 

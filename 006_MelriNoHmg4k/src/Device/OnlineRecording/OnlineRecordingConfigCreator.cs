@@ -29,7 +29,8 @@ namespace MelriNo.Hmg4k.Device.OnlineRecording
 		WaitForTrigger,
 		WaitForEndTrigger,
 		Finished,
-		AllFinished
+		AllFinished,
+		NoRecording
 	}
 	#endregion
 }
