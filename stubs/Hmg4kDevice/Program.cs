@@ -1,0 +1,63 @@
+/*
+ * Stand-in HMG 4000 device (stubs/Hmg4kDevice) - NOT the real device.
+ *
+ * A small console program that a user starts beside HmgWin. It opens a pseudo-terminal pair with
+ * socat and plays an HMG 4000 on one end, so that the program's own ComPortClass talks to the
+ * other end unchanged. It answers
+ *   - the HSI BP identify (004 framing 02 len addr msg data sum 03): DeviceId "HMG4000 ...",
+ *     DeviceInfos (signature) and DeviceState;
+ *   - then the HMG 4000 frames (006 framing SOF, 0, content, size, CRC32, data, EOF) for every
+ *     content type the 006 jobs send, from a small channel setup of its own (ports A and B analog,
+ *     port I digital), with computed values (a sine per channel) and online-recording data.
+ * The replies are built with the project's own classes (001 buffers and CRC, 006 configurations).
+ *
+ * Build:  dotnet build stubs/Hmg4kDevice/Hmg4kDevice.csproj
+ * Start:  mono stubs/Hmg4kDevice/bin/Debug/net48/Hmg4kDevice.exe [directory for the port links]
+ * It prints the port to give HmgWin (default /tmp/hmg4000-app); stop it with Ctrl+C.
+ */
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+
+namespace Stubs.Hmg4kDevice
+{
+    internal static class Program
+    {
+        private static int Main(string[] args)
+        {
+            string directory = args.Length > 0 ? args[0] : "/tmp";
+            string appPort = Path.Combine(directory, "hmg4000-app");
+            string devicePort = Path.Combine(directory, "hmg4000-dev");
+
+            var socat = Process.Start(new ProcessStartInfo("socat",
+                "pty,raw,echo=0,link=" + appPort + " pty,raw,echo=0,link=" + devicePort) { UseShellExecute = false });
+            try
+            {
+                for (int i = 0; i < 50 && !(File.Exists(devicePort) && File.Exists(appPort)); i++)
+                {
+                    Thread.Sleep(100);
+                }
+                if (!File.Exists(devicePort))
+                {
+                    Console.Error.WriteLine("socat did not create " + devicePort);
+                    return 1;
+                }
+
+                Console.WriteLine("HMG 4000 stand-in running. Port for HmgWin: " + appPort);
+                using (var stream = new FileStream(devicePort, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1))
+                {
+                    new StandInDeviceClass(stream, Console.Out).Run();
+                }
+                return 0;
+            }
+            finally
+            {
+                if (!socat.HasExited)
+                {
+                    socat.Kill();
+                }
+            }
+        }
+    }
+}
