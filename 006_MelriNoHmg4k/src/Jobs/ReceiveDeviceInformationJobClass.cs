@@ -1,5 +1,6 @@
 using MelriNo.Hmg4k.Connection;
 using MelriNo.Hmg4k.Device;
+using MelriNo.Io;
 
 namespace MelriNo.Hmg4k.Jobs
 {

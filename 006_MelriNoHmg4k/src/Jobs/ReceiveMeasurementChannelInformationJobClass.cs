@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using MelriNo.Hmg4k.Connection;
 using MelriNo.Hmg4k.Device;
+using MelriNo.Io;
 
 namespace MelriNo.Hmg4k.Jobs
 {
