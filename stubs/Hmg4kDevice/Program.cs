@@ -13,7 +13,9 @@
  *
  * Build:  dotnet build stubs/Hmg4kDevice/Hmg4kDevice.csproj
  * Start:  mono stubs/Hmg4kDevice/bin/Debug/net48/Hmg4kDevice.exe [directory for the port links]
- * It prints the port to give HmgWin (default /tmp/hmg4000-app); stop it with Ctrl+C.
+ * It prints the port to give HmgWin (default /tmp/hmg4000-app) and the LD_PRELOAD setting to start
+ * HmgWin with: Mono's SerialPort cannot open a pseudo-terminal on Linux without ptyshim.c (see
+ * there), which the stand-in builds with gcc at start. Stop it with Ctrl+C.
  */
 using System;
 using System.Diagnostics;
@@ -30,6 +32,11 @@ namespace Stubs.Hmg4kDevice
             string appPort = Path.Combine(directory, "hmg4000-app");
             string devicePort = Path.Combine(directory, "hmg4000-dev");
 
+            string shim = Path.Combine(directory, "hmg4000-ptyshim.so");
+            string shimSource = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ptyshim.c");
+            var gcc = Process.Start(new ProcessStartInfo("gcc", "-shared -fPIC -o " + shim + " " + shimSource + " -ldl") { UseShellExecute = false });
+            gcc.WaitForExit();
+
             var socat = Process.Start(new ProcessStartInfo("socat",
                 "pty,raw,echo=0,link=" + appPort + " pty,raw,echo=0,link=" + devicePort) { UseShellExecute = false });
             try
@@ -44,7 +51,11 @@ namespace Stubs.Hmg4kDevice
                     return 1;
                 }
 
+                Console.CancelKeyPress += (sender, e) => { if (!socat.HasExited) socat.Kill(); };
                 Console.WriteLine("HMG 4000 stand-in running. Port for HmgWin: " + appPort);
+                Console.WriteLine(gcc.ExitCode == 0
+                    ? "Start HmgWin with: LD_PRELOAD=" + shim + " mono HmgWin.exe"
+                    : "gcc could not build " + shim + "; Mono will not open the port without it.");
                 using (var stream = new FileStream(devicePort, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1))
                 {
                     new StandInDeviceClass(stream, Console.Out).Run();
