@@ -1,6 +1,6 @@
 using System;
 using ComponentPro.Pdf.Graphics;
-using MelriNo.Io.ApplicationSettings;
+using static MelriNo.Io.ApplicationSettings;
 
 namespace MelriNo.Pdf
 {
