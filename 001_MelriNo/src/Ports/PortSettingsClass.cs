@@ -1,11 +1,13 @@
-using MelriNo.Io.ApplicationSettings;
+using static MelriNo.Io.ApplicationSettings;
 using System.Net;
 using System.Text;
 using System.IO.Ports;
 namespace MelriNo.Ports;
 public class PortSettingsClass
 {
-    public enum KindEnum { None = 0, Com, TcpIp, HartModem, Pcan, ZbeP1, SerialCan };
+    public enum KindEnum { None = 0, Com, TcpIp, HartModem, Pcan, ZbeP1, SerialCan,
+        // Other parts' names for the same kinds.
+        Serial = Com, Hart = HartModem, HartSerial = HartModem, Can = Pcan, PcanSerial = Pcan, IoLink = ZbeP1 };
 
     public PortSettingsClass()
     {

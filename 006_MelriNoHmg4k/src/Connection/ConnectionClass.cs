@@ -1,6 +1,7 @@
 namespace MelriNo.Hmg4k.Connection {
 	using System;
 	using MelriNo.Hmg4k;
+	using MelriNo.Connection;
 	using MelriNo.Io;
 	using MelriNo.Ports;
 

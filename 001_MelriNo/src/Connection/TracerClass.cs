@@ -1,4 +1,4 @@
-namespace MelriNo.Hmg4k.Connection {
+namespace MelriNo.Connection {
 	using System;
 	using System.Collections.Generic;
 	using System.Text;
@@ -127,6 +127,14 @@ namespace MelriNo.Hmg4k.Connection {
 			if (enabled) {
 				Add(caption, data, count);
 			}
+		}
+
+		/// <summary>
+		/// Trace of an event without data.
+		/// </summary>
+		/// <param name="caption">Caption of the event.</param>
+		public void Trace(string caption) {
+			this.Trace(caption, null, 0);
 		}
 
 		/// <summary>
