@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using MelriNo;
+using MelriNo.Io;
+using Xunit;
+
+namespace MelriNo.Tests
+{
+    public class CoreTests
+    {
+        [Fact]
+        public void ElementTagsMatchTheRecordingFormatConstants()
+        {
+            // Tag constants of the recording file reader (008 RecordingReadExample.cs).
+            Assert.Equal(0x2C5CB6B2u, Crc32Class.CalculateString16("MetaData"));
+            Assert.Equal(0x7B7BF400u, Crc32Class.CalculateString16("Common"));
+            Assert.Equal(0xCE37216Cu, Crc32Class.CalculateString16("Channel"));
+            Assert.Equal(0x998E3F6Fu, Crc32Class.CalculateString16("Attachment"));
+        }
+
+        private static void WriteSample(XmlWriterClass writer)
+        {
+            writer.WriteStartElement("Common", true);
+            writer.WriteInt32Attribute("Count", 2);
+            writer.WriteStringElement("Caption", "Pressure");
+            writer.WriteStringElement("Unit", "bar", 13);
+            writer.WriteRangeElement("Range", new RangeStruct(-1.5, 400));
+            writer.WriteDoubleArrayElement("Values", new double[] { 1.25, -3 });
+            writer.WriteEndElement(true);
+        }
+
+        private static void ReadSample(XmlReaderClass reader)
+        {
+            reader.ReadStartElement("Common", true);
+            Assert.Equal(2, reader.ReadInt32Attribute("Count"));
+            Assert.Equal("Pressure", reader.ReadStringElement("Caption"));
+            Assert.Equal("bar", reader.ReadStringElement("Unit", 13));
+            RangeStruct range = reader.ReadRangeElement("Range");
+            Assert.Equal(400, range.UpperValue);
+            double[] values = new double[2];
+            reader.ReadDoubleArrayElement("Values", values);
+            Assert.Equal(new double[] { 1.25, -3 }, values);
+            reader.ReadEndElement(true);
+        }
+
+        [Fact]
+        public void BinaryElementsReadBackAndCorruptionIsDetected()
+        {
+            MemoryStream stream = new MemoryStream();
+            Assert.True(XmlWriterClass.SaveToBinaryStream(stream, WriteSample));
+            byte[] data = stream.ToArray();
+            Assert.Equal(0x7B7BF400u, BitConverter.ToUInt32(data, 0));
+
+            ResultClass result = XmlReaderClass.LoadFromBinaryStream(new MemoryStream(data), ReadSample);
+            Assert.True(result, result.ToString());
+
+            // A padding byte of the "Unit" field: the value still reads "bar", only the CRC fails.
+            data[42] ^= 0xFF;
+            Assert.False(XmlReaderClass.LoadFromBinaryStream(new MemoryStream(data), ReadSample));
+        }
+
+        [Fact]
+        public void TextElementsReadBack()
+        {
+            MemoryStream stream = new MemoryStream();
+            Assert.True(XmlWriterClass.SaveToTextStream(stream, WriteSample));
+            stream.Position = 0;
+            ResultClass result = XmlReaderClass.LoadFromTextStream(stream, ReadSample);
+            Assert.True(result, result.ToString());
+        }
+
+        [Fact]
+        public void IniFileWritesAndReadsBack()
+        {
+            string path = Path.GetTempFileName();
+            try
+            {
+                IniFileClass ini = new IniFileClass();
+                ini.FilePath = path;
+                ini.SelectSection("RecentFiles");
+                ini.WriteInt32("Count", 2);
+                ini.WriteString("File1", "a\r\nb");
+                Assert.True(ini.SaveToFile());
+
+                IniFileClass loaded = new IniFileClass();
+                loaded.FilePath = path;
+                Assert.True(loaded.LoadFromFile());
+                loaded.SelectSection("RecentFiles");
+                Assert.Equal(2, loaded.ReadInt32("Count", 0));
+                Assert.Equal("a\r\nb", loaded.ReadString("File1", ""));
+
+                File.WriteAllText(path, "[Main\nCount = 1\n");
+                ResultClass result = loaded.LoadFromFile();
+                Assert.False(result);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void CsvPartsSkipEmptyFields()
+        {
+            Assert.Equal(3, CsvParserClass.CountCsvValues(';', " 1; 2;;3 "));
+            Assert.Equal("3", CsvParserClass.GetCsvPart(';', " 1; 2;;3 ", 2));
+            Assert.Throws<ArgumentOutOfRangeException>(() => CsvParserClass.GetCsvPart(';', "1;2", 2));
+        }
+
+        [Fact]
+        public void Base64VariantsReplaceAndRestoreTheLastTwoCharacters()
+        {
+            byte[] data = { 0xFB, 0xFF, 0xBF };
+            Assert.Equal("+/+/", new Base64Class().Encode(data, 0, 3));
+            Base64Class urlSafe = new Base64Class(Base64Enum.MinusUnderscore);
+            Assert.Equal("-_-_", urlSafe.Encode(data, 0, 3));
+            Assert.Equal(data, urlSafe.Decode("-_-_"));
+            Assert.Equal(data, new Base64Class(Base64Enum.UnderscoreColon).Decode("_:_:"));
+        }
+    }
+}
