@@ -110,7 +110,7 @@ namespace MelriNo
     }
 
     /// <summary>
-    /// Formats of date/time values (see FormatExtensions). Default, NoMilli and
+    /// Formats of date/time values (see FormatExtensions). Default, NoMilli, DateTime3 and
     /// dd_MM_yyyy_HH_mm_ss are aliases of DateTime, Hhmmss of Time.
     /// </summary>
     public enum DateTimeFormatEnum
@@ -122,6 +122,7 @@ namespace MelriNo
         Default = DateTime,
         NoMilli = DateTime,
         dd_MM_yyyy_HH_mm_ss = DateTime,
+        DateTime3 = DateTime,
         Hhmmss = Time,
     }
 

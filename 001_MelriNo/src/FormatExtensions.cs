@@ -605,6 +605,15 @@ namespace MelriNo
         }
 
         /// <summary>
+        /// Converts the value of a double to its equivalent string representation of a timespan using the specified format
+        /// without decimals.
+        /// </summary>
+        public static string FormatTimeSpan(this double value, TimeSpanFormatEnum format)
+        {
+            return FormatTimeSpan(value, format, 0);
+        }
+
+        /// <summary>
         /// Converts the value of a double to its equivalent string representation of a timespan using the specified format.
         /// </summary>
         /// <param name="fixDecimals">Number of digits to use behind the decimal point, if Seconds or more are displayed.

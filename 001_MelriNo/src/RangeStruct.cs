@@ -79,6 +79,26 @@ namespace MelriNo
             }
         }
 
+        public static bool operator ==(RangeStruct left, RangeStruct right)
+        {
+            return left.LowerValue == right.LowerValue && left.UpperValue == right.UpperValue;
+        }
+
+        public static bool operator !=(RangeStruct left, RangeStruct right)
+        {
+            return !(left == right);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj is RangeStruct && this == (RangeStruct)obj;
+        }
+
+        public override int GetHashCode()
+        {
+            return this.LowerValue.GetHashCode() ^ this.UpperValue.GetHashCode();
+        }
+
         public override string ToString()
         {
             return this.LowerValue.ToString() + " .. " + this.UpperValue.ToString();
