@@ -70,6 +70,23 @@ namespace MelriNo.Tests
         }
 
         [Fact]
+        public void CommonXmlReaderStepsThroughTagsAndContent()
+        {
+            byte[] xml = System.Text.Encoding.UTF8.GetBytes("<?xml version=\"1.0\"?><Texts Version=\"2\"><TextItem Id=\"3\">Hello</TextItem><Empty/></Texts>");
+            string log = "";
+            ResultClass result = new CommonXmlReaderClass().LoadFromStream(new MemoryStream(xml), reader =>
+            {
+                Assert.False(reader.ReadStartElement("Texts"));
+                log += reader.ReadIntAttribute("Version", 0) + reader.ReadElement() + reader.ReadIntAttribute("Id", -1);
+                log += reader.ReadStringContent() + reader.ReadElement();
+                Assert.True(reader.ReadStartElement("Empty"));
+                reader.ReadEndElement();
+            });
+            Assert.True(result, result.ToString());
+            Assert.Equal("2TextItem3Hello\\TextItem", log);
+        }
+
+        [Fact]
         public void IniFileWritesAndReadsBack()
         {
             string path = Path.GetTempFileName();
