@@ -7,7 +7,10 @@ namespace MelriNo.Io
     /// <list type="bullet">
     /// <item>TerminatedPadded8 (8 bit chars, zero terminated, padded with zeros to the length): F0x00,
     /// NullTerminated, BasicLatin, BigEndianTwosComplement, String, ByteLength, LengthPassedFixed,
-    /// PackedString, L1SizeTrimNul, Utf8_FixedNullTerminated, SizeAsByte, FillWithNull.</item>
+    /// Utf8_FixedNullTerminated.</item>
+    /// <item>Fix16 (length + 1 UTF-16 units): PackedString, L1SizeTrimNul, SizeAsByte, FillWithNull, the
+    /// HMG 4000 strings, whose record sizes (e.g. MeasuringRangeClass.Size 48 with a 13 character
+    /// unit) count 2 (n + 1) bytes per string.</item>
     /// <item>UnterminatedPadded8 (8 bit chars padded with zeros to the length, the whole length usable):
     /// Ascii, Bcd, Block, StringFixed, FixLength, BufferSizeAscii, BufferSizeHexZeroTerminated,
     /// Utf8Variable, Utf8_Fixed.</item>
@@ -40,11 +43,12 @@ namespace MelriNo.Io
         String = TerminatedPadded8,
         ByteLength = TerminatedPadded8,
         LengthPassedFixed = TerminatedPadded8,
-        PackedString = TerminatedPadded8,
-        L1SizeTrimNul = TerminatedPadded8,
         Utf8_FixedNullTerminated = TerminatedPadded8,
-        SizeAsByte = TerminatedPadded8,
-        FillWithNull = TerminatedPadded8,
+
+        PackedString = Fix16,
+        L1SizeTrimNul = Fix16,
+        SizeAsByte = Fix16,
+        FillWithNull = Fix16,
 
         Ascii = UnterminatedPadded8,
         Bcd = UnterminatedPadded8,
