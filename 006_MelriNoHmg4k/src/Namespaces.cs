@@ -14,3 +14,7 @@ namespace MelriNo.Hmg4k.Device.AdcValues
 namespace md
 {
 }
+
+namespace MelriNo.Hsi.Common
+{
+}

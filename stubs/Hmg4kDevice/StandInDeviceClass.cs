@@ -18,7 +18,7 @@ namespace Stubs.Hmg4kDevice
 {
     internal class StandInDeviceClass
     {
-        private const string DeviceId = "HMG4000 V01.00.0";
+        private const string DeviceId = "HMG4000 V01.00  ";
         private const uint StatusKeyLog = 0x01030000;
 
         private readonly Stream stream;
