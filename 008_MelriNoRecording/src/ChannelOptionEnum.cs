@@ -5,5 +5,7 @@ namespace MelriNo.Recording
         None,
         One,
         All,
+        OneChannel = One,
+        ChannelOne = One,
     }
 }

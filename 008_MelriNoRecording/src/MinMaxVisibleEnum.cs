@@ -6,5 +6,6 @@ namespace MelriNo.Recording
         Min,
         Max,
         Specific,
+        None = Current,
     }
 }

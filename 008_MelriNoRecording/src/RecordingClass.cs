@@ -5,18 +5,12 @@ using System.Security.Cryptography;
 
 using MelriNo.Document;
 using MelriNo.Io;
-using MelriNo.Properties;
+using MelriNo.Recording.Attachments;
 using MelriNo.Recording.Data;
 using MelriNo.Recording.View;
 
 namespace MelriNo.Recording
 {
-    /// <summary>
-    /// Subscribers return true to have the damaged records repaired before import; false keeps the
-    /// data as loaded.
-    /// </summary>
-    public delegate bool DamagedImportedRecordingHandler(RecordingClass recording, string message);
-
     /// <summary>
     /// One recording document. Modification tracking compares an MD5 of metadata, views, remarks
     /// and attachments with the hash taken at the last save or load; channel data and favourites

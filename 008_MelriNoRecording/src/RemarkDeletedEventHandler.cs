@@ -1,4 +1,8 @@
 namespace MelriNo.Recording
 {
+    /// <summary>
+    /// Handlers receive the storage index a remark had before removal; later remarks have
+    /// already moved down by one.
+    /// </summary>
     public delegate void RemarkDeletedEventHandler(int index);
 }

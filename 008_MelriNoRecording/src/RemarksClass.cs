@@ -290,11 +290,6 @@ namespace MelriNo.Recording
         #endregion
 
         #region Event Fkt
-        /// <summary>
-        /// Handlers receive the storage index a remark had before removal; later remarks have
-        /// already moved down by one.
-        /// </summary>
-        public delegate void RemarkDeletedEventHandler(int index);
         public event RemarkDeletedEventHandler RemarkDeleted;
         private void NotifyRemarkDeleted(int index)
         {

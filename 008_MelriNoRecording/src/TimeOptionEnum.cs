@@ -4,5 +4,6 @@ namespace MelriNo.Recording
     {
         PointOfTime,
         TimeSpan,
+        SpanText = TimeSpan,
     }
 }

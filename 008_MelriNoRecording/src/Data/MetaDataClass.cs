@@ -16,7 +16,6 @@ using System.Globalization;
 using System.Resources;
 using MelriNo.Io;
 using MelriNo.Wiki;
-using MelriNo.Drawing;
 
 namespace MelriNo.Recording.Data
 {

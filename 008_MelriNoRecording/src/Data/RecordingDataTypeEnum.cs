@@ -6,5 +6,7 @@ namespace MelriNo.Recording.Data
         Int64,
         Single,
         Double,
+        Float32 = Single,
+        Float64 = Double,
     }
 }

@@ -5,5 +5,6 @@ namespace MelriNo.Recording.Data
 		None,
         Isochronous,
         TimeStamps,
+        NoTime = None,
     }
 }

@@ -2,8 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using MelriNo.Io;
-using MelriNo.Io.Xml;
-using MelriNo.Math;
 using MelriNo.Recording.Data;
 using MelriNo.Recording.View;
 

@@ -9,5 +9,8 @@ namespace MelriNo.Recording.Presentation
         DeltaTrack,
         ZoomY,
 		ShiftY,
+        Tracker = Track,
+        DeltaTracker = DeltaTrack,
+        ShiftXy = Shift,
     }
 }

@@ -2,14 +2,11 @@ using System;
 using System.Drawing;
 using System.Collections.Generic;
 
-using MelriNo.Devices.PCMconverter;
 
-using MelriNo.BaseLibrary;
 
 using MelriNo.Graphic;
 
 using MelriNo.Recording.View;
-using MelriNo.Recording.Devices.PCMconverter;
 
 namespace MelriNo.Recording.Presentation
 {

@@ -9,7 +9,6 @@
  */
 using System;
 using MelriNo.Graphic;
-using MelriNo.Recording.Model;
 using MelriNo.Recording.View;
 
 namespace MelriNo.Recording.Presentation

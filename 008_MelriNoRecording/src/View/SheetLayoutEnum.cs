@@ -9,5 +9,6 @@ namespace MelriNo.Recording.View
         Four,
         Five,
         Six,
+        NoTabsAndRows = One,
     }
 }

@@ -12,7 +12,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using MelriNo.Io;
-using MelriNo.Manager;
 using MelriNo.Recording.Data;
 
 namespace MelriNo.Recording.View {
@@ -46,6 +45,7 @@ namespace MelriNo.Recording.View {
 			BestFit,
 			ToLower,
 			ToUpper,
+			NearestValue = BestFit,
 		}
 
 		#endregion
