@@ -270,9 +270,9 @@ namespace MelriNo.Recording
          // Substring throw.
          header = header.Substring(0, 40);
 
-         bool isValidFile = header == FileHeadHmgWinV1;
-         isValidFile |= header == FileHeadHMGDESK2;
-         isValidFile |= header == FileHeadHMGDESK97;
+         bool isValidFile = header.StartsWith(FileHeadHmgWinV1, StringComparison.Ordinal);
+         isValidFile |= header.StartsWith(FileHeadHMGDESK2, StringComparison.Ordinal);
+         isValidFile |= header.StartsWith(FileHeadHMGDESK97, StringComparison.Ordinal);
          if (!isValidFile)
          {
             result.ErrorMessage = Texts.UnknownDataformat;

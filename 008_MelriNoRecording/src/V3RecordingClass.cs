@@ -410,7 +410,7 @@ namespace MelriNo.Recording
             ResultClass result = true;
 
             StringReader headerReader = new StringReader(header);
-            string firstLine = headerReader.ReadLine().Substring(0, 78);
+            string firstLine = headerReader.ReadLine().Substring(0, BinaryFileHead.Length);
             if (firstLine != BinaryFileHead)
             {
                 result.ErrorMessage = Texts.UnknownDataformat;
