@@ -1,0 +1,267 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using MelriNo;
+using MelriNo.Io;
+using MelriNo.Recording;
+using MelriNo.Recording.Export;
+using MelriNo.Recording.Export.Jobs;
+using MelriNo.Recording.Import;
+using MelriNo.Recording.View;
+using Xunit;
+
+namespace MelriNo.Tests.Recording
+{
+    public class RecordingTests
+    {
+        private static string NewDirectory()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "rec008_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        private static void Ok(ResultClass result)
+        {
+            Assert.True(result, result.ErrorMessage + " " + result.Details);
+        }
+
+        /// <summary>Writes a RecordingExample file (isochronous, 0.01 s per sample) and loads it.</summary>
+        private static RecordingClass LoadExample(string dir, int channelCount, int recordCount)
+        {
+            PathClass path = Path.Combine(dir, "example.herf4");
+            RecordingExample.CreateBinaryFile(path, channelCount, recordCount, false, false);
+            RecordingClass recording = new RecordingClass();
+            recording.FilePath = path;
+            Ok(recording.LoadFromFile());
+            return recording;
+        }
+
+        private static double ExampleValue(int channel, int record, int recordCount)
+        {
+            return (float)(50 + 49.9 * Math.Sin(record * 77d / recordCount + channel));
+        }
+
+        private static RecordingClass Open(string path, byte[] content)
+        {
+            File.WriteAllBytes(path, content);
+            RecordingClass recording = new RecordingClass();
+            recording.FilePath = path;
+            Ok(recording.LoadFromFile());
+            return recording;
+        }
+
+        [Fact]
+        public void ExampleFileLoadsWithChannelsValuesTimesAndRemarks()
+        {
+            RecordingClass recording = LoadExample(NewDirectory(), 2, 10);
+            Assert.Equal(2, recording.MetaData.Common.ChannelCount);
+            Assert.Equal(10, recording.MetaData.Common.RecordCount);
+            Assert.Equal(ExampleValue(1, 3, 10), recording.Data.GetChannel(1).Values.GetValue(3), 4);
+            Assert.Equal(0.03, recording.Data.Time.GetValue(3), 6);
+            Assert.Equal("bar", recording.MetaData.GetChannel(0).Unit);
+            Assert.Equal(0, recording.Remarks.Count);
+            Assert.False(recording.IsModified());
+        }
+
+        [Fact]
+        public void SaveThenLoadGivesTheSameRecording()
+        {
+            string dir = NewDirectory();
+            RecordingClass recording = LoadExample(dir, 2, 10);
+            RemarkClass remark = recording.Remarks.Add(2, 5);
+            remark.Text = "valve opened";
+            remark.ChannelOption = ChannelOptionEnum.One;
+            remark.Channel = 1;
+            Assert.True(recording.IsModified());
+            PathClass savedPath = Path.Combine(dir, "saved.herf4");
+            Ok(recording.SaveToFile(savedPath));
+
+            RecordingClass loaded = new RecordingClass();
+            loaded.FilePath = savedPath;
+            Ok(loaded.LoadFromFile());
+            Assert.Equal(2, loaded.MetaData.Common.ChannelCount);
+            for (int channel = 0; channel < 2; channel++)
+            {
+                for (int record = 0; record < 10; record++)
+                {
+                    Assert.Equal(recording.Data.GetChannel(channel).Values.GetValue(record), loaded.Data.GetChannel(channel).Values.GetValue(record));
+                }
+            }
+            Assert.Equal(0.09, loaded.Data.Time.GetValue(9), 6);
+            Assert.Equal(1, loaded.Remarks.Count);
+            Assert.Equal("valve opened", loaded.Remarks[0].Text);
+            Assert.True(loaded.Remarks[0].IsSpanRemark());
+            Assert.Equal(5, loaded.Remarks[0].RecordNumber2);
+            Assert.Equal(1, loaded.Remarks[0].Channel);
+            Assert.False(loaded.IsModified());
+        }
+
+        [Fact]
+        public void V3FileOpens()
+        {
+            string header = "MelriNo binary recording file".PadRight(78) + "\r\n";
+            string xml = "<MelriNoRecording RecordingVersion=\"HMGWIN_V02_E02\"><RecordingParameters>"
+                + "<GeneralParameters ChannelCount=\"1\" RecordCount=\"3\" SampleRate=\"9\" RecordingSource=\"3\" />"
+                + "<Descriptions RecordingType=\"0\" StartTime=\"2011-05-01T12:30:00\" />"
+                + "<OutputParameters XAxisIndex=\"-1\" />"
+                + "<Sensor SensorNumber=\"0\" Decimals=\"1\" DeviceLoRange=\"0\" DeviceHiRange=\"1000\" DeviceName=\"P1\" MeasureUnit=\"bar\" />"
+                + "</RecordingParameters></MelriNoRecording>\r\n";
+            List<byte> content = new List<byte>(Encoding.ASCII.GetBytes(header + xml));
+            content.Add(0x1A);
+            foreach (short value in new short[] { 10, 20, 30 })
+            {
+                content.AddRange(BitConverter.GetBytes(value));
+            }
+            RecordingClass recording = Open(Path.Combine(NewDirectory(), "old.herf"), content.ToArray());
+            Assert.Equal(1, recording.MetaData.Common.ChannelCount);
+            Assert.Equal("P1", recording.MetaData.GetChannel(0).Caption);
+            Assert.Equal(3.0, recording.Data.GetChannel(0).Values.GetValue(2), 6);
+            Assert.Equal(0.2, recording.Data.Time.GetValue(2), 6);
+        }
+
+        [Fact]
+        public void V1FileOpens()
+        {
+            // 80-byte header, measure block (451 bytes with an empty comment), 12 settings words,
+            // 8 channel blocks of 80 bytes, then the Int16 values channel after channel.
+            byte[] content = new byte[80 + 451 + 48 + 640 + 6];
+            Encoding.ASCII.GetBytes("HMGDESK Version 97 binary Measurefile".PadRight(80)).CopyTo(content, 0);
+            const int measure = 80, settings = measure + 451, channels = settings + 48;
+            int time = (36526 - 33604) * 86400 + 11 * 365 * 86400;
+            BitConverter.GetBytes(time).CopyTo(content, measure + 1);
+            BitConverter.GetBytes(time).CopyTo(content, measure + 5);
+            BitConverter.GetBytes((short)1000).CopyTo(content, measure + 55);
+            BitConverter.GetBytes(3).CopyTo(content, settings + 12);
+            BitConverter.GetBytes(1).CopyTo(content, settings + 16);
+            BitConverter.GetBytes(6).CopyTo(content, settings + 36);
+            BitConverter.GetBytes(1).CopyTo(content, channels + 56);
+            for (int i = 0; i < 3; i++)
+            {
+                BitConverter.GetBytes((short)(10 * (i + 1))).CopyTo(content, channels + 640 + 2 * i);
+            }
+            RecordingClass recording = Open(Path.Combine(NewDirectory(), "old.hmg"), content);
+            Assert.Equal(1, recording.MetaData.Common.ChannelCount);
+            Assert.Equal(3, recording.MetaData.Common.RecordCount);
+            Assert.Equal(2.0, recording.Data.GetChannel(0).Values.GetValue(1), 6);
+            Assert.Equal(0.2, recording.Data.Time.GetValue(2), 6);
+        }
+
+        [Theory]
+        [InlineData(';')]
+        [InlineData(',')]
+        [InlineData('\t')]
+        [InlineData('|')]
+        [InlineData('#')]
+        public void CsvImportDetectsDelimiterHeadlineAndTime(char delimiter)
+        {
+            string d = delimiter.ToString();
+            PathClass path = Path.Combine(NewDirectory(), "import.csv");
+            File.WriteAllText(path, "Time" + d + "Pressure" + d + "Temp\r\n0" + d + "1.5" + d + "20\r\n0.5" + d + "1.6" + d + "21\r\n1" + d + "1.7" + d + "22\r\n");
+            ImportRecordingClass import = new ImportRecordingClass();
+            Ok(import.LoadFromFile(path));
+            Ok(import.Parse());
+            Assert.Equal(delimiter, import.Delimiter);
+            MemoryStream stream = new MemoryStream();
+            Ok(import.SaveToBinaryStream(stream));
+            RecordingClass recording = new RecordingClass();
+            Ok(recording.ImportBinary(stream));
+            Assert.Equal(2, recording.MetaData.Common.ChannelCount);
+            Assert.Equal(3, recording.MetaData.Common.RecordCount);
+            Assert.Equal("Temp", recording.MetaData.GetChannel(1).Caption);
+            Assert.Equal(1.6, recording.Data.GetChannel(0).Values.GetValue(1), 6);
+            Assert.Equal(1.0, recording.Data.Time.GetValue(2), 6);
+        }
+
+        [Fact]
+        public void CsvExportJobWritesEveryRecordingOfAFolder()
+        {
+            string dir = NewDirectory();
+            LoadExample(dir, 2, 10);
+            ExportSettingsClass settings = new ExportSettingsClass();
+            settings.Mode = ModeEnum.Folder;
+            settings.ExportFolder = dir;
+            settings.ExportRange = ExportRangeEnum.CompleteRecording;
+            settings.DataFormat = DataFormatEnum.CSV;
+            settings.Delimiter = ";";
+            settings.Quotation = "";
+            settings.Extension = "csv";
+            settings.Path = Path.Combine(dir, "out.csv");
+            Ok(new ExportJobClass(settings).Execute());
+
+            string[] lines = File.ReadAllLines(Path.Combine(dir, "example.csv"));
+            Assert.Equal(11, lines.Length);
+            string[] cells = lines[4].Split(';');
+            Assert.Equal(3, cells.Length);
+            Assert.Equal(0.03, double.Parse(cells[0], System.Globalization.CultureInfo.InvariantCulture), 6);
+            Assert.Equal(ExampleValue(1, 3, 10), double.Parse(cells[2], System.Globalization.CultureInfo.InvariantCulture), 1);
+        }
+
+        [Fact]
+        public void TdmsExportReadsBack()
+        {
+            string dir = NewDirectory();
+            RecordingClass recording = LoadExample(dir, 1, 10);
+            ExportSettingsClass settings = new ExportSettingsClass();
+            settings.DataFormat = DataFormatEnum.TDMS;
+            settings.Path = Path.Combine(dir, "out.tdms");
+            new ExportClass(settings, recording.ViewManager.CreateView()).Export();
+
+            using (BinaryReader reader = new BinaryReader(File.OpenRead(settings.Path)))
+            {
+                Assert.Equal(0x6D534454u, reader.ReadUInt32());   // "TDSm"
+                reader.ReadUInt32();                               // table of contents
+                Assert.Equal(4712u, reader.ReadUInt32());
+                long segmentLength = (long)reader.ReadUInt64();
+                long rawDataOffset = (long)reader.ReadUInt64();
+                Assert.Equal(reader.BaseStream.Length - 28, segmentLength);
+                reader.BaseStream.Position = 28 + rawDataOffset;
+                // Raw data: the time channel, then the values channel, 10 doubles each.
+                double[] raw = Enumerable.Range(0, 20).Select(i => reader.ReadDouble()).ToArray();
+                Assert.Equal(0.05, raw[5], 6);
+                Assert.Equal(ExampleValue(0, 7, 10), raw[17], 4);
+            }
+        }
+
+        [Fact]
+        public void RemarkIsAddedMovedAndDeleted()
+        {
+            RecordingClass recording = LoadExample(NewDirectory(), 2, 10);
+            RemarksViewClass display = recording.ViewManager.SelectedView.Remarks;
+            RemarkClass first = recording.Remarks.Add(6);
+            RemarkClass second = recording.Remarks.Add(3);
+            display.SetDisplay(1, RemarkDisplayEnum.Text);
+            Assert.Equal(1, recording.Remarks.GetIndex(0));   // ordered by record number
+
+            first.RecordNumber1 = 1;
+            recording.Remarks.Update(0);
+            Assert.Equal(0, recording.Remarks.GetIndex(0));
+
+            recording.Remarks.Delete(first);
+            Assert.Equal(1, recording.Remarks.Count);
+            Assert.Same(second, recording.Remarks[0]);
+            Assert.Equal(RemarkDisplayEnum.Text, display.GetDisplay(0));   // display bits follow
+        }
+
+        [Fact]
+        public void ChannelIsDeletedWithItsRemarks()
+        {
+            RecordingClass recording = LoadExample(NewDirectory(), 3, 10);
+            RemarkClass onDeleted = recording.Remarks.Add(2);
+            onDeleted.ChannelOption = ChannelOptionEnum.One;
+            onDeleted.Channel = 1;
+            RemarkClass onLast = recording.Remarks.Add(4);
+            onLast.ChannelOption = ChannelOptionEnum.One;
+            onLast.Channel = 2;
+
+            recording.DeleteChannels(new List<int> { 1 });
+            Assert.Equal(2, recording.MetaData.Common.ChannelCount);
+            Assert.Equal(ExampleValue(2, 5, 10), recording.Data.GetChannel(1).Values.GetValue(5), 4);
+            Assert.Equal(1, recording.Remarks.Count);
+            Assert.Equal(1, recording.Remarks[0].Channel);
+            Assert.Equal(2, recording.ViewManager.SelectedView.YSeries().Count());
+        }
+    }
+}
