@@ -32,8 +32,9 @@ namespace MelriNo.Recording.Data {
     /// <summary>読み込み</summary>
     public abstract void Read(XmlReaderClass reader, string name);
 
-    /// <summary>記録データが重複した場合の調整</summary>
-    public abstract void Adjust(int startIndex, int count);
+    /// <summary>記録データが重複した場合の調整; series that are never overlaid keep their data.</summary>
+    public virtual void Adjust(int startIndex, int count) {
+    }
 
     /// <summary>Smallest and largest value of count records from index.</summary>
     public RangeStruct GetActualRange(int index, int count) {
