@@ -352,7 +352,7 @@ namespace MelriNo.Recording
         void WriteComplete(XmlWriterClass writer)
         {
             writer.WriteStartElement("MelriNo-Recording");
-            writer.WriteInt32Attribute("Version", 600);
+            writer.WriteInt32Attribute("Version", 510);
 
             WriteMetaDataToXml(writer);
             WriteViewToXml(writer);

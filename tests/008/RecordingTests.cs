@@ -125,11 +125,11 @@ namespace MelriNo.Tests.Recording
         [Fact]
         public void V1FileOpens()
         {
-            // 80-byte header, measure block (451 bytes with an empty comment), 12 settings words,
-            // 8 channel blocks of 80 bytes, then the Int16 values channel after channel.
-            byte[] content = new byte[80 + 451 + 48 + 640 + 6];
+            // 80-byte header, measure block (1475 bytes, 1025 of them the comment), 12 settings
+            // words, 8 channel blocks of 80 bytes, then the Int16 values channel after channel.
+            byte[] content = new byte[80 + 1475 + 48 + 640 + 6];
             Encoding.ASCII.GetBytes("HMGDESK Version 97 binary Measurefile".PadRight(80)).CopyTo(content, 0);
-            const int measure = 80, settings = measure + 451, channels = settings + 48;
+            const int measure = 80, settings = measure + 1475, channels = settings + 48;
             int time = (36526 - 33604) * 86400 + 11 * 365 * 86400;
             BitConverter.GetBytes(time).CopyTo(content, measure + 1);
             BitConverter.GetBytes(time).CopyTo(content, measure + 5);

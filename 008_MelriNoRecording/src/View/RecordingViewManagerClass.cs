@@ -275,7 +275,7 @@ namespace MelriNo.Recording.View
 
 		public void WriteToXml(XmlWriterClass writer)
 		{
-			writer.WriteStartElement("Views");
+			writer.WriteStartElement("Views", true);
 
 			writer.WriteInt32Attribute("Count",(short) views.Count);
 			writer.WriteEnum32Element("Layout", layout);
@@ -285,13 +285,13 @@ namespace MelriNo.Recording.View
 				views[i].WriteToXml(writer);
 			}
 			
-			writer.WriteEndElement();
+			writer.WriteEndElement(true);
 		}
 
 
 		public void ReadFromXml(XmlReaderClass reader)
 		{
-			reader.ReadStartElement("Views");
+			reader.ReadStartElement("Views", true);
 
 			int viewCount = reader.ReadInt32Attribute("Count");
 			layout = reader.ReadEnum32Element<SheetLayoutEnum>("Layout");			
@@ -313,7 +313,7 @@ namespace MelriNo.Recording.View
 
 			selectedView = views[0];
 
-			reader.ReadEndElement();
+			reader.ReadEndElement(true);
 		}
 
 		#endregion
