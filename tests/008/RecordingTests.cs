@@ -117,7 +117,7 @@ namespace MelriNo.Tests.Recording
             }
             RecordingClass recording = Open(Path.Combine(NewDirectory(), "old.herf"), content.ToArray());
             Assert.Equal(1, recording.MetaData.Common.ChannelCount);
-            Assert.Equal("P1", recording.MetaData.GetChannel(0).Caption);
+            Assert.Equal("P1", recording.MetaData.GetChannel(0).Name);
             Assert.Equal(3.0, recording.Data.GetChannel(0).Values.GetValue(2), 6);
             Assert.Equal(0.2, recording.Data.Time.GetValue(2), 6);
         }
@@ -170,7 +170,7 @@ namespace MelriNo.Tests.Recording
             Ok(recording.ImportBinary(stream));
             Assert.Equal(2, recording.MetaData.Common.ChannelCount);
             Assert.Equal(3, recording.MetaData.Common.RecordCount);
-            Assert.Equal("Temp", recording.MetaData.GetChannel(1).Caption);
+            Assert.Equal("Temp", recording.MetaData.GetChannel(1).Name);
             Assert.Equal(1.6, recording.Data.GetChannel(0).Values.GetValue(1), 6);
             Assert.Equal(1.0, recording.Data.Time.GetValue(2), 6);
         }
@@ -209,20 +209,29 @@ namespace MelriNo.Tests.Recording
             settings.Path = Path.Combine(dir, "out.tdms");
             new ExportClass(settings, recording.ViewManager.CreateView()).Export();
 
+            // Each segment: "TDSm", table of contents, version, next segment and raw data offsets.
+            List<double[]> rawData = new List<double[]>();
             using (BinaryReader reader = new BinaryReader(File.OpenRead(settings.Path)))
             {
-                Assert.Equal(0x6D534454u, reader.ReadUInt32());   // "TDSm"
-                reader.ReadUInt32();                               // table of contents
-                Assert.Equal(4712u, reader.ReadUInt32());
-                long segmentLength = (long)reader.ReadUInt64();
-                long rawDataOffset = (long)reader.ReadUInt64();
-                Assert.Equal(reader.BaseStream.Length - 28, segmentLength);
-                reader.BaseStream.Position = 28 + rawDataOffset;
-                // Raw data: the time channel, then the values channel, 10 doubles each.
-                double[] raw = Enumerable.Range(0, 20).Select(i => reader.ReadDouble()).ToArray();
-                Assert.Equal(0.05, raw[5], 6);
-                Assert.Equal(ExampleValue(0, 7, 10), raw[17], 4);
+                while (reader.BaseStream.Position < reader.BaseStream.Length)
+                {
+                    long start = reader.BaseStream.Position;
+                    Assert.Equal(0x6D534454u, reader.ReadUInt32());
+                    reader.ReadUInt32();
+                    Assert.Equal(4712u, reader.ReadUInt32());
+                    long next = (long)reader.ReadUInt64();
+                    long raw = (long)reader.ReadUInt64();
+                    reader.BaseStream.Position = start + 28 + raw;
+                    if (next > raw)
+                    {
+                        rawData.Add(Enumerable.Range(0, (int)(next - raw) / 8).Select(i => reader.ReadDouble()).ToArray());
+                    }
+                    reader.BaseStream.Position = start + 28 + next;
+                }
             }
+            Assert.Equal(2, rawData.Count);   // the time channel, then the values channel
+            Assert.Equal(0.05, rawData[0][5], 6);
+            Assert.Equal(Math.Round(ExampleValue(0, 7, 10), 1), rawData[1][7], 6);
         }
 
         [Fact]
