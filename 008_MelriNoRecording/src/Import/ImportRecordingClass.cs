@@ -224,12 +224,12 @@ namespace MelriNo.Recording.Import
 
             // Values that round to 0 are shifted by 1 so that 0.25 is judged as 1.25 (12500 gives
             // 2). Otherwise 0 would give 0 decimals in every branch.
-            if ( value.ToInt64(0) == 0 )
+            if ( value.ToInt64(0, false) == 0 )
             {
                 value++;
             }
 
-            long roundedValue = value.ToInt64(MaxDecimals);
+            long roundedValue = value.ToInt64(MaxDecimals, false);
 
             if ( roundedValue % 10 != 0 )
             {
@@ -489,8 +489,8 @@ namespace MelriNo.Recording.Import
                 // Relative seconds are stored as integers scaled by 10^timeDecimals. Example: 1.25
                 // s with 2 decimals is 125. The 64-bit path is needed only if the first or last
                 // value leaves Int32 range.
-                long start = seconds[0].ToInt64(timeDecimals);
-                long last = seconds[RecordCount - 1].ToInt64(timeDecimals);
+                long start = seconds[0].ToInt64(timeDecimals, false);
+                long last = seconds[RecordCount - 1].ToInt64(timeDecimals, false);
                 if (start < Int32.MinValue || start > Int32.MaxValue)
                 {
                     has64BitTime = true;
@@ -505,7 +505,7 @@ namespace MelriNo.Recording.Import
                     timeStamps64 = new long[RecordCount];
                     for (int record = 0; record < RecordCount; record++)
                     {
-                        timeStamps64[record] = seconds[record].ToInt64(timeDecimals);
+                        timeStamps64[record] = seconds[record].ToInt64(timeDecimals, false);
                     }
                 }
                 else
@@ -513,7 +513,7 @@ namespace MelriNo.Recording.Import
                     timeStamps32 = new int[RecordCount];
                     for (int record = 0; record < RecordCount; record++)
                     {
-                        timeStamps32[record] = (int )seconds[record].ToInt32(timeDecimals);
+                        timeStamps32[record] = (int )seconds[record].ToInt32(timeDecimals, false);
                     }
                 }
             }
