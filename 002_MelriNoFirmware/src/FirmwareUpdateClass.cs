@@ -279,7 +279,7 @@ namespace MelriNo.Firmware
                 // Checksum verification runs only on segments that have a CRC type. On the first
                 // failure the method returns straight away, so the segments added so far stay in
                 // the list.
-                if (platformSettings.GetCrcType(index) != CRCTypeEnum.None)
+                if (platformSettings.GetCrcType(index) != CrcTypeEnum.None)
                 {
                     segment = new SegmentClass(firstAddress, lastAddress, data,
                         platformSettings.GetCrcType(index), platformSettings.GetCrcValue(index),

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using MelriNo.Io.ApplicationSettings;
+using static MelriNo.Io.ApplicationSettings;
 
 namespace MelriNo.Hsi.Device
 {

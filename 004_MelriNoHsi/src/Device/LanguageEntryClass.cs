@@ -1,4 +1,3 @@
-using BaseLibrary;
 
 namespace MelriNo.Hsi.Device {
     /// <summary>

@@ -1,5 +1,5 @@
 using System.Linq;
-using MelriNo.Io.ApplicationSettings;
+using static MelriNo.Io.ApplicationSettings;
 
 
 namespace MelriNo.Hsi.Device

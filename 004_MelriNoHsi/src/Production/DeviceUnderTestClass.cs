@@ -33,7 +33,7 @@ namespace MelriNo.Hsi.Production
 		#endregion
 		#region Constructors
 
-		public DeviceUnderTestClass(ConnectionClass connection)
+		public DeviceUnderTestClass(MelriNo.Connection.ConnectionClass connection)
 		{
 			device = new DeviceClass();
 			device.Connection = connection;

@@ -3,7 +3,6 @@ namespace MelriNo.Hsi.Device.Firmware
     using MelriNo;
     using MelriNo.Firmware;
     using MelriNo.Hsi.Device;
-    using MelriNo.Hsi.Device.Procedure;
     using MelriNo.Io;
     using System;
     using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System;
 using MelriNo.Io;
-using MelriNo.Displays;
 
 namespace MelriNo.Hsi.Device.Sections
 {

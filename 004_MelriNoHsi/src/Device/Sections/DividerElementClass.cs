@@ -1,4 +1,3 @@
-using MelriNo.Displays;
 
 namespace MelriNo.Hsi.Device.Sections
 {

@@ -1,4 +1,3 @@
-using MelriNo.Displays;
 using MelriNo.Io;
 
 namespace MelriNo.Hsi.Device.Sections

@@ -44,3 +44,24 @@ namespace MelriNo.Hsi.Device.Service
         }
     }
 }
+
+namespace MelriNo.Hsi.Device.Service
+{
+    /// <summary>
+    /// Password command of the device (see PasswordModeEnumClass.Command). Change is the name the
+    /// test state dialog uses for ChangePw; Enable, which opens the password handling, asks for
+    /// the password state.
+    /// </summary>
+    public enum PasswordModeEnum
+    {
+        Logon,
+        Logoff,
+        ChangePw,
+        Lock,
+        Free,
+        State,
+
+        Change = ChangePw,
+        Enable = State,
+    }
+}

@@ -4,7 +4,6 @@ namespace MelriNo.Hsi.Device.TestBench
     using System.IO;
     using System.Text;
     using System.Collections.Generic;
-    using MelriNo.Collections;
     using MelriNo.Io;
     using MelriNo.Globalization;
 

@@ -76,3 +76,28 @@ namespace MelriNo.Hsi.Device.TestBench {
     }
 
 }
+
+namespace MelriNo.Hsi.Device.TestBench
+{
+    /// <summary>
+    /// Value type of a test bench value or function; 0-13 index the tables of ValueTypeExtension.
+    /// </summary>
+    public enum ValueTypeEnum
+    {
+        SByte = 0,
+        Int16 = 1,
+        Int32 = 2,
+        Int64 = 3,
+        Byte = 4,
+        UInt16 = 5,
+        UInt32 = 6,
+        UInt64 = 7,
+        Single = 8,
+        Double = 9,
+        String = 10,
+        Bool = 11,
+        Bool8 = 12,
+        Void = 13,
+        None = 255,
+    }
+}

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using MelriNo.Hsi.Connection;
 using MelriNo.Hsi.Device;
-using MelriNo.Io.ApplicationSettings;
+using static MelriNo.Io.ApplicationSettings;
 
 
 namespace MelriNo.Hsi.Jobs.HcsiP
