@@ -499,7 +499,7 @@ namespace MelriNo.Hsi.Connection
             }
         }
 
-        public void Transfer(int minReceiveSize)
+        public void Transfer(int minReceiveSize = 0)
         {
             PrepareTransfer();
             progressValue = 0;

@@ -31,11 +31,10 @@ namespace MelriNo.Hsi.Connection
         FileToMaster = 22,
         DeleteFile = 23,
         CreateDirectory = 24,
-        InternalId = 25,
         DateTime = 26,
         I2cTunnel = 27,
-        ConfigTable = 28,
-        ConfigTableToSlave = 29,
+        TableList = 28,
+        SelectTable = 29,
 
         FwuIdentify = 30,
         FwuEnable = 31,
@@ -44,7 +43,6 @@ namespace MelriNo.Hsi.Connection
         FwuDataToMaster = 34,
         FwuActivate = 35,
         FwuBootloaderInfo = 36,
-        FwuCrc = 37,
 
         IoGroupIds = 40,
         IoOptions = 41,
@@ -54,7 +52,6 @@ namespace MelriNo.Hsi.Connection
         IoOutputPanel = 45,
         TestFunction = 46,
 
-        SwitchProtocol = 50,
         QsMeasuredValues = 51,
         QsRestoreDeliveryStatus = 52,
 

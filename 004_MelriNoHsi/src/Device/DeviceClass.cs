@@ -153,12 +153,30 @@ namespace MelriNo.Hsi.Device
         Command = 0x0004,
         ExtendedFeatures = 0x0008,
         HasMinMax = 0x0010,
+        PassThrough = 0x0020,
         FirmwareUpdate = 0x0001_0000,
         CmProgram = 0x0002_0000,
         Time = 0x0004_0000,
         DeleteAllFiles = 0x0008_0000,
         Progress = 0x0010_0000,
         LongChannelNames = 0x0020_0000,
+    }
+
+    /// <summary>
+    /// Request byte of the DeviceId message that selects another id than the device id (a
+    /// character: 'i' the internal id, 'c' the checksum of the firmware).
+    /// </summary>
+    public enum DeviceIdentifierEnum : byte
+    {
+        Crc = 0x63,
+    }
+
+    /// <summary>
+    /// Status byte the device returns for a file or directory request.
+    /// </summary>
+    public enum ExtendedDeviceStatusEnum : byte
+    {
+        ExtendedStatusNoError = 0,
     }
 
     /// <summary>
@@ -285,9 +303,10 @@ namespace MelriNo.Hsi.Device
     }
 
     /// <summary>
-    /// The 16-character device id: the family in characters 0-7 (blank padded), 'V', the version
-    /// in two digits, '.', the release in two digits, and two further characters, of which a 'P'
-    /// marks a preview firmware; for example "HMG4000 V01.02  " or "HSI     V02.10P ".
+    /// The 16-character device id as FirmwareUpdateFileClass builds it: the family in characters
+    /// 0-7 (blank padded), then "Vvv.rr" with version and release in two digits, or "Pvv*rr" for a
+    /// preview (developer) firmware, then two further characters; for example
+    /// "HMG4000 V01.02  " or "HSI     P02*10  ".
     /// </summary>
     public class IdClass
     {
@@ -313,7 +332,8 @@ namespace MelriNo.Hsi.Device
         {
             string text = (value ?? "").TrimEnd('\0');
             int version, release;
-            if (text.Length != Length || text[8] != 'V' || text[11] != '.'
+            bool preview = text.Length == Length && text[8] == 'P' && text[11] == '*';
+            if (text.Length != Length || (!preview && (text[8] != 'V' || text[11] != '.'))
                 || !int.TryParse(text.Substring(9, 2), out version) || !int.TryParse(text.Substring(12, 2), out release)
                 || text.Substring(0, 8).Trim().Length == 0)
             {
@@ -323,7 +343,7 @@ namespace MelriNo.Hsi.Device
             Family = text.Substring(0, 8).Trim();
             Version = version;
             Release = release;
-            IsPreview = text.Substring(14).Contains("P");
+            IsPreview = preview;
             return true;
         }
 

@@ -24,7 +24,7 @@ namespace MelriNo.Hsi.Jobs
         /// <param name="device">The <c>DeviceClass</c> corresponding with this job.</param>
         /// <param name="portNumber">If not zero, the pass through mode is activated.</param>
         /// <param name="permanent">If true the mode is activated permanently, otherwise for a short time only.</param>
-        public EnterPassThroughModeJobClass(DeviceClass device, byte portNumber, bool permanent)
+        public EnterPassThroughModeJobClass(DeviceClass device, byte portNumber, bool permanent = false)
             : base(device)
         {
             this.portNumber = portNumber;

@@ -27,7 +27,7 @@ namespace MelriNo.Hsi.Jobs
                 this.embeddedJob.ExecuteEmbeddedBp(connection);
                 // Port count is only queried for class 2 devices advertising the pass-through
                 // feature; otherwise it is 0.
-                if (this.device.ClassNumber == 2 && (this.device.Features & DeviceFeatureEnum.PassThrough) > 0)
+                if (this.device.ClassNumber == 2 && (this.device.Features & FeaturesEnum.PassThrough) > 0)
                 {
                     this.embeddedJob = new ReceivePassThroughModePortCountJobClass(this.device);
                     this.embeddedJob.ExecuteEmbeddedBp(connection);

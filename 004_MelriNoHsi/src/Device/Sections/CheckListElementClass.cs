@@ -131,7 +131,7 @@ namespace MelriNo.Hsi.Device.Sections
             {
                 // Bit i of the byte sets item i; bits above the item count are never copied into
                 // any item.
-                if (data.Get(i))
+                if (BitCoding.Get(data, i))
                 {
                     this.itemList[i].Data = "true";
                 }
@@ -150,7 +150,7 @@ namespace MelriNo.Hsi.Device.Sections
                 var checkState = item.Data.ParseBoolean();
                 // Only bits 0 to itemList.Count-1 are changed; higher bits from the last read or
                 // set stay in the byte that is written.
-                this.data = data.Set(i, checkState);
+                this.data = BitCoding.Set(data, i, checkState);
             }
 
             writer.WriteByte(this.data);
