@@ -254,5 +254,14 @@ namespace MelriNo.Hsi.Device.Firmware
                 return ResourceManager.GetString("FwFilter", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Firmware files.
+        /// </summary>
+        internal static string FirmwareFileFilter {
+            get {
+                return ResourceManager.GetString("FirmwareFileFilter", resourceCulture);
+            }
+        }
     }
 }
