@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using MelriNo.Hsi.Connection;
+using MelriNo.Hsi.Device;
+using MelriNo.Hsi.Jobs;
+using Xunit;
+
+namespace MelriNo.Tests.Hsi
+{
+    public class HsiBpTests
+    {
+        private static byte[] Ascii(string text) { return Encoding.ASCII.GetBytes(text); }
+
+        private static DeviceClass Connect(DevicePortClass port)
+        {
+            var device = new DeviceClass { Address = 'a' };
+            device.Connection = new BpConnectionClass(port) { DefaultResponseTimeout = TimeSpan.FromMilliseconds(200) };
+            return device;
+        }
+
+        [Fact]
+        public void FrameIsBuiltAndReplyFromStarAddressIsParsedAfterTheEcho()
+        {
+            var port = new DevicePortClass { Echo = true, Answer = (a, n, d) => Ascii("HMG4000 V01.02  ") };
+            var device = Connect(port);
+
+            ResultClass result = new ReceiveIdJobClass(device).Execute();
+
+            Assert.True(result, result.ErrorMessage);
+            byte number = (byte)MessageNumberEnum.DeviceId;
+            Assert.Equal(new byte[] { 0x02, 0x02, (byte)'a', number, (byte)~(0x02 + 'a' + number), 0x03 }, port.Requests[0]);
+            Assert.Equal("HMG4000", device.Id.Family);
+            Assert.Equal(2, device.Id.Release);
+        }
+
+        [Fact]
+        public void BadChecksumAndMissingReplyAreReportedAsErrors()
+        {
+            var port = new DevicePortClass { CorruptChecksum = true, Answer = (a, n, d) => Ascii("HMG4000 V01.02  ") };
+            ResultClass result = new ReceiveIdJobClass(Connect(port)).Execute();
+            Assert.False(result);
+            Assert.Contains("ChecksumError", result.ErrorMessage);
+
+            port = new DevicePortClass { Answer = (a, n, d) => null };
+            result = new ReceiveIdJobClass(Connect(port)).Execute();
+            Assert.False(result);
+        }
+
+        [Fact]
+        public void MultipacketTransfersGoByOffsetAndEndOnAnEmptyPacket()
+        {
+            byte[] image = Enumerable.Range(0, 500).Select(i => (byte)i).ToArray();
+            var received = new List<byte>();
+            var port = new DevicePortClass();
+            port.Answer = (a, n, d) =>
+            {
+                int offset = BitConverter.ToInt32(d, 0);
+                if (n == (byte)MessageNumberEnum.FwuDataToSlave)
+                {
+                    Assert.Equal(received.Count, offset);
+                    received.AddRange(d.Skip(4));
+                    return new byte[] { 0 };
+                }
+                return image.Skip(offset).Take(240).ToArray();
+            };
+            var device = Connect(port);
+            var connection = (BpConnectionClass)device.Connection;
+
+            connection.Prepare(device, MessageNumberEnum.FwuDataToSlave);
+            connection.Writer.WriteData(image, 0, image.Length);
+            connection.TransmitMultipacket();
+            Assert.Equal(image, received.ToArray());
+            Assert.Equal(4, port.Requests.Last()[1] - 2);
+
+            connection.Prepare(device, MessageNumberEnum.FwuDataToMaster);
+            connection.ReceiveMultipacket(image.Length);
+            Assert.Equal(image, connection.Reader.ReadData(connection.Reader.UnreadBytes));
+        }
+
+        [Fact]
+        public void InitializeJobIdentifiesTheDevice()
+        {
+            var port = new DevicePortClass();
+            port.Answer = (a, n, d) =>
+            {
+                switch ((MessageNumberEnum)n)
+                {
+                    case MessageNumberEnum.DeviceId:
+                        return Ascii("HSI     P03*07  ");
+                    case MessageNumberEnum.DeviceInfos:
+                        if (BitConverter.ToUInt16(d, 0) == 0)
+                            return new byte[] { 2, 5, 0, 0 }.Concat(BitConverter.GetBytes(1234567u)).Concat(BitConverter.GetBytes(42u)).Concat(Ascii("AB  ")).ToArray();
+                        // packet size, features low byte (Texts), no channels, features high byte, masks
+                        return new byte[] { 64, (byte)FeaturesEnum.Texts, 0, 0 }.Concat(new byte[12]).ToArray();
+                    case MessageNumberEnum.Text:
+                        ushort id = BitConverter.ToUInt16(d, 0);
+                        return Ascii(id == 1 ? "0=en:English,1=de:Deutsch\0" : "Ready");
+                    case MessageNumberEnum.DeviceState:
+                        return new byte[] { 0, 0x12, 0x00 }.Concat(Ascii("#300")).ToArray();
+                }
+                return null;
+            };
+            var device = Connect(port);
+
+            ResultClass result = new InitializeJobClass(device).Execute();
+
+            Assert.True(result, result.ErrorMessage);
+            Assert.Equal("HSI", device.Id.Family);
+            Assert.True(device.Id.IsPreview);
+            Assert.Equal(2, device.ClassNumber);
+            Assert.Equal(1234567u, device.MaterialNumber);
+            Assert.Equal("AB  ", device.SerialAddition);
+            Assert.Equal(64, device.SupportedPacketSize);
+            Assert.Equal(new[] { "English", "Deutsch" }, device.TextManager.GetLanguageNames());
+            Assert.Equal(DeviceModeEnum.Firmware, device.State.DeviceMode);
+            Assert.Equal(0x12, device.State.StateCode);
+            Assert.Equal("Ready", device.State.Text);
+        }
+
+        [Theory]
+        [InlineData("HMG4000 V01.02  ", true)]
+        [InlineData("HMG4000 V1.2    ", false)]
+        [InlineData("HMG4000", false)]
+        public void IdIsParsedOnlyInItsFormat(string text, bool valid)
+        {
+            var id = new IdClass();
+            Assert.Equal(valid, (bool)id.Parse(text));
+            Assert.Equal(valid ? "HMG4000" : "", id.Family);
+        }
+    }
+}
