@@ -1201,5 +1201,23 @@ namespace MelriNo.Hsi.Jobs {
                 return ResourceManager.GetString("WrongColumnCountError", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Transmitting bus address.
+        /// </summary>
+        internal static string TransmittingBusAddress {
+            get {
+                return ResourceManager.GetString("TransmittingBusAddress", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The device did not accept the bus address.
+        /// </summary>
+        internal static string BusAddressNotAccepted {
+            get {
+                return ResourceManager.GetString("BusAddressNotAccepted", resourceCulture);
+            }
+        }
     }
 }
