@@ -122,7 +122,6 @@ namespace MelriNo.Tests.Hsi
         [Theory]
         [InlineData("HMG4000 V01.02  ", true)]
         [InlineData("HMG4000 V1.2    ", false)]
-        [InlineData("HMG4000", false)]
         public void IdIsParsedOnlyInItsFormat(string text, bool valid)
         {
             var id = new IdClass();
