@@ -180,6 +180,25 @@ namespace MelriNo.Hsi.Device
     }
 
     /// <summary>
+    /// State byte the device returns for a RequestFile message.
+    /// </summary>
+    public enum ErrorCodeEnum : byte
+    {
+        NoError = 0,
+    }
+
+    /// <summary>
+    /// What to do when a file read from the device would get the name of an existing file
+    /// (SaveToFileManagerClass.ResolveConflict): rename the new file, overwrite the old one, or stop.
+    /// </summary>
+    public enum ConflictResolveEnum
+    {
+        Rename = 0,
+        Overwrite = 1,
+        Cancel = 2,
+    }
+
+    /// <summary>
     /// Mode of the device: its application firmware or its boot loader runs.
     /// </summary>
     public enum DeviceModeEnum : byte

@@ -102,7 +102,7 @@ namespace MelriNo.Hsi.Jobs
                     newFileName = this.saveToFileManager.NewFileNames[i];
                     if (this.saveToFileManager.NewFileNameHasConflict(i))
                     {
-                        ConflictResolveEnum resolve = this.saveToFileManager.ResolveConflict;
+                        ConflictResolveEnum resolve = (ConflictResolveEnum)this.saveToFileManager.ResolveConflict;
                         // Overwrite keeps the conflicting name unchanged; SaveToFile then writes
                         // over the existing file.
                         if (resolve == ConflictResolveEnum.Overwrite)
