@@ -60,6 +60,15 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
+        ///   Looks up a localized string similar to The device did not accept the bus address.
+        /// </summary>
+        internal static string BusAddressNotAccepted {
+            get {
+                return ResourceManager.GetString("BusAddressNotAccepted", resourceCulture);
+            }
+        }
+
+        /// <summary>
         ///   Looks up a localized string similar to Bus address obtained.
         /// </summary>
         internal static string BusAddressObtained {
@@ -78,7 +87,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Can open serial number error: {0}.
+        ///   Looks up a localized string similar to The serial number of CANopen device {0} could not be read.
         /// </summary>
         internal static string CanOpenSerialNumberError {
             get {
@@ -159,7 +168,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Error device send unknown error code.
+        ///   Looks up a localized string similar to The device sent an unknown error code.
         /// </summary>
         internal static string ErrorDeviceSendUnknownErrorCode {
             get {
@@ -204,7 +213,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Finished readin measurement range.
+        ///   Looks up a localized string similar to Finished reading the measurement range.
         /// </summary>
         internal static string FinishedReadinMeasurementRange {
             get {
@@ -213,7 +222,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Finished reading crc.
+        ///   Looks up a localized string similar to Finished reading CRC.
         /// </summary>
         internal static string FinishedReadingCrc {
             get {
@@ -276,7 +285,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Finished reading menu itmens.
+        ///   Looks up a localized string similar to Finished reading menu items.
         /// </summary>
         internal static string FinishedReadingMenuItmens {
             get {
@@ -294,7 +303,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Finished reading recoring directory.
+        ///   Looks up a localized string similar to Finished reading the recording directory.
         /// </summary>
         internal static string FinishedReadingRecoringDirectory {
             get {
@@ -456,7 +465,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Hcsi serial number error: {0}.
+        ///   Looks up a localized string similar to The serial number of HCSI device {0} could not be read.
         /// </summary>
         internal static string HcsiSerialNumberError {
             get {
@@ -510,7 +519,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Invalid can open id.
+        ///   Looks up a localized string similar to Invalid CANopen id.
         /// </summary>
         internal static string InvalidCanOpenId {
             get {
@@ -519,7 +528,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Invalid hcsi id.
+        ///   Looks up a localized string similar to Invalid HCSI id.
         /// </summary>
         internal static string InvalidHcsiId {
             get {
@@ -537,7 +546,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to J1939 serial number error: {0}.
+        ///   Looks up a localized string similar to The serial number of J1939 device {0} could not be read.
         /// </summary>
         internal static string J1939SerialNumberError {
             get {
@@ -564,7 +573,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to No can device found.
+        ///   Looks up a localized string similar to No CAN device found.
         /// </summary>
         internal static string NoCanDeviceFound {
             get {
@@ -573,7 +582,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to No crc received.
+        ///   Looks up a localized string similar to No CRC received.
         /// </summary>
         internal static string NoCrcReceived {
             get {
@@ -672,7 +681,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Reading crc.
+        ///   Looks up a localized string similar to Reading CRC.
         /// </summary>
         internal static string ReadingCrc {
             get {
@@ -753,7 +762,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Reading internal values infromation.
+        ///   Looks up a localized string similar to Reading internal values information.
         /// </summary>
         internal static string ReadingInternalValuesInfromation {
             get {
@@ -789,7 +798,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Reading measuremnt range error.
+        ///   Looks up a localized string similar to The measurement range could not be read.
         /// </summary>
         internal static string ReadingMeasuremntRangeError {
             get {
@@ -897,7 +906,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Received data dont fit.
+        ///   Looks up a localized string similar to The received data do not fit.
         /// </summary>
         internal static string ReceivedDataDontFit {
             get {
@@ -933,7 +942,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Searching can device.
+        ///   Looks up a localized string similar to Searching CAN device.
         /// </summary>
         internal static string SearchingCanDevice {
             get {
@@ -996,7 +1005,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Switch can open to bootloader error: {0}.
+        ///   Looks up a localized string similar to CANopen device {0} could not be switched to the boot loader.
         /// </summary>
         internal static string SwitchCanOpenToBootloaderError {
             get {
@@ -1005,7 +1014,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Switch hcsi to bootloader error.
+        ///   Looks up a localized string similar to The HCSI device could not be switched to the boot loader.
         /// </summary>
         internal static string SwitchHcsiToBootloaderError {
             get {
@@ -1014,7 +1023,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Switch J1939 to bootloader error: {0}.
+        ///   Looks up a localized string similar to J1939 device {0} could not be switched to the boot loader.
         /// </summary>
         internal static string SwitchJ1939ToBootloaderError {
             get {
@@ -1032,7 +1041,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Switching to hsi.
+        ///   Looks up a localized string similar to Switching to HSI.
         /// </summary>
         internal static string SwitchingToHsi {
             get {
@@ -1059,7 +1068,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Tranmit internal values error.
+        ///   Looks up a localized string similar to The internal values could not be transmitted.
         /// </summary>
         internal static string TranmitInternalValuesError {
             get {
@@ -1068,7 +1077,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Transferring date time.
+        ///   Looks up a localized string similar to Transferring date and time.
         /// </summary>
         internal static string TransferringDateTime {
             get {
@@ -1077,7 +1086,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Transferring i 2 c data.
+        ///   Looks up a localized string similar to Transferring I2C data.
         /// </summary>
         internal static string TransferringI2cData {
             get {
@@ -1100,6 +1109,15 @@ namespace MelriNo.Hsi.Jobs {
         internal static string TransmitedTestBenchOptions {
             get {
                 return ResourceManager.GetString("TransmitedTestBenchOptions", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Transmitting bus address.
+        /// </summary>
+        internal static string TransmittingBusAddress {
+            get {
+                return ResourceManager.GetString("TransmittingBusAddress", resourceCulture);
             }
         }
 
@@ -1140,7 +1158,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Writing io option data.
+        ///   Looks up a localized string similar to Writing I/O option data.
         /// </summary>
         internal static string WritingIoOptionData {
             get {
@@ -1149,7 +1167,7 @@ namespace MelriNo.Hsi.Jobs {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Writing ouput data.
+        ///   Looks up a localized string similar to Writing output data.
         /// </summary>
         internal static string WritingOuputData {
             get {
@@ -1199,24 +1217,6 @@ namespace MelriNo.Hsi.Jobs {
         internal static string WrongColumnCountError {
             get {
                 return ResourceManager.GetString("WrongColumnCountError", resourceCulture);
-            }
-        }
-
-        /// <summary>
-        ///   Looks up a localized string similar to Transmitting bus address.
-        /// </summary>
-        internal static string TransmittingBusAddress {
-            get {
-                return ResourceManager.GetString("TransmittingBusAddress", resourceCulture);
-            }
-        }
-
-        /// <summary>
-        ///   Looks up a localized string similar to The device did not accept the bus address.
-        /// </summary>
-        internal static string BusAddressNotAccepted {
-            get {
-                return ResourceManager.GetString("BusAddressNotAccepted", resourceCulture);
             }
         }
     }

@@ -42,7 +42,7 @@ namespace MelriNo.Hsi.HsiLibrary {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Device dont accepted all data.
+        ///   Looks up a localized string similar to The device did not accept all data.
         /// </summary>
         internal static string DeviceDontAcceptedAllData {
             get {
@@ -51,7 +51,7 @@ namespace MelriNo.Hsi.HsiLibrary {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Error device send unknown error code.
+        ///   Looks up a localized string similar to The device sent an unknown error code.
         /// </summary>
         internal static string ErrorDeviceSendUnknownErrorCode {
             get {
@@ -150,7 +150,7 @@ namespace MelriNo.Hsi.HsiLibrary {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Lower range bigger than upper range error.
+        ///   Looks up a localized string similar to Lower range bigger than upper range. .
         /// </summary>
         internal static string LowerRangeBiggerThanUpperRangeError {
             get {
@@ -222,7 +222,7 @@ namespace MelriNo.Hsi.HsiLibrary {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Received data dont fit.
+        ///   Looks up a localized string similar to The received data do not fit.
         /// </summary>
         internal static string ReceivedDataDontFit {
             get {
@@ -240,7 +240,7 @@ namespace MelriNo.Hsi.HsiLibrary {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Error.
+        ///   Looks up a localized string similar to The groups could not be read.
         /// </summary>
         internal static string RgjError {
             get {

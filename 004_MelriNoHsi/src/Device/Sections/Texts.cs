@@ -60,7 +60,7 @@ namespace MelriNo.Hsi.Device.Sections {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Config xml file not found: {0}.
+        ///   Looks up a localized string similar to Configuration file {0} not found.
         /// </summary>
         internal static string ConfigXmlFileNotFound {
             get {
@@ -69,7 +69,7 @@ namespace MelriNo.Hsi.Device.Sections {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Config xml file not found 2: {0}.
+        ///   Looks up a localized string similar to Configuration file {0} not found.
         /// </summary>
         internal static string ConfigXmlFileNotFound2 {
             get {
@@ -105,7 +105,7 @@ namespace MelriNo.Hsi.Device.Sections {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Html error invalid crc.
+        ///   Looks up a localized string similar to Invalid CRC.
         /// </summary>
         internal static string HtmlErrorInvalidCrc {
             get {
@@ -114,7 +114,7 @@ namespace MelriNo.Hsi.Device.Sections {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Html error missing crc.
+        ///   Looks up a localized string similar to Missing CRC.
         /// </summary>
         internal static string HtmlErrorMissingCrc {
             get {
