@@ -119,6 +119,36 @@ namespace MelriNo.Tests.Hsi
             Assert.Equal("Ready", device.State.Text);
         }
 
+        [Fact]
+        public void MeasuredValuesAreReadForTheReportedChannels()
+        {
+            byte[] channel = BitConverter.GetBytes(-1000).Concat(BitConverter.GetBytes(1000)).Concat(new byte[4])
+                .Concat(Ascii("Pressure\0\0")).Concat(Ascii("bar\0\0\0\0\0")).Concat(new byte[] { 1, 2 }).ToArray();
+            var port = new DevicePortClass();
+            port.Answer = (a, n, d) =>
+            {
+                if (n == (byte)MessageNumberEnum.MeasuredValues)
+                    return BitConverter.GetBytes((short)123).Concat(BitConverter.GetBytes((short)-5)).Concat(BitConverter.GetBytes((short)456)).ToArray();
+                switch (BitConverter.ToUInt16(d, 0))
+                {
+                    case 0: return new byte[] { 2, 0, 0, 0 }.Concat(new byte[12]).ToArray();
+                    case 16: return new byte[] { 0, 0, 1, 0, 1, 0, 0, 0, 1, 0, 0, 0, 1, 0, 0, 0 };
+                    default: return channel.Skip(BitConverter.ToUInt16(d, 0) - 32).Take(16).ToArray();
+                }
+            };
+            var device = Connect(port);
+
+            Assert.True(new ReceiveInformationJobClass(device).Execute());
+            ResultClass result = new ReceiveMeasurementJobClass(device).Execute();
+
+            Assert.True(result, result.ErrorMessage);
+            Assert.False(device.MeasuredValues.HasSizeError);
+            Assert.Equal("Pressure", device.MeasuredValues.GetMetaData(0).Name);
+            Assert.Equal(12.3, device.MeasuredValues.GetValue(0), 6);
+            Assert.Equal(-0.5, device.MeasuredValues.GetMinimum(0), 6);
+            Assert.Equal("45.6", device.MeasuredValues.GetFormattedMaximum(0));
+        }
+
         [Theory]
         [InlineData("HMG4000 V01.02  ", true)]
         [InlineData("HMG4000 V1.2    ", false)]

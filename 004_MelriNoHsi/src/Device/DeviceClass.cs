@@ -479,7 +479,7 @@ namespace MelriNo.Hsi.Device
 
         private string Format(double value, int index)
         {
-            return value.ToString("F" + channels[index].Decimals);
+            return value.Format(channels[index].Decimals);
         }
 
         public bool HasMinimums()
