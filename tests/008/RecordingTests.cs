@@ -9,7 +9,11 @@ using MelriNo.Recording;
 using MelriNo.Recording.Export;
 using MelriNo.Recording.Export.Jobs;
 using MelriNo.Recording.Import;
+using MelriNo.Recording.Presentation.Pdf;
 using MelriNo.Recording.View;
+using PdfSharp.Pdf.Content;
+using PdfSharp.Pdf.Content.Objects;
+using PdfSharp.Pdf.IO;
 using Xunit;
 
 namespace MelriNo.Tests.Recording
@@ -271,6 +275,38 @@ namespace MelriNo.Tests.Recording
             Assert.Equal(1, recording.Remarks.Count);
             Assert.Equal(1, recording.Remarks[0].Channel);
             Assert.Equal(2, recording.ViewManager.SelectedView.YSeries().Count());
+        }
+
+        [Fact]
+        public void GraphicDrawsGraphAxesAndLegendOnAPdfCanvas()
+        {
+            string dir = NewDirectory();
+            RecordingClass recording = LoadExample(dir, 2, 200);
+            string path = Path.Combine(dir, "graphic.pdf");
+            StringWriter console = new StringWriter();
+            TextWriter oldConsole = Console.Out;
+            Console.SetOut(console);   // Paint reports its exceptions only on the console
+            try
+            {
+                using (ComponentPro.Pdf.PdfDocument document = new ComponentPro.Pdf.PdfDocument())
+                {
+                    ComponentPro.Pdf.PdfPage page = document.Pages.Add();
+                    System.Drawing.Font font = new System.Drawing.Font("Arial", 8f);
+                    MelriNo.Pdf.PdfCanvasClass graph = new MelriNo.Pdf.PdfCanvasClass(page.Graphics, font, new System.Drawing.Size(500, 300), 20, 20);
+                    MelriNo.Pdf.PdfCanvasClass legend = new MelriNo.Pdf.PdfCanvasClass(page.Graphics, font, new System.Drawing.Size(500, 100), 20, 340);
+                    new PdfGraphicClass(graph, legend, recording.ViewManager.SelectedView, null).DrawGraphic();
+                    document.Save(path);
+                }
+            }
+            finally
+            {
+                Console.SetOut(oldConsole);
+            }
+            Assert.Equal("", console.ToString());
+            List<COperator> operators = ContentReader.ReadContent(PdfReader.Open(path, PdfDocumentOpenMode.ReadOnly).Pages[0]).OfType<COperator>().ToList();
+            List<string> texts = operators.SelectMany(o => o.Operands.OfType<CString>()).Select(t => t.Value).ToList();
+            Assert.Contains(texts, t => t.Contains(recording.MetaData.GetChannel(1).Name));   // legend
+            Assert.True(operators.Count(o => o.Name == "l") > 2 * 199, "lines: " + operators.Count(o => o.Name == "l"));   // both curves
         }
     }
 }
