@@ -14,7 +14,13 @@ namespace MelriNo.Forms
     public enum ListVisibilityEnum {
       Auto,
       Never,
-      Always
+      Always,
+      // Other spellings used by the applications.
+      OnlyIfMoreThanOnePage = Auto,
+      Hidden = Never,
+      Hide = Never,
+      None = Never,
+      NotSelectable = Never
     }
 
     private Panel panel;
