@@ -24,6 +24,18 @@ namespace MelriNo.Forms
 		}
 	
 		/// <summary>
+		/// Shows a message box with an Ok button.
+		/// </summary>
+		/// <param name="messageIcon">Defines the icon to use next to the text.</param>
+		/// <param name="caption">Caption of the window.</param>
+		/// <param name="text">Text to display in the window.</param>
+		/// <returns>Returns the selected MessasgeResult after window closig.</returns>
+		public static MessageResultEnum ShowMessage(MessageIconEnum messageIcon, string caption, string text)
+		{
+			return ShowMessage(messageIcon, caption, text, MessageButtonsEnum.Ok);
+		}
+
+		/// <summary>
 		/// Shows a message box with all needed parameter.
 		/// </summary>
 		/// <param name="messageIcon">Defines the icon to use next to the text.</param>
