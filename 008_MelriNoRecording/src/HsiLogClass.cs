@@ -396,7 +396,7 @@ namespace MelriNo.Recording
             // Raw integer ranges are scaled by the channel's decimal count into physical values.
             RangeStruct measuringRange = new RangeStruct(info.LowerRange.ToDouble(info.Decimals), info.UpperRange.ToDouble(info.Decimals));
             writer.WriteRangeElement("MeasuringRange", measuringRange);
-            writer.WriteSByteElement("Decimals", (sbyte)info.Decimals);
+            writer.WriteInt32Element("Decimals", info.Decimals);
             writer.WriteStringElement("Unit", info.Unit, 13);
             // Every channel is written as Int32, whatever its size in the device, because all
             // values are held as int.

@@ -153,6 +153,45 @@ namespace MelriNo.Tests.Recording
             Assert.Equal(0.2, recording.Data.Time.GetValue(2), 6);
         }
 
+        [Fact]
+        public void HsiDeviceLogBecomesARecording()
+        {
+            MemoryStream header = new MemoryStream();
+            BinaryWriter writer = new BinaryWriter(header);
+            writer.Write(new byte[] { 1, 0, 0, 0 });   // channels, time stamps, states, min/max
+            writer.Write(3u);                          // records
+            writer.Write(0);                           // sample rate
+            writer.Write(0u);                          // state code
+            writer.Write(0u);                          // pre trigger
+            writer.Write(0);                           // lower range
+            writer.Write(1000);                        // upper range
+            writer.Write((short)0);
+            writer.Write((short)1000);
+            writer.Write(Encoding.ASCII.GetBytes("T1".PadRight(10, '\0') + "C".PadRight(8, '\0')));
+            writer.Write(new byte[] { 1, 2, 0 });      // decimals, data size, empty info string
+            MemoryStream data = new MemoryStream();
+            foreach (short value in new short[] { 10, 20, 30 })
+            {
+                data.Write(BitConverter.GetBytes(value), 0, 2);
+            }
+            header.Position = 0;
+            data.Position = 0;
+
+            HsiLogClass hsiLog = new HsiLogClass();
+            hsiLog.StartTime = new DateTime(2020, 1, 2);
+            hsiLog.SensorId = "S1";
+            Ok(hsiLog.ReadHeaderFromBuffer(new BufferReaderClass(header)));
+            Assert.Equal(6, hsiLog.RecordingDataSize);
+            Ok(hsiLog.ReadDataFromBuffer(new BufferReaderClass(data)));
+            MemoryStream stream = new MemoryStream();
+            Ok(hsiLog.SaveToBinaryStream(stream));
+            RecordingClass recording = new RecordingClass();
+            Ok(recording.ImportBinary(stream));
+            Assert.Equal("T1", recording.MetaData.GetChannel(0).Name);
+            Assert.Equal(1, recording.MetaData.GetChannel(0).Decimals);
+            Assert.Equal(3.0, recording.Data.GetChannel(0).Values.GetValue(2), 6);
+        }
+
         [Theory]
         [InlineData(';')]
         [InlineData(',')]
