@@ -174,13 +174,18 @@ namespace MelriNo.Recording.Forms
 
         /// <summary>
         /// Reads a lower/upper pair of a page; sets an error on the page when a field is no number
-        /// or the lower value is not below the upper one.
+        /// or the lower value is not below the upper one. Fields left as shown keep the current
+        /// range exactly (the shown text may be rounded).
         /// </summary>
-        private bool ReadRange(PageClass page, string lowerName, string upperName, out RangeStruct range)
+        private bool ReadRange(PageClass page, string lowerName, string upperName, RangeStruct current, out RangeStruct range)
         {
             double lower;
             double upper;
-            range = new RangeStruct();
+            range = current;
+            if (page.GetText(lowerName) == ToText(current.LowerValue) && page.GetText(upperName) == ToText(current.UpperValue))
+            {
+                return true;
+            }
             if (!double.TryParse(page.GetText(lowerName), NumberStyles.Float, CultureInfo.CurrentCulture, out lower))
             {
                 page.SetError(lowerName, "", Texts.RvdNumberError);
@@ -209,11 +214,11 @@ namespace MelriNo.Recording.Forms
             RangeStruct timeRange;
             RangeStruct[] channelRanges = new RangeStruct[channelPages.Count];
             timePage.ClearAllErrors();
-            bool valid = ReadRange(timePage, "TimeLowerTextBox", "TimeUpperTextBox", out timeRange);
+            bool valid = ReadRange(timePage, "TimeLowerTextBox", "TimeUpperTextBox", recordingView.Time.CurrentRange, out timeRange);
             for (int i = 0; i < channelPages.Count; i++)
             {
                 channelPages[i].ClearAllErrors();
-                valid &= ReadRange(channelPages[i], "LowerTextBox", "UpperTextBox", out channelRanges[i]);
+                valid &= ReadRange(channelPages[i], "LowerTextBox", "UpperTextBox", recordingView.GetChannel(i).CurrentRange, out channelRanges[i]);
             }
             if (!valid)
             {
