@@ -265,9 +265,9 @@ namespace MelriNo.Recording
          // The result starts as success and turns into an error only by setting ErrorMessage.
          ResultClass result = true;
 
-         // Only the first 40 characters are compared. All three accepted signatures have to match
-         // exactly, including trailing blanks. A header string shorter than 40 characters makes
-         // Substring throw.
+         // Only the first 40 characters are compared. Each accepted signature, trailing blanks
+         // included, has to start them; the two shorter ones are 31 and 39 characters long. A
+         // header string shorter than 40 characters makes Substring throw.
          header = header.Substring(0, 40);
 
          bool isValidFile = header.StartsWith(FileHeadHmgWinV1, StringComparison.Ordinal);
