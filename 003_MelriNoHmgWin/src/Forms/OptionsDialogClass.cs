@@ -57,7 +57,7 @@ namespace MelriNo.HmgWin.Forms
 
             page.InsertCaptionLabel("WorkingDirectoryLabel", Texts.OdWorkingDirectory);
             page.SetWidthGroup("CaptionLabels");
-            page.InsertTextBox("WorkingDirectoryTextBox", (string)options.WorkingDirectory ?? "", 40);
+            page.InsertTextBox("WorkingDirectoryTextBox", (string)options.WorkingDirectory, 40);
             page.Stretch();
             page.InsertButton("BrowseButton", Texts.OdBrowse);
             page.AddClickEvent(BrowseButtonClick);

@@ -7,11 +7,9 @@ namespace MelriNo.HmgWin.Connection.Forms
 
     using MelriNo.Forms;
     using MelriNo.Jobs;
-    using MelriNo.Io.ApplicationSettings;
-    using MelriNo.Io.FileFormats;
+    using static MelriNo.Io.ApplicationSettings;
     using MelriNo.Ports;
 
-    using Hsi.Pcl;
     using Hsi.Connection;
     using Hsi.Device;
     using Hsi.Device.Forms;

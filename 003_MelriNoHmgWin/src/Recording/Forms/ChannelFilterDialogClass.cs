@@ -102,7 +102,7 @@ namespace MelriNo.HmgWin.Recording.Forms
 
             page.InsertCaptionLabel("NameCaption", Texts.CfdName);
             page.SetWidthGroup("CaptionLabels");
-            MelriNo.Forms.ManagedTextBoxClass name = page.InsertTextBox("NameTextBox", "", 20);
+            System.Windows.Forms.TextBox name = page.InsertTextBox("NameTextBox", "", 20);
             name.MaxLength = 31;
             page.AddTextChangedEvent(this.NameTextBoxTextChanged);
             page.Stretch();

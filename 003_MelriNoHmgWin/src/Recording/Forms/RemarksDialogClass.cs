@@ -15,7 +15,7 @@ namespace MelriNo.HmgWin.Recording.Forms
     /// </summary>
     public class RemarksDialogClass : ManagedDialogClass
     {
-        private RemarksClass remarks;
+        private MelriNo.Recording.RemarksClass remarks;
         private RecordingViewClass recordingView;
         private GraphicClass graphic;
 
@@ -31,7 +31,7 @@ namespace MelriNo.HmgWin.Recording.Forms
             // Subscribed before any page is added, so the footer's Delete state follows page
             // selection from the first page shown on.
             BaseDialog.PageBox.PageSelected += new PageBoxEventHandler(PageBoxPageSelected);
-            BaseDialog.PageBox.ListVisibility = (PageBoxClass.ListVisibilityEnum)PageBoxClass.ListVisibilityEnum.OnlyIfMoreThanOnePage;
+            BaseDialog.PageBox.ListVisibility = (PageBoxClass.ListVisibilityEnum)PageBoxClass.ListVisibilityEnum.Auto;
             
             // An empty remark list still needs a page, otherwise the page box would have nothing
             // to show.
