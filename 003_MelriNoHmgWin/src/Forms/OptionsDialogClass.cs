@@ -53,16 +53,13 @@ namespace MelriNo.HmgWin.Forms
             // LanguageClass compares by language code, so the current language is found in the list.
             page.InsertComboListBox<LanguageClass>("LanguageComboListBox", languages.IndexOf(options.SelectedLanguage), 25, languages);
             page.Span(2);
-            page.NextRow();
 
             page.InsertCaptionLabel("WorkingDirectoryLabel", Texts.OdWorkingDirectory);
             page.SetWidthGroup("CaptionLabels");
             page.InsertTextBox("WorkingDirectoryTextBox", (string)options.WorkingDirectory, 40);
-            page.Stretch();
+            page.Anchor();
             page.InsertButton("BrowseButton", Texts.OdBrowse);
             page.AddClickEvent(BrowseButtonClick);
-
-            page.Stretch();
             return page;
         }
 

@@ -39,7 +39,6 @@ namespace MelriNo.Update.Forms
             {
                 page.InsertLabel("StateLabel", Texts.CfuNoUpdate);
             }
-            page.Span(2);
             page.Stretch();
             BaseDialog.PageBox.Add(page);
 
