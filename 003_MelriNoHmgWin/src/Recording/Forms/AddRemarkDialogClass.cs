@@ -208,7 +208,7 @@ namespace MelriNo.HmgWin.Recording.Forms
             this.remark.TimeOption = (TimeOptionEnum)timeIndex;
             // The entered time is mapped back to a record number, so the stored anchor is a sample
             // index, not a time.
-            this.remark.RecordNumber1 = this.recordingView.Time.GetIndex(timeSpan);
+            this.remark.RecordNumber1 = this.recordingView.Time.GetIndex(timeSpan, TimeViewClass.FitModeEnum.NearestValue);
             if (timeIndex == 1)
             {
                 if (this.recordingView.Time.Absolute)
@@ -221,7 +221,7 @@ namespace MelriNo.HmgWin.Recording.Forms
                     timeSpan = this.page.GetText("Time2TextBox").ParseTimeSpan();
                 }
 
-                this.remark.RecordNumber2 = this.recordingView.Time.GetIndex(timeSpan);
+                this.remark.RecordNumber2 = this.recordingView.Time.GetIndex(timeSpan, TimeViewClass.FitModeEnum.NearestValue);
             }
             else
             {

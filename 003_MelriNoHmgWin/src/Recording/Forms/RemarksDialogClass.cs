@@ -203,7 +203,7 @@ namespace MelriNo.HmgWin.Recording.Forms
             int totalChannels = recordingView.Recording.MetaData.Common.ChannelCount;
             for (int i = 0; i < totalChannels; i++)
             {
-                ChannelMetaDataClass channelMetaData = recordingView.Recording.MetaData.GetChannel(i);
+                MelriNo.Recording.Data.ChannelMetaDataClass channelMetaData = recordingView.Recording.MetaData.GetChannel(i);
                 items.Add(channelMetaData.Caption);
             }
             return items;
@@ -285,7 +285,7 @@ namespace MelriNo.HmgWin.Recording.Forms
             remark.TimeOption = (TimeOptionEnum)timeOption;
             // The entered time is stored as a record number, so it snaps to whatever record
             // GetIndex returns for that value.
-            remark.RecordNumber1 = recordingView.Time.GetIndex(val);
+            remark.RecordNumber1 = recordingView.Time.GetIndex(val, TimeViewClass.FitModeEnum.NearestValue);
 
             if (timeOption == (int)TimeOptionEnum.SpanText)
             {
@@ -298,7 +298,7 @@ namespace MelriNo.HmgWin.Recording.Forms
                 {
                     val = page.GetText("Time2TextBox").ParseTimeSpan();
                 }
-                remark.RecordNumber2 = recordingView.Time.GetIndex(val);
+                remark.RecordNumber2 = recordingView.Time.GetIndex(val, TimeViewClass.FitModeEnum.NearestValue);
             }
             else
             {
