@@ -58,7 +58,7 @@ namespace MelriNo.HmgWin.Forms
             page.SetWidthGroup("CaptionLabels");
             page.InsertTextBox("WorkingDirectoryTextBox", (string)options.WorkingDirectory, 40);
             page.Anchor();
-            page.InsertButton("BrowseButton", Texts.OdBrowse);
+            page.InsertButton("BrowseButton", Texts.OdBrowse, 10);
             page.AddClickEvent(BrowseButtonClick);
             return page;
         }
