@@ -20,6 +20,8 @@ namespace MelriNo.Tests.Hsi
         public bool Echo;
         public bool CorruptChecksum;
         public readonly List<byte[]> Requests = new List<byte[]>();
+        /// <summary>Bytes sent outside a frame (such as the 0xF0 sequence).</summary>
+        public readonly List<byte> Stray = new List<byte>();
 
         public static byte[] Frame(char address, byte number, byte[] data)
         {
@@ -38,7 +40,11 @@ namespace MelriNo.Tests.Hsi
 
         protected override void InternalTransmitData(byte[] data, int offset, int count)
         {
-            for (int i = 0; i < count; i++) request.Add(data[offset + i]);
+            for (int i = 0; i < count; i++)
+            {
+                if (request.Count == 0 && data[offset + i] != 0x02) Stray.Add(data[offset + i]);
+                else request.Add(data[offset + i]);
+            }
             if (request.Count < 2 || request.Count < request[1] + 4) return;
             byte[] frame = request.ToArray();
             request.Clear();

@@ -81,6 +81,7 @@ namespace MelriNo.Hsi.Device.TestBench
 {
     /// <summary>
     /// Value type of a test bench value or function; 0-13 index the tables of ValueTypeExtension.
+    /// None (no parameter, as the test bench dialog names it) is Void.
     /// </summary>
     public enum ValueTypeEnum
     {
@@ -98,6 +99,6 @@ namespace MelriNo.Hsi.Device.TestBench
         Bool = 11,
         Bool8 = 12,
         Void = 13,
-        None = 255,
+        None = Void,
     }
 }
