@@ -62,7 +62,9 @@ namespace MelriNo.HmgWin.CanTools
             idList.Clear();
             for (int i = 0; i < IdListLength; i++)
             {
+                reader.ReadStartElement("Entry");
                 idList.Add(IdListEntryClass.CreateIdListEntryFromXml(reader));
+                reader.ReadEndElement();
             }
             reader.ReadEndElement();
         }

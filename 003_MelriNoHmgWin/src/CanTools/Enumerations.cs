@@ -31,6 +31,10 @@ namespace MelriNo.HmgWin.CanTools
 		/// <summary>
 		/// Grouped log by message Id ascending.
 		/// </summary>
-		Grouped
+		Grouped,
+		/// <summary>
+		/// Log in time order (alias of Chronologic).
+		/// </summary>
+		Time = Chronologic
 	}
 }

@@ -61,8 +61,8 @@ namespace MelriNo.HmgWin.CanTools.Forms {
       // in CRLF.
       string dialogText = "";
       dialogText += ConvertToH1 (Texts.CtvfCanTraceGeneralRemarks);
-      dialogText += "  *" + Texts.CtvfCanTraceStartedOn + " " + Convert.ToString (canTrace.StartTime.ToDateTime ()) + ".\r\n";
-      dialogText += "  *" + Texts.CtvfCanTraceEndsOn + " " + Convert.ToString (canTrace.StopTime.ToDateTime ()) + ".\r\n";
+      dialogText += "  *" + string.Format (Texts.CtvfCanTraceStartedOn, canTrace.StartTime.ToDateTime ()) + ".\r\n";
+      dialogText += "  *" + string.Format (Texts.CtvfCanTraceEndsOn, canTrace.StopTime.ToDateTime (), canTrace.StopTime.ToDateTime () - canTrace.StartTime.ToDateTime ()) + ".\r\n";
       // A zero count adds no line at all; exactly 1 uses the singular text and anything above 1
       // the plural, so 1 gives "1 message received".
       if (canTrace.CanTimeList.ReceiveMessageCount != 0) {

@@ -450,6 +450,13 @@ namespace MelriNo.HmgWin.CanTools.Forms
 		}
 		//--------------------------------------------------------------------
 
+		private void exitToolStripMenuItem_Click( Object sender, EventArgs e )
+		{
+			// Closing the form runs FormClosing, which stores the settings.
+			this.Close();
+		}
+		//--------------------------------------------------------------------
+
 		private void CanTraceViewForm_FormClosing( Object sender, FormClosingEventArgs e )
 		{
 			// Persists the manager state and the export folder each time the form starts closing.
@@ -846,6 +853,7 @@ namespace MelriNo.HmgWin.CanTools.Forms
 			this.exitToolStripMenuItem.Name = "exitToolStripMenuItem";
 			this.exitToolStripMenuItem.Size = new System.Drawing.Size(180, 22);
 			this.exitToolStripMenuItem.Text = "exit";
+			this.exitToolStripMenuItem.Click += new System.EventHandler(this.exitToolStripMenuItem_Click);
 			// 
 			// settingsToolStripMenuItem
 			// 
