@@ -8,7 +8,6 @@ namespace MelriNo.HmgWin.CanTools
     using System.Text;
 
     using MelriNo.Document;
-    using MelriNo.Forms;
     using MelriNo.Graphic;
     using MelriNo.Io;
 

@@ -608,7 +608,7 @@ namespace MelriNo.HmgWin.CanTools.Forms
 			if ( this.currentCanTrace != null )
 			{
 				// Prompt the user for an output file
-				PathClass outputFile = StandardWindows.PromptForSave( this.lastExportFilePath, "trc", String.Format("{0}|*.trc", Texts.CtvfExportFilterPeakTrc) );
+				PathClass outputFile = StandardWindows.PromptForSave( this.lastExportFilePath, "trc", Texts.CtvfExportFilterPeakTrc );
 
 				// A null or empty path skips the export entirely.
 				if ( ! PathClass.IsNullOrEmpty( outputFile ) )
