@@ -7,7 +7,6 @@ namespace MelriNo.HmgWin.CanTools
     using System.Text;
 
     using MelriNo.Io;
-    using MelriNo.Io.FileFormats;
 
     #endregion 'using'
 

@@ -5,7 +5,6 @@ namespace MelriNo.HmgWin.CanTools
     using System;
     using System.Text;
 
-    using MelriNo.Io.FileFormats;
 
     #endregion 'using'
 

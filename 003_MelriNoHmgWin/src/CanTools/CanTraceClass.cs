@@ -91,6 +91,7 @@ namespace MelriNo.HmgWin.CanTools
         {
             CanTimeList = new CanTimeListClass();
             CanIdList = new CanIdListClass();
+            SortMode = SortModeEnum.Ascending;
         }
 
         #region IDocument

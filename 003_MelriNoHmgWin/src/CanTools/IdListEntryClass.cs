@@ -4,7 +4,6 @@ namespace MelriNo.HmgWin.CanTools
 
 
     using MelriNo.Io;
-    using MelriNo.Io.FileFormats;
 
     #endregion 'using'
 
