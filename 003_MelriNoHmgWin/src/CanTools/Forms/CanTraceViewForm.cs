@@ -17,12 +17,8 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 
-using MelriNo.Collections.Specialized;
 using MelriNo.Forms;
-using MelriNo.Forms.Task;
 using MelriNo.Io;
-using MelriNo.Math;
-using MelriNo.Drawing.Text;
 using MelriNo.Document;
 using MelriNo.Document.Forms;
 
@@ -352,8 +348,10 @@ namespace MelriNo.HmgWin.CanTools.Forms
 
 		private void TableViewForm_SizeChanged(Object sender, EventArgs e)
 		{
-			// Redraws the table for the new client size.
-			formsCanTrace.Refresh();
+			// Redraws the table for the new client size; autoscaling in InitializeComponent can
+			// resize the form before the table view exists.
+			if ( formsCanTrace != null )
+				formsCanTrace.Refresh();
 		}
 		//--------------------------------------------------------------------
 
