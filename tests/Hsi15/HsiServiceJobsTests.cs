@@ -224,5 +224,36 @@ namespace MelriNo.Tests.Hsi
             Assert.Equal("T1", recording.MetaData.GetChannel(0).Name);
             Assert.Equal(3.0, recording.Data.GetChannel(0).Values.GetValue(2), 6);
         }
+
+        [Fact]
+        public void ProductionFacadeIdentifiesSetsTestStateAndTunnelsI2c()
+        {
+            bool testState = false;
+            var port = new DevicePortClass();
+            port.Answer = (a, n, d) =>
+            {
+                Assert.Equal('b', a);
+                switch ((MessageNumberEnum)n)
+                {
+                    case MessageNumberEnum.DeviceId: return Ascii(d[0] == 0x69 ? "HSI-INT V02.03  " : "HSI     V01.02  ");
+                    case MessageNumberEnum.TestState:
+                        if (d.Length > 0) testState = d[0] != 0;
+                        return new[] { (byte)(testState ? 1 : 0) };
+                    case MessageNumberEnum.I2cTunnel: return new byte[] { 0, (byte)(d[4] + 1), (byte)(d[5] + 1) };
+                }
+                return null;
+            };
+            port.Open(new MelriNo.Ports.PortSettingsClass());
+            var dut = new MelriNo.Hsi.Production.DeviceUnderTestClass(new BpConnectionClass(port) { DefaultResponseTimeout = TimeSpan.FromMilliseconds(200) });
+            dut.SetDeviceAddress('b');
+
+            dut.Id.Receive();
+            dut.TestState.Transmit(true);
+            IList<byte> received = dut.I2cTunnel.Transfer(0x50, new byte[] { 1, 2 }, 2, 0);
+
+            Assert.Equal("HSI-INT V02.03", dut.Id.Text);
+            Assert.True(dut.TestState.Receive());
+            Assert.Equal(new byte[] { 2, 3 }, received);
+        }
     }
 }
