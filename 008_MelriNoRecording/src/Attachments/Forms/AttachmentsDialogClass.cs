@@ -34,13 +34,15 @@ namespace MelriNo.Recording.Attachments.Forms
             page.InsertListBox<string>("AttachmentsListBox", 40, 10, recording.Attachments.Names, false);
             page.BeginSubpanel("ButtonPanel", 1, 1);
             page.InsertButton("AddButton", Texts.AdAdd, 14);
+            page.AddClickEvent(PageClick);
             page.NextRow();
             page.InsertButton("RemoveButton", Texts.AdRemove, 14);
+            page.AddClickEvent(PageClick);
             page.NextRow();
             page.InsertButton("SaveButton", Texts.AdSave, 14);
+            page.AddClickEvent(PageClick);
             page.EndSubPanel();
 
-            page.AddClickEvent(PageClick);
             page.Stretch();
             return page;
         }

@@ -19,7 +19,7 @@ namespace MelriNo.Recording.Export.Forms
         private PageClass page;
 
         public ExportDialogClass(DocumentManagerClass documentManager, ExportSettingsClass exportSettings)
-            : base("ExportDialog", false)
+            : base("", false)
         {
             this.documentManager = documentManager;
             this.exportSettings = exportSettings;
@@ -47,7 +47,7 @@ namespace MelriNo.Recording.Export.Forms
             page.SetWidthGroup("CaptionLabels");
             page.InsertTextBox("SourceFolderTextBox", PathClass.IsNullOrEmpty(exportSettings.ExportFolder) ? "" : (string)exportSettings.ExportFolder, 30);
             page.InsertButton("SourceFolderButton", "...", 4);
-            page.NextRow();
+            page.AddClickEvent(PageClick);
 
             page.InsertCaptionLabel("FormatLabel", Texts.EdFormat);
             page.SetWidthGroup("CaptionLabels");
@@ -85,7 +85,7 @@ namespace MelriNo.Recording.Export.Forms
                 new List<string> { Texts.EdTimeSeconds, Texts.EdTimeText, Texts.EdTimeWindows });
             page.NextRow();
 
-            page.Skip(1);
+            page.InsertLabel("WithDateSpaceLabel", "");
             page.InsertCheckBox("WithDateCheckBox", Texts.EdWithDate, exportSettings.WithDate);
             page.NextRow();
 
@@ -99,7 +99,7 @@ namespace MelriNo.Recording.Export.Forms
             page.SetWidthGroup("CaptionLabels");
             page.InsertTextBox("TargetFolderTextBox", (string)exportSettings.Path.Directory, 30);
             page.InsertButton("TargetFolderButton", "...", 4);
-            page.NextRow();
+            page.AddClickEvent(PageClick);
 
             page.InsertCaptionLabel("FileNameLabel", Texts.EdFileName);
             page.SetWidthGroup("CaptionLabels");
@@ -107,10 +107,9 @@ namespace MelriNo.Recording.Export.Forms
                 new List<string> { Texts.EdFileNameFromRecording, Texts.EdFileNameOwn });
             page.NextRow();
 
-            page.Skip(1);
+            page.InsertLabel("FileNameSpaceLabel", "");
             page.InsertTextBox("FileNameTextBox", "", 30);
 
-            page.AddClickEvent(PageClick);
             page.Stretch();
             return page;
         }

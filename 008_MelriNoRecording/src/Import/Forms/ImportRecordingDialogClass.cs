@@ -33,7 +33,7 @@ namespace MelriNo.Recording.Import.Forms
             BaseDialog.PageBox.Add(page);
             ShowParseResult();
 
-            BaseDialog.Footer.InsertApplicationSpecificButton(Texts.IrdApply, FooterButtonEnum.Apply);
+            BaseDialog.Footer.InsertStandardButton(FooterButtonEnum.Apply);
             BaseDialog.Footer.InsertMessageButtons(MessageButtonsEnum.OkCancel);
             BaseDialog.Footer.ButtonClick += new FooterEventHandler(FooterButtonClick);
         }
@@ -52,26 +52,22 @@ namespace MelriNo.Recording.Import.Forms
             int delimiterIndex = System.Array.IndexOf(delimiters, import.Delimiter);
             page.InsertComboListBox<string>("DelimiterComboBox", delimiterIndex, 20,
                 new List<string> { Texts.IrdSemicolon, Texts.IrdComma, Texts.IrdTab, "|", "#", Texts.IrdSpace });
-            page.NextRow();
 
             page.InsertCaptionLabel("TimeColumnLabel", Texts.IrdTimeColumn);
             page.SetWidthGroup("CaptionLabels");
             page.InsertComboListBox<string>("TimeColumnComboBox", (int)import.TimeColumn, 20,
                 new List<string> { Texts.IrdTimeNone, Texts.IrdTimeStamps, Texts.IrdTimeSeconds, Texts.IrdTimeInterval });
-            page.NextRow();
 
             page.InsertCaptionLabel("IntervalLabel", Texts.IrdInterval);
             page.SetWidthGroup("CaptionLabels");
             page.InsertTextBox("IntervalTextBox", "1", 20);
-            page.NextRow();
 
             page.InsertCaptionLabel("InfoLabel", Texts.IrdDetected);
             page.SetWidthGroup("CaptionLabels");
             page.InsertReadOnlyTextBox("InfoTextBox", "", 40);
-            page.NextRow();
 
-            page.Span(2);
             page.InsertReadOnlyMultilineTextBox("PreviewTextBox", "", 70, 15);
+            page.Span(2);
 
             page.Stretch();
             return page;

@@ -49,15 +49,6 @@ namespace MelriNo.Recording.Import.Forms {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Apply.
-        /// </summary>
-        internal static string IrdApply {
-            get {
-                return ResourceManager.GetString("IrdApply", resourceCulture);
-            }
-        }
-
-        /// <summary>
         ///   Looks up a localized string similar to Delimiter.
         /// </summary>
         internal static string IrdDelimiter {

@@ -67,31 +67,27 @@ namespace MelriNo.Recording.Pdf.Forms
             page.InsertComboListBox<string>("SizeComboBox", (int)pageSettings.Size, 14, Enum.GetNames(typeof(SizeEnum)));
             page.InsertCaptionLabel("OrientationLabel", Texts.CpdOrientation);
             page.InsertComboListBox<string>("OrientationComboBox", (int)orientation, 14, new List<string> { Texts.CpdPortrait, Texts.CpdLandscape });
-            page.NextRow();
 
             page.InsertCaptionLabel("MarginUnitLabel", Texts.CpdMarginUnit);
             page.SetWidthGroup("CaptionLabels");
             page.InsertComboListBox<string>("MarginUnitComboBox", (int)pageSettings.MarginUnit, 14, new List<string> { "mm", "inch" });
             page.NextRow();
-            InsertMargin("Left", Texts.CpdMarginLeft, pageSettings.MarginLeft);
-            InsertMargin("Right", Texts.CpdMarginRight, pageSettings.MarginRight);
-            page.NextRow();
-            InsertMargin("Top", Texts.CpdMarginTop, pageSettings.MarginTop);
-            InsertMargin("Bottom", Texts.CpdMarginBottom, pageSettings.MarginBottom);
-            page.NextRow();
+            InsertMargin(page, "Left", Texts.CpdMarginLeft, pageSettings.MarginLeft);
+            InsertMargin(page, "Right", Texts.CpdMarginRight, pageSettings.MarginRight);
+            InsertMargin(page, "Top", Texts.CpdMarginTop, pageSettings.MarginTop);
+            InsertMargin(page, "Bottom", Texts.CpdMarginBottom, pageSettings.MarginBottom);
 
-            InsertHeaderFooter("Header", Texts.CpdHeader, headerFooterSettings.Header);
-            InsertHeaderFooter("Footer", Texts.CpdFooter, headerFooterSettings.Footer);
+            InsertHeaderFooter(page, "Header", Texts.CpdHeader, headerFooterSettings.Header);
+            InsertHeaderFooter(page, "Footer", Texts.CpdFooter, headerFooterSettings.Footer);
 
             page.InsertCaptionLabel("PartsLabel", Texts.CpdParts);
             page.SetWidthGroup("CaptionLabels");
             string[] partTexts = new string[] { PdfTexts.PdfSummary, PdfTexts.PdfInfo, PdfTexts.PdfComment, PdfTexts.PdfOverviewGraphic, PdfTexts.PdfTable, PdfTexts.PdfFavorites, PdfTexts.PdfRemarks };
             for (int i = 0; i < partTexts.Length; i++)
             {
-                if (i == 3)
+                if (i % 3 == 0 && i > 0)
                 {
-                    page.NextRow();
-                    page.Skip(1);
+                    page.InsertLabel("Parts" + i + "SpaceLabel", "");
                 }
                 page.InsertCheckBox("Part" + i + "CheckBox", partTexts[i], (parts & (RecordingPdfPartEnum)(1 << i)) != 0);
             }
@@ -99,22 +95,22 @@ namespace MelriNo.Recording.Pdf.Forms
 
             page.InsertCaptionLabel("FileLabel", Texts.CpdFile);
             page.SetWidthGroup("CaptionLabels");
-            page.Span(2);
             page.InsertTextBox("FileTextBox", (string)recording.FilePath.ReplaceExtension("pdf"), 40);
+            page.Span(2);
             page.InsertButton("FileButton", "...", 4);
-
             page.AddClickEvent(PageClick);
+
             page.Stretch();
             return page;
         }
 
-        private void InsertMargin(string side, string caption, float value)
+        private void InsertMargin(PageClass page, string side, string caption, float value)
         {
             page.InsertCaptionLabel("Margin" + side + "Label", caption);
             page.InsertTextBox("Margin" + side + "TextBox", value.ToString(), 14);
         }
 
-        private void InsertHeaderFooter(string name, string caption, HeaderFooterPartSettingsClass settings)
+        private void InsertHeaderFooter(PageClass page, string name, string caption, HeaderFooterPartSettingsClass settings)
         {
             List<string> partTypes = new List<string> { Texts.CpdPartNone, Texts.CpdPartUserGraphic, Texts.CpdPartUserText, Texts.CpdPartPageCaption,
                 Texts.CpdPartFileName, Texts.CpdPartStartTime, Texts.CpdPartCurrentDateTime, Texts.CpdPartPageNumber, Texts.CpdPartFirstCommentLine };
@@ -125,12 +121,10 @@ namespace MelriNo.Recording.Pdf.Forms
             {
                 page.InsertComboListBox<string>(name + sideNames[i] + "ComboBox", (int)sides[i].PartType, 14, partTypes);
             }
-            page.NextRow();
             page.InsertCaptionLabel(name + "TextLabel", Texts.CpdUserText);
             page.SetWidthGroup("CaptionLabels");
-            page.Span(3);
             page.InsertTextBox(name + "TextBox", settings.Left.UserText ?? "", 40);
-            page.NextRow();
+            page.Span(3);
         }
 
         private void PageClick(PageClass sender, PageEventArgs e)

@@ -53,19 +53,18 @@ namespace MelriNo.Recording.Reference.Forms
             page.InsertCaptionLabel("OpenLabel", Texts.RrdOpenRecordings);
             page.SetWidthGroup("CaptionLabels");
             page.InsertComboListBox<string>("OpenComboBox", -1, 40, openRecordings.Select(p => p.FileName).ToList());
+            page.AddIndexChangedEvent(PageIndexChanged);
             page.NextRow();
 
             page.InsertCaptionLabel("FileLabel", Texts.RrdFile);
             page.SetWidthGroup("CaptionLabels");
             page.InsertTextBox("FileTextBox", PathClass.IsNullOrEmpty(reference) ? "" : (string)reference, 40);
             page.InsertButton("FileButton", "...", 4);
-            page.NextRow();
+            page.AddClickEvent(PageClick);
 
-            page.Skip(1);
+            page.InsertLabel("AutomaticSpaceLabel", "");
             page.InsertCheckBox("AutomaticCheckBox", Texts.RrdAutomatic, manager.Settings.ApplyReferenceRecordingAutomatic);
 
-            page.AddIndexChangedEvent(PageIndexChanged);
-            page.AddClickEvent(PageClick);
             page.Stretch();
             return page;
         }

@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using MelriNo;
+using MelriNo.Document;
+using MelriNo.Document.Forms;
+using MelriNo.Io;
+using MelriNo.Recording;
+using MelriNo.Recording.Attachments.Forms;
+using MelriNo.Recording.Export;
+using MelriNo.Recording.Export.Forms;
+using MelriNo.Recording.Export.Jobs;
+using MelriNo.Recording.Import;
+using MelriNo.Recording.Import.Forms;
+using MelriNo.Recording.Pdf.Forms;
+using MelriNo.Recording.Reference;
+using MelriNo.Recording.Reference.Forms;
+using PdfSharp.Pdf.Content;
+using PdfSharp.Pdf.Content.Objects;
+using PdfSharp.Pdf.IO;
+using Xunit;
+
+namespace MelriNo.Tests.Forms9
+{
+    /// <summary>
+    /// Export, import, attachments, reference recording and PDF through the dialogs MainForm opens.
+    /// </summary>
+    public class RecordingDialogTests : ApplicationSettings
+    {
+        private readonly string dir;
+
+        public RecordingDialogTests()
+        {
+            ini = new IniClass();   // an empty settings file
+            dir = Path.Combine(Path.GetTempPath(), "forms9_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+        }
+
+        private RecordingClass Load(string name, int channelCount, int recordCount)
+        {
+            PathClass path = Path.Combine(dir, name);
+            RecordingExample.CreateBinaryFile(path, channelCount, recordCount, false, false);
+            RecordingClass recording = new RecordingClass();
+            recording.FilePath = path;
+            Assert.True(recording.LoadFromFile());
+            return recording;
+        }
+
+        private static FormsDocumentManagerClass Manager(params RecordingClass[] recordings)
+        {
+            FormsDocumentManagerClass manager = new FormsDocumentManagerClass((p, m) => new RecordingClass(), true);
+            foreach (RecordingClass recording in recordings)
+            {
+                manager.AddDocument(recording);
+            }
+            return manager;
+        }
+
+        [Fact]
+        public void ExportDialogExportsTwoChannelsToCsvAndTdms()
+        {
+            RecordingClass recording = Load("example.herf4", 2, 10);
+            ExportSettingsClass settings = new ExportSettingsClass();
+            settings.ReadFromApplicationSettings("ExportSettings", "");
+            settings.Path = Path.Combine(dir, "x");
+            settings.DataFormat = DataFormatEnum.CSV;
+            ExportDialogClass dialog = new ExportDialogClass(Manager(recording), settings);
+            dialog.ApplySettings();
+            Assert.True(new ExportJobClass(settings).Execute());
+            string[] lines = File.ReadAllLines(Path.Combine(dir, "example.csv"));
+            Assert.Equal(11, lines.Length);
+            Assert.Equal(3, lines[5].Split(',').Length);
+
+            settings.DataFormat = DataFormatEnum.TDMS;
+            dialog = new ExportDialogClass(Manager(recording), settings);
+            dialog.ApplySettings();
+            Assert.True(new ExportJobClass(settings).Execute());
+            Assert.Equal("TDSm", new string(File.ReadAllBytes(Path.Combine(dir, "example.tdms")).Take(4).Select(b => (char)b).ToArray()));
+        }
+
+        [Fact]
+        public void ImportDialogBuildsTheRecordingOfASemicolonCsvWithHeadline()
+        {
+            PathClass path = Path.Combine(dir, "import.csv");
+            File.WriteAllText(path, "Time;Pressure;Temp\r\n0;1.5;20\r\n0.5;1.6;21\r\n1;1.7;22\r\n");
+            ImportRecordingClass import = new ImportRecordingClass();
+            Assert.True(import.LoadFromFile(path));
+            ImportRecordingDialogClass dialog = new ImportRecordingDialogClass(null, import);
+            Assert.True(dialog.CreateRecording());
+            Assert.Equal(2, dialog.Recording.MetaData.Common.ChannelCount);
+            Assert.Equal("Pressure", dialog.Recording.MetaData.GetChannel(0).Name);
+            Assert.Equal(22, dialog.Recording.Data.GetChannel(1).Values.GetValue(2), 6);
+        }
+
+        [Fact]
+        public void AttachmentIsSavedWithTheRecordingAndSavedOutAgain()
+        {
+            RecordingClass recording = Load("example.herf4", 1, 10);
+            PathClass note = Path.Combine(dir, "note.txt");
+            File.WriteAllText(note, "hello");   // not a whole number of 32-bit words
+            Assert.True(new AttachmentsDialogClass(null, recording).AddAttachment(note));
+            Assert.True(recording.SaveToFile());
+
+            RecordingClass loaded = new RecordingClass();
+            loaded.FilePath = recording.FilePath;
+            Assert.True(loaded.LoadFromFile());
+            Assert.Equal(new[] { "note.txt" }, loaded.Attachments.Names);
+            PathClass copy = Path.Combine(dir, "copy.txt");
+            Assert.True(loaded.Attachments.SaveToFile(0, copy));
+            Assert.Equal("hello", File.ReadAllText(copy));
+        }
+
+        [Fact]
+        public void ReferenceRecordingIsLaidOverTheCurrentRecordingAndKeptInTheSettings()
+        {
+            RecordingClass reference = Load("reference.herf4", 1, 10);
+            RecordingClass current = Load("current.herf4", 2, 10);
+            ReferenceRecordingSettingsClass settings = new ReferenceRecordingSettingsClass();
+            settings.ReadFromApplicationSettings("ReferenceRecordingSettings", "");
+            ReferenceRecordingManagerClass manager = new ReferenceRecordingManagerClass(settings);
+            Assert.True(new ReferenceRecordingSettingsDialog(null, manager, Manager(reference, current), null).Apply());
+
+            Assert.Equal(3, current.MetaData.Common.ChannelCount);
+            Assert.Equal(reference.Data.GetChannel(0).Values.GetValue(7), current.Data.GetChannel(2).Values.GetValue(7), 6);
+            settings.WriteToApplicationSettings("ReferenceRecordingSettings", "");
+            ReferenceRecordingSettingsClass read = new ReferenceRecordingSettingsClass();
+            read.ReadFromApplicationSettings("ReferenceRecordingSettings", "");
+            Assert.Equal(reference.FilePath, read.ReferenceRecordingPath);
+        }
+
+        [Fact]
+        public void PdfDialogWritesInformationAndGraphPagesWithHeader()
+        {
+            RecordingClass recording = Load("example.herf4", 2, 200);
+            Assert.True(new CreatePdfDialogClass(null, recording, null).CreatePdf());
+
+            PdfSharp.Pdf.PdfDocument document = PdfReader.Open(Path.Combine(dir, "example.pdf"), PdfDocumentOpenMode.ReadOnly);
+            Assert.Equal(2, document.PageCount);   // recording information, graph
+            List<string> texts = document.Pages.Cast<PdfSharp.Pdf.PdfPage>().SelectMany(p => ContentReader.ReadContent(p).OfType<COperator>())
+                .SelectMany(o => o.Operands.OfType<CString>()).Select(s => s.Value).ToList();
+            Assert.Contains("example.herf4", texts);   // header
+            Assert.True(texts.Count(t => t.Contains(recording.MetaData.GetChannel(1).Name)) >= 2, string.Join("|", texts));   // information and legend
+        }
+
+        [Fact]
+        public void DialogsOpenAsMainFormCreatesThem()
+        {
+            RecordingClass recording = Load("example.herf4", 2, 10);
+            FormsDocumentManagerClass manager = Manager(recording);
+            ImportRecordingClass import = new ImportRecordingClass();
+            PathClass path = Path.Combine(dir, "import.csv");
+            File.WriteAllText(path, "1;2\r\n2;3\r\n");
+            import.LoadFromFile(path);
+            ExportSettingsClass exportSettings = new ExportSettingsClass();
+            exportSettings.ReadFromApplicationSettings("ExportSettings", "");
+            ReferenceRecordingSettingsClass referenceSettings = new ReferenceRecordingSettingsClass();
+            referenceSettings.ReadFromApplicationSettings("ReferenceRecordingSettings", "");
+            foreach (MelriNo.Forms.ManagedDialogClass dialog in new MelriNo.Forms.ManagedDialogClass[] {
+                new ExportDialogClass(manager, exportSettings),
+                new ImportRecordingDialogClass("ImportRecordingDialog", import),
+                new AttachmentsDialogClass("AttachmentsDialog", recording),
+                new ReferenceRecordingSettingsDialog("ReferenceRecordingDialog", new ReferenceRecordingManagerClass(referenceSettings), manager, null),
+                new CreatePdfDialogClass("CreatePdfDialog", recording, null) })
+            {
+                dialog.Show();
+                System.Windows.Forms.Application.DoEvents();
+                dialog.Close();
+            }
+        }
+    }
+}
