@@ -70,7 +70,7 @@ namespace MelriNo.Tests.Forms9
             Assert.True(new ExportJobClass(settings).Execute());
             string[] lines = File.ReadAllLines(Path.Combine(dir, "example.csv"));
             Assert.Equal(11, lines.Length);
-            Assert.Equal(3, lines[5].Split(',').Length);
+            Assert.Equal(3, lines[5].Split(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator[0]).Length);   // CSV: the list separator
 
             settings.DataFormat = DataFormatEnum.TDMS;
             dialog = new ExportDialogClass(Manager(recording), settings);
