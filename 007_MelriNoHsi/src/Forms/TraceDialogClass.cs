@@ -53,7 +53,7 @@ namespace MelriNo.Hsi.Forms
             BaseDialog.Form.Text = "Trace";
 
             page = new PageClass("TraceDialog", "", 2);
-                logLb = page.InsertListBox<TraceItem>("TraceListBox", 65, 30);
+                logLb = page.InsertListBox<TraceItem>("TraceListBox", 65, 30, null, false);
                 logLb.Font = new System.Drawing.Font("Courier New", 8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
                 logLb.SelectionMode = System.Windows.Forms.SelectionMode.One;
                     page.AddSelectionChangedEvent(new PageEventHandler(DrawDecodeListBox));
@@ -63,13 +63,13 @@ namespace MelriNo.Hsi.Forms
 
                 page.BeginSubpanel("test", 1, 1);
                 ListBoxClass decodeLb;
-                    decodeLb = page.InsertListBox<string>("DecodeListBox", 30, 20);
+                    decodeLb = page.InsertListBox<string>("DecodeListBox", 30, 20, null, false);
                     decodeLb.Font = new System.Drawing.Font("Courier New", 8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
                     page.Fit();
                     page.AnchorVertical();
                         page.AddSelectionChangedEvent(new PageEventHandler(DrawDetailListBox));
                     ListBoxClass detailLb;
-                    detailLb = page.InsertListBox<string>("DetailListBox", 30, 10);
+                    detailLb = page.InsertListBox<string>("DetailListBox", 30, 10, null, false);
                     detailLb.Font = new System.Drawing.Font("Courier New", 8F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
                     page.Fit();
                 page.EndSubPanel();

@@ -56,7 +56,7 @@ namespace MelriNo.Hsi.Device.Forms
                 if (dateTimeParseResult)
                 {
                     page.ClearAllErrors();
-                    Schedule(new TransferDateTimeJobClass(device, DateTimeToSet), new ProgressSequenceEnum());
+                    Schedule(new TransferDateTimeJobClass(device, DateTimeToSet.ToDateTime()), new ProgressSequenceEnum());
                 }
                 else
                 {
@@ -65,7 +65,7 @@ namespace MelriNo.Hsi.Device.Forms
             }
             else if (e.Button == FooterButtonEnum.Reset)
             {
-                Schedule(new TransferDateTimeJobClass(device, 0), new ProgressSequenceEnum());
+                Schedule(new TransferDateTimeJobClass(device, 0u.ToDateTime()), new ProgressSequenceEnum());
             }
 
 

@@ -8,6 +8,7 @@ using MelriNo.Hsi.Jobs;
 using MelriNo.Jobs;
 
 using FirmwareUpdateClass = MelriNo.Firmware.FirmwareUpdateClass;
+using JobClass = MelriNo.Hsi.Jobs.JobClass;
 
 
 namespace MelriNo.Hsi.Device.Firmware.Forms

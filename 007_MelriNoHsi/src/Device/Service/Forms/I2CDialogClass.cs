@@ -42,7 +42,7 @@ namespace MelriNo.Hsi.Device.Service.Forms
             page.InsertDivider("", 20);
             page.Stretch();
             page.InsertCaptionLabel("", Texts.State);
-            page.InsertLed("StateLed");
+            page.InsertLed("StateLed", false, LedColorEnum.Green);
             page.InsertCaptionLabel("", Texts.ReceivedData);
             page.InsertTextBox("ReceivedDataTextBox", "", 20);
             BaseDialog.PageBox.Add(page);
@@ -249,7 +249,7 @@ namespace MelriNo.Hsi.Device.Service.Forms
                     }
 
                     page.SetText("ReceivedDataTextBox", receiveData.TrimEnd());
-                    page.SetLedColor("StateLed");
+                    page.SetLedColor("StateLed", LedColorEnum.Green);
                 }
                 else
                 {
@@ -257,7 +257,7 @@ namespace MelriNo.Hsi.Device.Service.Forms
                     page.SetLedColor("StateLed", LedColorEnum.Red);
                 }
 
-                page.SetLedState("StateLed");
+                page.SetLedState("StateLed", true);
             }
         }
 
@@ -267,7 +267,7 @@ namespace MelriNo.Hsi.Device.Service.Forms
             if (CurrentJob is TransferI2cTunnelJobClass)
             {
                 page.SetLedColor("StateLed", LedColorEnum.Red);
-                page.SetLedState("StateLed");
+                page.SetLedState("StateLed", true);
             }
         }
 

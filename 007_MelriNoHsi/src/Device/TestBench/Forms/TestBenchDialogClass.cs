@@ -319,10 +319,10 @@ namespace MelriNo.Hsi.Device.TestBench.Forms
                 int value;
                 if (!page.GetText(channelOutputs[selectedButton].Id).TryParseInt32(out value))
                 {
-                    value = ((InputValueClass)channelOutputs[selectedButton]).GetValue().ToInt32();
+                    value = ((InputValueClass)channelOutputs[selectedButton]).GetValue().ToInt32(0, false);
                 }
-                int min = ((InputValueClass)channelOutputs[selectedButton]).Range.LowerValue.ToInt32();
-                int max = ((InputValueClass)channelOutputs[selectedButton]).Range.UpperValue.ToInt32();
+                int min = ((InputValueClass)channelOutputs[selectedButton]).Range.LowerValue.ToInt32(0, false);
+                int max = ((InputValueClass)channelOutputs[selectedButton]).Range.UpperValue.ToInt32(0, false);
                 UpDownDialogClass dlg = new UpDownDialogClass(Name + ".UpDownDialog" + selectedButton, channelOutputs[selectedButton].Caption, value, min, max);
                 dlg.upDownValueChange += UpDownValueChangeEvent;
                 dlg.Show();

@@ -1,0 +1,5 @@
+// Namespaces the dialogs import that hold no type of their own in this part.
+namespace MelriNo.Serial { }
+namespace MelriNo.Tunnel { }
+namespace MelriNo.Device { }
+namespace MelriNo.Collections { }
