@@ -3,3 +3,5 @@ namespace MelriNo.Serial { }
 namespace MelriNo.Tunnel { }
 namespace MelriNo.Device { }
 namespace MelriNo.Collections { }
+namespace MelriNo.Forms.Services { }
+namespace MelriNo.Recording.Forms { }

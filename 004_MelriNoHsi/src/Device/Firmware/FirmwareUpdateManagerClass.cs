@@ -161,7 +161,11 @@ namespace MelriNo.Hsi.Device.Firmware
         public enum DirectionEnum
         {
             Download,
-            Upload
+            Upload,
+
+            // The device's view used by the firmware update dialog: it receives a download and transmits an upload.
+            Receive = Download,
+            Transmit = Upload
         }
     }
 }

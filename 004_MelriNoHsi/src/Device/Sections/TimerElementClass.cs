@@ -6,5 +6,9 @@ namespace MelriNo.Hsi.Device.Sections
     /// </summary>
     public sealed class TimerElementClass : NoDataElementClass
     {
+        /// <summary>
+        /// Refresh interval of the section which holds the timer, in milliseconds.
+        /// </summary>
+        public int Milliseconds { get; set; } = 1000;
     }
 }
