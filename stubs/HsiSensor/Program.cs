@@ -54,9 +54,12 @@ namespace Stubs.HsiSensor
                 Console.WriteLine(gcc.ExitCode == 0
                     ? "Start the demo with: LD_PRELOAD=" + shim + " mono HsiDemo.exe"
                     : "gcc could not build " + shim + "; Mono will not open the port without it.");
-                using (var stream = new FileStream(devicePort, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1))
+                // Separate streams for reading and writing: Mono's FileStream sends bytes it has read
+                // back out with the next short write when one stream does both.
+                using (var input = new FileStream(devicePort, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
+                using (var output = new FileStream(devicePort, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
                 {
-                    new SensorClass(stream, Console.Out).Run();
+                    new SensorClass(input, output, Console.Out).Run();
                 }
                 return 0;
             }

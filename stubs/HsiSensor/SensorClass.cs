@@ -48,7 +48,8 @@ namespace Stubs.HsiSensor
             new object[] { "Counter", "", (byte)0, (byte)4 },
         };
 
-        private readonly Stream stream;
+        private readonly Stream input;
+        private readonly Stream output;
         private readonly TextWriter log;
         private readonly Dictionary<byte, byte[]> sectionData = new Dictionary<byte, byte[]>();
         private readonly DateTime start = DateTime.Now;
@@ -58,9 +59,10 @@ namespace Stubs.HsiSensor
         private int counter;
         private bool testState;
 
-        public SensorClass(Stream stream, TextWriter log)
+        public SensorClass(Stream input, Stream output, TextWriter log)
         {
-            this.stream = stream;
+            this.input = input;
+            this.output = output;
             this.log = log;
             foreach (KeyValuePair<byte, ushort[][]> section in sections)
             {
@@ -98,13 +100,13 @@ namespace Stubs.HsiSensor
         }
 
         /// <summary>
-        /// Reads frames until the stream ends and answers each one.
+        /// Reads frames until the input ends and answers each one.
         /// </summary>
         public void Run()
         {
             while (true)
             {
-                int b = stream.ReadByte();
+                int b = input.ReadByte();
                 if (b < 0)
                 {
                     return;
@@ -113,7 +115,7 @@ namespace Stubs.HsiSensor
                 {
                     continue; // wake-up sequences (0x1B, 0xF0) and noise
                 }
-                int length = stream.ReadByte();
+                int length = input.ReadByte();
                 if (length < 2)
                 {
                     continue;
@@ -122,7 +124,7 @@ namespace Stubs.HsiSensor
                 int read = 0;
                 while (read < rest.Length)
                 {
-                    int n = stream.Read(rest, read, rest.Length - read);
+                    int n = input.Read(rest, read, rest.Length - read);
                     if (n <= 0)
                     {
                         return;
@@ -156,8 +158,8 @@ namespace Stubs.HsiSensor
                 if (reply != null)
                 {
                     byte[] frame = Frame(number, reply);
-                    stream.Write(frame, 0, frame.Length);
-                    stream.Flush();
+                    output.Write(frame, 0, frame.Length);
+                    output.Flush();
                 }
             }
         }
