@@ -17,12 +17,8 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 
-using MelriNo.Collections.Specialized;
 using MelriNo.Forms;
-using MelriNo.Forms.Task;
 using MelriNo.Io;
-using MelriNo.Math;
-using MelriNo.Drawing.Text;
 using MelriNo.Document;
 using MelriNo.Document.Forms;
 
@@ -352,8 +348,10 @@ namespace MelriNo.HmgWin.CanTools.Forms
 
 		private void TableViewForm_SizeChanged(Object sender, EventArgs e)
 		{
-			// Redraws the table for the new client size.
-			formsCanTrace.Refresh();
+			// Redraws the table for the new client size; autoscaling in InitializeComponent can
+			// resize the form before the table view exists.
+			if ( formsCanTrace != null )
+				formsCanTrace.Refresh();
 		}
 		//--------------------------------------------------------------------
 
@@ -447,6 +445,13 @@ namespace MelriNo.HmgWin.CanTools.Forms
 			currentCanTrace.CanInterpreterMode = CanInterpreterEnum.J1939;
 
 			formsCanTrace.Refresh();
+		}
+		//--------------------------------------------------------------------
+
+		private void exitToolStripMenuItem_Click( Object sender, EventArgs e )
+		{
+			// Closing the form runs FormClosing, which stores the settings.
+			this.Close();
 		}
 		//--------------------------------------------------------------------
 
@@ -601,7 +606,7 @@ namespace MelriNo.HmgWin.CanTools.Forms
 			if ( this.currentCanTrace != null )
 			{
 				// Prompt the user for an output file
-				PathClass outputFile = StandardWindows.PromptForSave( this.lastExportFilePath, "trc", String.Format("{0}|*.trc", Texts.CtvfExportFilterPeakTrc) );
+				PathClass outputFile = StandardWindows.PromptForSave( this.lastExportFilePath, "trc", Texts.CtvfExportFilterPeakTrc );
 
 				// A null or empty path skips the export entirely.
 				if ( ! PathClass.IsNullOrEmpty( outputFile ) )
@@ -846,6 +851,7 @@ namespace MelriNo.HmgWin.CanTools.Forms
 			this.exitToolStripMenuItem.Name = "exitToolStripMenuItem";
 			this.exitToolStripMenuItem.Size = new System.Drawing.Size(180, 22);
 			this.exitToolStripMenuItem.Text = "exit";
+			this.exitToolStripMenuItem.Click += new System.EventHandler(this.exitToolStripMenuItem_Click);
 			// 
 			// settingsToolStripMenuItem
 			// 
