@@ -11,7 +11,7 @@ using MelriNo.Hsi.Connection;
 
 namespace Stubs.HsiSensor
 {
-    internal class SensorClass
+    internal partial class SensorClass
     {
         private const string DeviceId = "HSIDEMO V01.02  ";
         private const byte Stx = 0x02;
@@ -187,6 +187,11 @@ namespace Stubs.HsiSensor
         /// </summary>
         public byte[] Answer(byte number, byte[] data)
         {
+            byte[] service = AnswerService(number, data);   // SensorServiceClass.cs
+            if (service != null)
+            {
+                return service;
+            }
             var reply = new MemoryStream();
             var writer = new BinaryWriter(reply);
             switch ((MessageNumberEnum)number)
