@@ -358,8 +358,9 @@ namespace MelriNo.Hsi.Device.Forms
                 connectionPage.SetText("ConnectedDeviceText", device.Id.Value + "    " + device.GetSignature());
                 connectionPage.SetText("State", device.State.Format());
 
-                // Add service page
+                // Add service page and show it (the page tabs are hidden; disconnecting selects "Connection" again)
                 BaseDialog.PageBox.Add(servicePage);
+                BaseDialog.PageBox.Select(servicePage.Name);
 
                 // Start automatic dialog update
                 BaseDialog.TimerEnabled = true;
