@@ -36,6 +36,8 @@ namespace MelriNo.Forms
         Finish = Finnish,
         Previous = Back,
         Send = Transmit,
+        // The test bench's one-time synchronize beside Start and Stop.
+        Diagram = Refresh,
 
         // Application specific buttons.
         Application1 = 22,
@@ -51,7 +53,6 @@ namespace MelriNo.Forms
         User4,
         Custom02,
         Details,
-        Diagram,
         Factory,
         FuncH,
         FuncI,
