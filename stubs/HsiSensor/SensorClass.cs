@@ -299,10 +299,10 @@ namespace Stubs.HsiSensor
             }
             else if (address == 16)
             {
-                // Packet size, features low byte (Sections, Texts, HasMinMax), channel count, features
-                // high byte, activity/minimum/maximum masks.
+                // Packet size, features low byte (Sections, Texts, Command, HasMinMax), channel count,
+                // features high byte, activity/minimum/maximum masks.
                 writer.Write((byte)240);
-                writer.Write((byte)0x13);
+                writer.Write((byte)0x17);
                 writer.Write((byte)channels.Length);
                 writer.Write((byte)0);
                 writer.Write(0x7u);
