@@ -25,6 +25,7 @@ namespace Stubs.HsiSensor
         private byte[] ioOutput = new byte[2];
         private string password = "1234";
         private bool loggedOn;
+        private bool locked;
         private byte passThroughPort;
 
         // Internal values: caption, type (DialogElementEnum), decimals, value.
@@ -230,32 +231,37 @@ namespace Stubs.HsiSensor
         }
 
         /// <summary>
-        /// Text commands: the password commands of the password dialog, anything else is echoed.
+        /// Text commands: the password commands answer "Ok" or "Error" and "PwState" answers "Lock"
+        /// while the protection is on, as the password dialogs read them; anything else is echoed.
         /// </summary>
         private string Command(string[] words)
         {
+            bool right = words.Length > 1 && words[1] == password;
             switch (words[0])
             {
                 case "Logon":
-                    loggedOn = words.Length > 1 && words[1] == password;
-                    return loggedOn ? "Logged on" : "Wrong password";
+                    loggedOn = right;
+                    return right ? "Ok" : "Error";
                 case "Logoff":
                     loggedOn = false;
-                    return "Logged off";
+                    return "Ok";
                 case "NewPw":
-                    if (words.Length > 2 && words[1] == password)
+                    if (right && words.Length > 2)
                     {
                         password = words[2];
-                        return "Password changed";
+                        return "Ok";
                     }
-                    return "Wrong password";
+                    return "Error";
                 case "Lock":
-                    loggedOn = false;
-                    return "Locked";
                 case "Free":
-                    return loggedOn ? "Free" : "Not logged on";
+                    if (right)
+                    {
+                        locked = words[0] == "Lock";
+                        loggedOn = false;
+                    }
+                    return right ? "Ok" : "Error";
                 case "PwState":
-                    return loggedOn ? "Logged on" : "Logged off";
+                    return locked ? "Lock" : "Free";
                 default:
                     return "OK: " + string.Join(" ", words);
             }
