@@ -630,6 +630,9 @@ namespace MelriNo.Forms
 			// The flag stored by TimerEnabled is applied only once the window is actually shown.
 			timer.Enabled = timerEnabled;
 		}
+		// Set by CloseModal until the form's close is handled.
+		private bool modalCloseRequested;
+
         /// <summary>
         /// Manages closing events.
         /// </summary>
@@ -641,6 +644,14 @@ namespace MelriNo.Forms
 			// attempt, even when this one is cancelled.
 			bool internalClose = InternalButtonCloseReason;
 			InternalButtonCloseReason = false;
+
+			// A close by CloseModal is allowed at once, as .NET does for it (CloseReason.None);
+			// Mono raises it as UserClosing.
+			if (modalCloseRequested)
+			{
+				modalCloseRequested = false;
+				return true;
+			}
 
 			if (!internalClose)
 			{
@@ -794,6 +805,7 @@ namespace MelriNo.Forms
 			}
             // Assigning DialogResult to a modal form makes ShowDialog close it, passing through
             // FormClosing and CanClose; the value must map onto a DialogResult number.
+            modalCloseRequested = true;
             form.DialogResult = (DialogResult)messageResult;
 			DisableUnwantedClosing = prevState;
 		}
