@@ -201,12 +201,11 @@ namespace MelriNo.Hsi.Device.Service.Forms
                 dataGridView.Columns.Add(string.Format("Column{0}", col), tableManager.GetCaption(col));
                 dataGridView.Columns[col].SortMode = DataGridViewColumnSortMode.NotSortable;
             }
-            // Relies on the grid already holding one row, so adding RowCount - 1 rows makes rows 0
-            // to RowCount - 1 exist for the fill loop. For example, with RowCount 5, four rows are
-            // added to the one already there.
-            if (tableManager.RowCount > 1)
+            // The row the grid already holds is its new-row line, which Mono's grid keeps empty, so
+            // RowCount rows are added for the fill loop (rows 0 to RowCount - 1).
+            if (tableManager.RowCount > 0)
             {
-                dataGridView.Rows.Add(tableManager.RowCount - 1);
+                dataGridView.Rows.Add(tableManager.RowCount);
             }
             for (int col = 0; col < tableManager.ColCount; col++)
             {
