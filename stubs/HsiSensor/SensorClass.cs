@@ -57,7 +57,7 @@ namespace Stubs.HsiSensor
         private readonly int[] maximums = new int[3];
         private bool minMaxValid;
         private int counter;
-        private bool testState;
+        private bool testState = true;
 
         public SensorClass(Stream input, Stream output, TextWriter log)
         {
