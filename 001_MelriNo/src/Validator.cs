@@ -115,11 +115,12 @@ namespace MelriNo
         }
 
         /// <summary>
-        /// A text of at most maximumLength characters.
+        /// A text of at least minimumLength characters (its callers check port names, parity and stop
+        /// bits for a minimum length).
         /// </summary>
-        public static ResultClass ValidateInputLength(string input, int maximumLength)
+        public static ResultClass ValidateInputLength(string input, int minimumLength)
         {
-            return ValidateInputLength(input, 0, maximumLength);
+            return ValidateInputLength(input, minimumLength, -1);
         }
 
         /// <summary>
