@@ -813,8 +813,10 @@ namespace MelriNo.Forms
             AddControl(button, name, text);
             button.Width = 10; //Fix: makes TableLayoutPanel work every time
             // The preferred size, computed after the text has been set, replaces the starting
-            // width.
+            // width. Mono computes it from the text only for an auto-sized button.
+            button.AutoSize = true;
             button.Size = button.PreferredSize;
+            button.AutoSize = false;
             return button;
         }
 
