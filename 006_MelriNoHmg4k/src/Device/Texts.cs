@@ -78,5 +78,51 @@ namespace MelriNo.Hmg4k.Device {
                 return ResourceManager.GetString("MvInformationRangeMask", resourceCulture);
             }
         }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Measured values.
+        /// </summary>
+        internal static string MvdCaption {
+            get {
+                return ResourceManager.GetString("MvdCaption", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Online recording.
+        /// </summary>
+        internal static string MvdRecordingState {
+            get {
+                return ResourceManager.GetString("MvdRecordingState", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Start recording.
+        /// </summary>
+        internal static string MvdStartRecording {
+            get {
+                return ResourceManager.GetString("MvdStartRecording", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Manual trigger.
+        /// </summary>
+        internal static string MvdManualTrigger {
+            get {
+                return ResourceManager.GetString("MvdManualTrigger", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Stop recording.
+        /// </summary>
+        internal static string MvdStopRecording {
+            get {
+                return ResourceManager.GetString("MvdStopRecording", resourceCulture);
+            }
+        }
+
     }
 }

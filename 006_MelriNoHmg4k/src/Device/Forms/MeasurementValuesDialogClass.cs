@@ -1,0 +1,245 @@
+using System;
+using System.Collections.Generic;
+using MelriNo.Document;
+using MelriNo.Forms;
+using MelriNo.Hmg4k.Device.OnlineRecording;
+using MelriNo.Hmg4k.Jobs;
+
+namespace MelriNo.Hmg4k.Device.Forms
+{
+    /// <summary>
+    /// Shows the live values of the connected HMG 4000's measurement channels and records online:
+    /// prepare, read the recording settings and channels, start, then poll the data until the
+    /// recording ends (manual trigger and stop are passed to the running poll). The finished
+    /// recording is handed to the document manager.
+    /// </summary>
+    public partial class MeasurementValuesDialogClass : AsyncDialogClass
+    {
+        #region members
+        private readonly Hmg4kDeviceClass device;
+        private readonly DocumentManagerClass documentManager;
+        private readonly PageClass page;
+        private readonly Queue<JobClass> recordingSteps = new Queue<JobClass>();
+        private OnlineRecordingClass onlineRecording;
+        private OnlineRecordingJobClass recordingJob;
+        #endregion
+
+        #region construction
+        /// <summary>
+        /// Builds the dialog for the channels the device reported (InitializeMeasurementValuesJobClass
+        /// has run before); closed is called when the dialog closes.
+        /// </summary>
+        internal MeasurementValuesDialogClass(string caption, string name, Hmg4kDeviceClass device, DialogEventHandler closed, DocumentManagerClass documentManager)
+            : base(name, true)
+        {
+            this.device = device;
+            this.documentManager = documentManager;
+            BaseDialog.Form.Text = caption;
+            BaseDialog.Header.Caption = Texts.MvdCaption;
+
+            page = new PageClass("MeasurementValuesPage", Texts.MvdCaption, 3);
+            for (int i = 0; i < device.MeasurementChannelCount; i++)
+            {
+                page.InsertCaptionLabel("Name" + i, device.GetMeasurementChannelInformation(i).Name, 20);
+                page.InsertReadOnlyTextBox("Value" + i, "", 12);
+                page.InsertLabel("Unit" + i, device.GetMeasurementChannelInformation(i).Unit);
+                page.NextRow();
+            }
+            page.InsertDivider("", 40);
+            page.NextRow();
+            page.InsertCaptionLabel("", Texts.MvdRecordingState, 20);
+            page.InsertReadOnlyTextBox("StateTextBox", "", 24);
+            page.NextRow();
+            page.InsertButton("StartButton", Texts.MvdStartRecording, 14);
+            page.AddClickEvent((s, e) => StartRecording());
+            page.InsertButton("TriggerButton", Texts.MvdManualTrigger, 14);
+            page.AddClickEvent((s, e) => ManualTrigger());
+            page.InsertButton("StopButton", Texts.MvdStopRecording, 14);
+            page.AddClickEvent((s, e) => StopRecording());
+            BaseDialog.PageBox.Add(page);
+
+            BaseDialog.Footer.InsertStandardButton(FooterButtonEnum.Close);
+            SetRefreshInterval(500);
+            BaseDialog.TimerTick += (s, e) => ShowValues();
+            if (closed != null)
+            {
+                BaseDialog.Closed += closed;
+            }
+            ShowValues();
+        }
+        #endregion
+
+        #region properties
+        /// <summary>
+        /// The jobs run on the launcher of the device's port.
+        /// </summary>
+        public override AsyncLauncherClass Launcher
+        {
+            get { return device.Connection.Port.Launcher; }
+        }
+
+        /// <summary>
+        /// The recording being recorded or last recorded; null before the first start.
+        /// </summary>
+        public OnlineRecordingClass OnlineRecording
+        {
+            get { return onlineRecording; }
+        }
+        #endregion
+
+        #region recording
+        /// <summary>
+        /// Starts an online recording: prepare, receive the recording settings and channels, start,
+        /// then poll the data until the device reports the end.
+        /// </summary>
+        public void StartRecording()
+        {
+            if (recordingJob != null || recordingSteps.Count > 0)
+            {
+                return;
+            }
+            onlineRecording = new OnlineRecordingClass();
+            recordingSteps.Enqueue(new PrepareOnlineRecordingJobClass(device));
+            recordingSteps.Enqueue(new ReceiveRecordingConfigurationJobClass(device));
+            recordingSteps.Enqueue(new ReceiveMeasurementChannelInformationJobClass(device));
+            recordingSteps.Enqueue(new StartOnlineRecordingJobClass(device, onlineRecording));
+            ScheduleNext();
+        }
+
+        /// <summary>
+        /// Sends a manual trigger with the next poll of the running recording.
+        /// </summary>
+        public void ManualTrigger()
+        {
+            if (recordingJob != null)
+            {
+                recordingJob.Command = RecordingCommandEnum.ManualTrigger;
+            }
+        }
+
+        /// <summary>
+        /// Asks the device to stop the running recording with the next poll.
+        /// </summary>
+        public void StopRecording()
+        {
+            if (recordingJob != null)
+            {
+                recordingJob.Command = RecordingCommandEnum.Stop;
+            }
+        }
+
+        private void ScheduleNext()
+        {
+            Schedule(new DeviceJobClass(recordingSteps.Dequeue()), ProgressSequenceEnum.DirectProgress);
+        }
+
+        private void ShowValues()
+        {
+            MeasurementValuesClass values = device.MeasurementValues;
+            for (int i = 0; values != null && i < device.MeasurementChannelCount && i < values.Count; i++)
+            {
+                page.SetText("Value" + i, values.GetFormattedFilteredValue(i));
+            }
+            page.SetText("StateTextBox", onlineRecording == null ? "" : onlineRecording.GetStateText());
+            page.SetEnabled("StartButton", recordingJob == null && recordingSteps.Count == 0);
+            page.SetEnabled("TriggerButton", recordingJob != null);
+            page.SetEnabled("StopButton", recordingJob != null);
+        }
+        #endregion
+
+        #region events
+        /// <summary>
+        /// Between recordings the values are read anew on each timer tick.
+        /// </summary>
+        protected override void OnRefresh()
+        {
+            if (recordingJob == null && recordingSteps.Count == 0)
+            {
+                Schedule(new DeviceJobClass(new ReceiveMeasurementValuesJobClass(device)), ProgressSequenceEnum.None);
+            }
+        }
+
+        protected override void OnSuccess()
+        {
+            JobClass job = ((DeviceJobClass)CurrentJob).Job;
+            ResultClass result = (job as PrepareOnlineRecordingJobClass)?.Result ?? (job as StartOnlineRecordingJobClass)?.Result ?? (ResultClass)true;
+            if (!result)
+            {
+                recordingSteps.Clear();
+                StandardWindows.ShowResultMessage(result);
+            }
+            else if (job is StartOnlineRecordingJobClass)
+            {
+                recordingJob = new OnlineRecordingJobClass(device, onlineRecording, RecordingCommandEnum.Data);
+                recordingSteps.Enqueue(recordingJob);
+            }
+            else if (job == recordingJob)
+            {
+                recordingJob = null;
+                onlineRecording.Finish(onlineRecording.State == RecordingStateEnum.Error);
+                documentManager.AddDocument(onlineRecording);
+            }
+            ShowValues();
+        }
+
+        protected override void OnLauncherReady()
+        {
+            if (recordingSteps.Count > 0)
+            {
+                ScheduleNext();
+            }
+        }
+
+        protected override void OnError()
+        {
+            recordingSteps.Clear();
+            recordingJob = null;
+            ShowValues();
+        }
+
+        protected override void OnCancel()
+        {
+            OnError();
+        }
+        #endregion
+
+        #region nested types
+        /// <summary>
+        /// Runs an HMG 4000 job on the dialog's launcher.
+        /// </summary>
+        private sealed class DeviceJobClass : MelriNo.Jobs.JobClass
+        {
+            public readonly JobClass Job;
+
+            public DeviceJobClass(JobClass job)
+            {
+                Job = job;
+            }
+
+            public override float ProgressValue
+            {
+                get { return Job.ProgressValue; }
+            }
+
+            public override string ProgressText
+            {
+                get { return Job.ProgressText; }
+            }
+
+            public override void RequestAbort()
+            {
+                Job.RequestAbort();
+            }
+
+            protected override void InternalExecute()
+            {
+                ResultClass result = Job.Execute();
+                if (!result)
+                {
+                    throw new UserException(result);
+                }
+            }
+        }
+        #endregion
+    }
+}
