@@ -44,6 +44,20 @@ namespace MelriNo.Hsi.Forms
                 Update();
             }
         } }
+        /// <summary>
+        /// The connection whose frames are shown; set directly for a connection without an HSI device.
+        /// </summary>
+        public ConnectionClass Connection { get { return connection; } set
+        {
+            BaseDialog.Header.Caption = "";
+            connection = value;
+            if (null != connection)
+            {
+                if (null != connection.Port) BaseDialog.Header.Caption = "Trace: " + connection.Port.ToString();
+                connection.Tracer.Enabled = true;
+                Update();
+            }
+        } }
         #endregion
         #region construction
         public TraceDialogClass(string name)
