@@ -29,7 +29,7 @@ namespace MelriNo.Hmg4k.Device.Forms
         /// Builds the dialog for the channels the device reported (InitializeMeasurementValuesJobClass
         /// has run before); closed is called when the dialog closes.
         /// </summary>
-        internal MeasurementValuesDialogClass(string caption, string name, Hmg4kDeviceClass device, DialogEventHandler closed, DocumentManagerClass documentManager)
+        public MeasurementValuesDialogClass(string caption, string name, Hmg4kDeviceClass device, DialogEventHandler closed, DocumentManagerClass documentManager)
             : base(name, true)
         {
             this.device = device;
