@@ -124,5 +124,58 @@ namespace MelriNo.Hmg4k.Device {
             }
         }
 
+        /// <summary>
+        ///   Looks up a localized string similar to Firmware update.
+        /// </summary>
+        internal static string DudCaption {
+            get {
+                return ResourceManager.GetString("DudCaption", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Load firmware file...
+        /// </summary>
+        internal static string DudLoad {
+            get {
+                return ResourceManager.GetString("DudLoad", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to No HMG 4000 is connected; a file can be chosen, the update needs a connected device.
+        /// </summary>
+        internal static string DudNoDevice {
+            get {
+                return ResourceManager.GetString("DudNoDevice", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Verify the transferred firmware.
+        /// </summary>
+        internal static string DudVerify {
+            get {
+                return ResourceManager.GetString("DudVerify", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to Update device.
+        /// </summary>
+        internal static string DudUpdate {
+            get {
+                return ResourceManager.GetString("DudUpdate", resourceCulture);
+            }
+        }
+
+        /// <summary>
+        ///   Looks up a localized string similar to The firmware update was transferred and activated successfully.
+        /// </summary>
+        internal static string DudUpdateSuccessful {
+            get {
+                return ResourceManager.GetString("DudUpdateSuccessful", resourceCulture);
+            }
+        }
     }
 }
