@@ -1,15 +1,23 @@
 // Tests of HmgWin's device jobs (issue 11) through the dialogs' own code against a scripted byte peer.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 
 using MelriNo.Document.Forms;
+using MelriNo.Firmware;
+using MelriNo.Forms;
+using MelriNo.Hsi.Connection;
 using MelriNo.Hmg4k.Connection;
 using MelriNo.Hmg4k.Device;
 using MelriNo.Hmg4k.Device.Forms;
 using MelriNo.Hmg4k.Device.OnlineRecording;
 using MelriNo.Hmg4k.Jobs;
 using MelriNo.Io;
+using MelriNo.Ports;
 using MelriNo.Recording;
+using MelriNo.Tests.Hsi;
 using Xunit;
 
 namespace MelriNo.Tests.Hmg4k
@@ -104,7 +112,7 @@ namespace MelriNo.Tests.Hmg4k
         {
             var device = new Hmg4kDeviceClass();
             var peer = new RecordingPeer { Device = device };
-            device.Connection = new BpConnectionClass(peer);
+            device.Connection = new MelriNo.Hmg4k.Connection.BpConnectionClass(peer);
             device.RecordingConfiguration.RecordingMode = MelriNo.Hmg4k.Device.Configurations.RecordingConfigurationClass.RmSingleCurve;
             device.RecordingConfiguration.CurveSampleRate = 1;
             device.RecordingConfiguration.FolderName = "Rec";
@@ -135,6 +143,158 @@ namespace MelriNo.Tests.Hmg4k
             {
                 dialog.Close();
                 peer.Launcher.Stop();
+            }
+        }
+        /// <summary>
+        /// A bootloader behind an HSI port: identifies as procedure 3 (platform 0), goes to boot
+        /// mode on enable, keeps the blocks it is sent (refusing the one at RefuseOffset) and sends
+        /// them back for the verify.
+        /// </summary>
+        private class BootloaderPort : DevicePortClass
+        {
+            public readonly byte[] Memory = Enumerable.Repeat((byte)0xFF, 64).ToArray();
+            public int RefuseOffset = -1;
+            public bool Activated;
+            private byte mode;
+
+            public BootloaderPort()
+            {
+                Answer = (address, number, data) =>
+                {
+                    switch ((MessageNumberEnum)number)
+                    {
+                        case MessageNumberEnum.FwuIdentify: return new byte[] { 3, 0, 0, 0 };
+                        case MessageNumberEnum.DeviceState: return new byte[] { mode, 0, 0 };
+                        case MessageNumberEnum.FwuEnable: mode = 1; return new byte[] { 0 };
+                        case MessageNumberEnum.FwuActivate: Activated = true; mode = 0; return new byte[] { 0 };
+                        case MessageNumberEnum.FwuDataToSlave:
+                            int offset = BitConverter.ToInt32(data, 0);
+                            if (offset == RefuseOffset) return new byte[] { 1 };
+                            Array.Copy(data, 4, Memory, offset, data.Length - 4);
+                            return new byte[] { 0 };
+                        case MessageNumberEnum.FwuDataToMaster:
+                            int from = BitConverter.ToInt32(data, 0);
+                            return Memory.Skip(from).Take(16).ToArray();
+                        default: return new byte[] { 0 };
+                    }
+                };
+            }
+
+            protected override void InternalTransmitData(byte[] data, int offset, int count)
+            {
+                if (count != 1 || data[offset] != 0xF0)
+                {
+                    base.InternalTransmitData(data, offset, count);
+                }
+            }
+        }
+
+        private static string FirmwareFile(string dir, byte[] image)
+        {
+            string hex = Path.Combine(dir, "app.hex");
+            var lines = new List<string>();
+            for (int address = 0; address < image.Length; address += 16)
+            {
+                byte[] record = new byte[] { (byte)Math.Min(16, image.Length - address), (byte)(address >> 8), (byte)address, 0 }.Concat(image.Skip(address).Take(16)).ToArray();
+                byte sum = (byte)(-record.Sum(b => b));
+                lines.Add(":" + string.Concat(record.Concat(new[] { sum }).Select(b => b.ToString("X2"))));
+            }
+            lines.Add(":00000001FF");
+            File.WriteAllLines(hex, lines);
+            var platform = PlatformSettingsClass.GetInstance();
+            platform.Clear();
+            platform.SegmentCount = 1;
+            platform.SetStartAddress(0, 0);
+            platform.SetEndAddress(0, 63);
+            platform.SetEmtyState(0, 0xFF);
+            platform.ProcedureId = 3;
+            platform.PacketSize = 16;
+            platform.BootloaderPlatformId = 12;
+            Assert.True(platform.SaveToFile(Path.Combine(dir, "Platform-12.xml")));
+            var settings = FirmwareSettingsClass.GetInstance();
+            settings.FirmwareName = "HMG4000";
+            settings.FirmwareVersion = 1;
+            settings.FirmwareRelease = 1;
+            settings.ApplicationPlatformId = 21;
+            settings.SegmentCount = 1;
+            settings.SetSegmentHexFilePath(0, hex);
+            var update = new FirmwareUpdateClass();
+            ResultClass result = update.LoadFromConfiguration(settings, Path.Combine(dir, "x.xml"), 12);
+            Assert.True(result, result.ErrorMessage);
+            string file = Path.Combine(dir, "fw.hefwf");
+            Assert.True(update.SaveToFile(file));
+            return file;
+        }
+
+        /// <summary>
+        /// Runs the update from the dialog and returns the text of the message it ends with.
+        /// </summary>
+        private static string RunUpdate(BootloaderPort port, string file)
+        {
+            var device = new Hmg4kDeviceClass { Connection = new MelriNo.Hmg4k.Connection.BpConnectionClass(port) };
+            port.Open(PortSettingsClass.CreateComportSettings("COM1", 460800));
+            port.Launcher.Start();
+            var dialog = new DeviceUpdateDialogClass("Device11.DeviceUpdate", device);
+            string message = null;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                if (form == null) return;
+                timer.Stop();
+                message = string.Join("\n", Controls(form).OfType<Control>().Where(c => c is Label || c is TextBox).Select(c => c.Text));
+                form.Close();
+            };
+            try
+            {
+                dialog.Show();
+                dialog.LoadFromFile(new PathClass(file));
+                timer.Start();
+                dialog.StartUpdate();
+                WaitFor(() => message != null);
+                return message;
+            }
+            finally
+            {
+                timer.Stop();
+                dialog.Close();
+                port.Launcher.Stop();
+            }
+        }
+
+        private static IEnumerable<Control> Controls(Control parent)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                yield return control;
+                foreach (Control child in Controls(control)) yield return child;
+            }
+        }
+
+        [Fact]
+        public void FirmwareUpdateSendsTheWholeFileAndAReFusedBlockIsReported()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "hmgwin-fwu-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            try
+            {
+                byte[] image = Enumerable.Range(1, 40).Select(i => (byte)i).ToArray();
+                string file = FirmwareFile(dir, image);
+
+                var port = new BootloaderPort();
+Assert.Contains("successfully", RunUpdate(port, file));
+                Assert.Equal(image, port.Memory.Take(40).ToArray());
+                Assert.True(port.Activated);
+
+                port = new BootloaderPort { RefuseOffset = 16 };
+                string message = RunUpdate(port, file);
+                Assert.DoesNotContain("successfully", message);
+                Assert.Contains("NotAcknowledged", message);
+                Assert.False(port.Activated);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
             }
         }
     }

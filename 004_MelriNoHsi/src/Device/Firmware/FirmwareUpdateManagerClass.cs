@@ -124,7 +124,8 @@ namespace MelriNo.Hsi.Device.Firmware
             using (System.IO.FileStream stream = new System.IO.FileStream((string)file, System.IO.FileMode.Open, System.IO.FileAccess.Read))
             {
                 BufferReaderClass reader = new BufferReaderClass(stream);
-                return (reader.ReadUInt32() == 0xBAFCCBBB);
+                // The file starts with the tag of its root element "MelriNo-Firmware" (FirmwareUpdateClass.WriteToXml).
+                return (reader.ReadUInt32() == Crc32Class.CalculateString16("MelriNo-Firmware"));
             }
         }
 
