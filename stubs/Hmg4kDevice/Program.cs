@@ -8,7 +8,10 @@
  *     DeviceInfos (signature) and DeviceState;
  *   - then the HMG 4000 frames (006 framing SOF, 0, content, size, CRC32, data, EOF) for every
  *     content type the 006 jobs send, from a small channel setup of its own (ports A and B analog,
- *     port I digital), with computed values (a sine per channel) and online-recording data.
+ *     port I digital), with computed values (a sine per channel) and online-recording data;
+ *   - the HSI firmware update (004's Fwu messages): identify (standard procedure, platform 0),
+ *     enable (boot mode), select, data blocks kept per segment and read back for the verify,
+ *     activate (firmware mode again). The firmware is only kept in memory.
  * The replies are built with the project's own classes (001 buffers and CRC, 006 configurations).
  *
  * Build:  dotnet build stubs/Hmg4kDevice/Hmg4kDevice.csproj
@@ -56,9 +59,12 @@ namespace Stubs.Hmg4kDevice
                 Console.WriteLine(gcc.ExitCode == 0
                     ? "Start HmgWin with: LD_PRELOAD=" + shim + " mono HmgWin.exe"
                     : "gcc could not build " + shim + "; Mono will not open the port without it.");
-                using (var stream = new FileStream(devicePort, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite, 1))
+                // One stream per direction: Mono's FileStream on a terminal sends the rest of its
+                // read buffer again when the same stream is written after a short read.
+                using (var input = new FileStream(devicePort, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
+                using (var output = new FileStream(devicePort, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
                 {
-                    new StandInDeviceClass(stream, Console.Out).Run();
+                    new StandInDeviceClass(input, output, Console.Out).Run();
                 }
                 return 0;
             }

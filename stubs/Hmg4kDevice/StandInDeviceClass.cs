@@ -22,6 +22,7 @@ namespace Stubs.Hmg4kDevice
         private const uint StatusKeyLog = 0x01030000;
 
         private readonly Stream stream;
+        private readonly Stream output;
         private readonly TextWriter log;
         private readonly Hmg4kDeviceClass setup = new Hmg4kDeviceClass();
         private readonly DateTime powerOn = DateTime.Now;
@@ -36,9 +37,15 @@ namespace Stubs.Hmg4kDevice
         private int recordingState;
         private bool logMode;
 
-        public StandInDeviceClass(Stream stream, TextWriter log)
+        // firmware update: boot mode after enable, the segments sent (0xFF where nothing was sent)
+        private byte deviceMode;
+        private int selectedSegment;
+        private readonly Dictionary<int, byte[]> segments = new Dictionary<int, byte[]>();
+
+        public StandInDeviceClass(Stream stream, Stream output, TextWriter log)
         {
             this.stream = stream;
+            this.output = output;
             this.log = log;
             CreateSetup();
         }
@@ -153,8 +160,8 @@ namespace Stubs.Hmg4kDevice
 
         private void Send(byte[] data)
         {
-            stream.Write(data, 0, data.Length);
-            stream.Flush();
+            output.Write(data, 0, data.Length);
+            output.Flush();
         }
 
         private static byte[] Build(Action<BufferWriterClass> write)
@@ -208,7 +215,44 @@ namespace Stubs.Hmg4kDevice
                         w.WriteString("SD", StringStreamingEnum.Ascii, 4);
                     });
                 case MessageNumberEnum.DeviceState:
-                    return new byte[] { 0, 0, 0 };  // firmware mode, state code 0
+                    return new byte[] { deviceMode, 0, 0 };  // firmware (0) or boot (1) mode, state code 0
+                case MessageNumberEnum.FwuIdentify:
+                    return new byte[] { 3, 0, 0, 0 };   // standard procedure, platform 0 (any file)
+                case MessageNumberEnum.FwuEnable:
+                    deviceMode = 1;
+                    return new byte[] { 0 };
+                case MessageNumberEnum.FwuSelect:
+                    selectedSegment = BitConverter.ToUInt16(data, 0);
+                    if (BitConverter.ToUInt16(data, 2) == 1)    // upload: the segment's size follows
+                    {
+                        var segment = new byte[BitConverter.ToUInt32(data, 4)];
+                        for (int i = 0; i < segment.Length; i++) segment[i] = 0xFF;
+                        segments[selectedSegment] = segment;
+                    }
+                    return new byte[] { 0 };
+                case MessageNumberEnum.FwuDataToSlave:
+                    {
+                        int offset = BitConverter.ToInt32(data, 0);
+                        byte[] segment = segments[selectedSegment];
+                        Array.Copy(data, 4, segment, offset, Math.Min(data.Length - 4, segment.Length - offset));
+                        log.WriteLine("firmware segment " + selectedSegment + ": " + (offset + data.Length - 4) + " of " + segment.Length + " bytes");
+                        return new byte[] { 0 };
+                    }
+                case MessageNumberEnum.FwuDataToMaster:
+                    {
+                        int offset = BitConverter.ToInt32(data, 0);
+                        byte[] segment;
+                        segments.TryGetValue(selectedSegment, out segment);
+                        segment = segment ?? new byte[0];
+                        int count = Math.Max(0, Math.Min(240, segment.Length - offset));
+                        var chunk = new byte[count];
+                        Array.Copy(segment, Math.Min(offset, segment.Length), chunk, 0, count);
+                        return chunk;
+                    }
+                case MessageNumberEnum.FwuActivate:
+                    deviceMode = 0;
+                    log.WriteLine("firmware update activated");
+                    return new byte[] { 0 };
                 default:
                     return new byte[0];
             }
