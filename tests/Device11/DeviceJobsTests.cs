@@ -120,7 +120,7 @@ namespace MelriNo.Tests.Hmg4k
             Assert.True(new ReceiveExtendedMeasurementValuesJobClass(device).Execute());
             var documents = new FormsDocumentManagerClass((path, mode) => null, true);
             peer.Launcher.Start();
-            var dialog = new MeasurementValuesDialogClass("HmgWin", "Device11.MeasurementValues", device, null, documents);
+            var dialog = new MeasurementValuesDialogClass("HmgWin", "Device11.MeasurementValues", device, null, documents, null);
             try
             {
                 dialog.Show();

@@ -10,6 +10,7 @@ namespace MelriNo.HmgWin.Connection.Forms
     using static MelriNo.Io.ApplicationSettings;
     using MelriNo.Ports;
 
+    using Hsi.Pcl;
     using Hsi.Connection;
     using Hsi.Device;
     using Hsi.Device.Forms;

@@ -68,6 +68,14 @@ namespace MelriNo.Hmg4k.Device.Forms
 
         #region methods
         /// <summary>
+        /// Shows the dialog until it is closed.
+        /// </summary>
+        public MessageResultEnum ShowModal()
+        {
+            return BaseDialog.ShowModal();
+        }
+
+        /// <summary>
         /// Loads a firmware file (the binary or the older file format) and shows the device id it
         /// is meant for; a file that cannot be read is reported.
         /// </summary>

@@ -4,6 +4,7 @@ using MelriNo.Document;
 using MelriNo.Forms;
 using MelriNo.Hmg4k.Device.OnlineRecording;
 using MelriNo.Hmg4k.Jobs;
+using MelriNo.Recording.Reference;
 
 namespace MelriNo.Hmg4k.Device.Forms
 {
@@ -13,11 +14,16 @@ namespace MelriNo.Hmg4k.Device.Forms
     /// recording ends (manual trigger and stop are passed to the running poll). The finished
     /// recording is handed to the document manager.
     /// </summary>
-    public partial class MeasurementValuesDialogClass : AsyncDialogClass
+    public class MeasurementValuesDialogClass : AsyncDialogClass
     {
         #region members
         private readonly Hmg4kDeviceClass device;
         private readonly DocumentManagerClass documentManager;
+        /// <summary>
+        /// The reference recording manager of the main window; the main window applies the
+        /// reference to the recording handed to its document manager.
+        /// </summary>
+        private readonly ReferenceRecordingManagerClass referenceRecordingManager;
         private readonly PageClass page;
         private readonly Queue<JobClass> recordingSteps = new Queue<JobClass>();
         private OnlineRecordingClass onlineRecording;
@@ -29,11 +35,12 @@ namespace MelriNo.Hmg4k.Device.Forms
         /// Builds the dialog for the channels the device reported (InitializeMeasurementValuesJobClass
         /// has run before); closed is called when the dialog closes.
         /// </summary>
-        public MeasurementValuesDialogClass(string caption, string name, Hmg4kDeviceClass device, DialogEventHandler closed, DocumentManagerClass documentManager)
+        public MeasurementValuesDialogClass(string caption, string name, Hmg4kDeviceClass device, DialogEventHandler closed, DocumentManagerClass documentManager, ReferenceRecordingManagerClass referenceRecordingManager)
             : base(name, true)
         {
             this.device = device;
             this.documentManager = documentManager;
+            this.referenceRecordingManager = referenceRecordingManager;
             BaseDialog.Form.Text = caption;
             BaseDialog.Header.Caption = Texts.MvdCaption;
 
