@@ -97,7 +97,8 @@ namespace MelriNo.Hmg4k.Device.Forms
         #region recording
         /// <summary>
         /// Starts an online recording: prepare, receive the recording settings and channels, start,
-        /// then poll the data until the device reports the end.
+        /// then poll the data until the device reports the end. The first step runs as soon as the
+        /// launcher is free (next refresh).
         /// </summary>
         public void StartRecording()
         {
@@ -110,7 +111,6 @@ namespace MelriNo.Hmg4k.Device.Forms
             recordingSteps.Enqueue(new ReceiveRecordingConfigurationJobClass(device));
             recordingSteps.Enqueue(new ReceiveMeasurementChannelInformationJobClass(device));
             recordingSteps.Enqueue(new StartOnlineRecordingJobClass(device, onlineRecording));
-            ScheduleNext();
         }
 
         /// <summary>
@@ -156,11 +156,15 @@ namespace MelriNo.Hmg4k.Device.Forms
 
         #region events
         /// <summary>
-        /// Between recordings the values are read anew on each timer tick.
+        /// Called while no job runs: starts a requested recording, else reads the values anew.
         /// </summary>
         protected override void OnRefresh()
         {
-            if (recordingJob == null && recordingSteps.Count == 0)
+            if (recordingSteps.Count > 0)
+            {
+                ScheduleNext();
+            }
+            else if (recordingJob == null)
             {
                 Schedule(new DeviceJobClass(new ReceiveMeasurementValuesJobClass(device)), ProgressSequenceEnum.None);
             }
