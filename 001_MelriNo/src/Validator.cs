@@ -76,6 +76,15 @@ namespace MelriNo
             {
                 return Error(Texts.ValidateEmptyError);
             }
+            // The "0x" and "$" prefixes the dialogs show (e.g. "0x0150000A") are taken, as by ParseUInt32(true).
+            if (input.Length > 2 && input[0] == '0' && (input[1] == 'x' || input[1] == 'X'))
+            {
+                input = input.Substring(2);
+            }
+            else if (input.Length > 1 && input[0] == '$')
+            {
+                input = input.Substring(1);
+            }
             if (!ulong.TryParse(input, NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out value))
             {
                 return Error(Texts.ValidateHexCharError);
