@@ -7,7 +7,6 @@ namespace MelriNo.HmgWin.CanTools
     using System.Text;
 
     using MelriNo.Io;
-    using MelriNo.Io.FileFormats;
 
     #endregion 'using'
 
@@ -62,7 +61,9 @@ namespace MelriNo.HmgWin.CanTools
             idList.Clear();
             for (int i = 0; i < IdListLength; i++)
             {
+                reader.ReadStartElement("Entry");
                 idList.Add(IdListEntryClass.CreateIdListEntryFromXml(reader));
+                reader.ReadEndElement();
             }
             reader.ReadEndElement();
         }
