@@ -42,9 +42,9 @@ namespace Stubs.HsiSensor
 
         /// <summary>
         /// Opens the CAN pseudo-terminal pair in the directory, builds the stand-in PCANBasic library
-        /// for it and answers on a background thread. Returns the socat process to end at exit.
+        /// for it and answers on a background thread; Ctrl+C ends its socat.
         /// </summary>
-        public static Process Start(string directory, TextWriter log)
+        public static void Start(string directory, TextWriter log)
         {
             string appPort = Path.Combine(directory, "hsisensor-can");
             string devicePort = Path.Combine(directory, "hsisensor-can-dev");
@@ -56,6 +56,7 @@ namespace Stubs.HsiSensor
 
             var socat = Process.Start(new ProcessStartInfo("socat",
                 "pty,raw,echo=0,link=" + appPort + " pty,raw,echo=0,link=" + devicePort) { UseShellExecute = false });
+            Console.CancelKeyPress += (sender, e) => { if (!socat.HasExited) socat.Kill(); };
             for (int i = 0; i < 50 && !(File.Exists(devicePort) && File.Exists(appPort)); i++)
             {
                 Thread.Sleep(100);
@@ -73,7 +74,6 @@ namespace Stubs.HsiSensor
                 }
             }) { IsBackground = true };
             thread.Start();
-            return socat;
         }
 
         /// <summary>
