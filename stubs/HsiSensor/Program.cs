@@ -8,6 +8,7 @@
  * of its own (see SensorClass.cs): id, information with three channels, state, texts, four
  * parameter sections in two groups, measured values it computes with minimum and maximum, and the
  * test state. What is written to it (section data, test state) is kept while it runs.
+ * It also answers HcsiP over CAN for the demo's PEAK CAN connection (see HcsiPSensorClass.cs).
  *
  * Build:  dotnet build stubs/HsiSensor/HsiSensor.csproj
  * Start:  mono stubs/HsiSensor/bin/Debug/net48/HsiSensor.exe [directory for the port links]
@@ -49,6 +50,7 @@ namespace Stubs.HsiSensor
                     return 1;
                 }
 
+                HcsiPSensorClass.Start(directory, Console.Out);
                 Console.CancelKeyPress += (sender, e) => { if (!socat.HasExited) socat.Kill(); };
                 Console.WriteLine("HSI sensor stand-in running. Port for the demo: " + appPort);
                 Console.WriteLine(gcc.ExitCode == 0
