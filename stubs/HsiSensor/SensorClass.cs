@@ -11,7 +11,7 @@ using MelriNo.Hsi.Connection;
 
 namespace Stubs.HsiSensor
 {
-    internal class SensorClass
+    internal partial class SensorClass
     {
         private const string DeviceId = "HSIDEMO V01.02  ";
         private const byte Stx = 0x02;
@@ -187,6 +187,11 @@ namespace Stubs.HsiSensor
         /// </summary>
         public byte[] Answer(byte number, byte[] data)
         {
+            byte[] service = AnswerService(number, data);   // SensorServiceClass.cs
+            if (service != null)
+            {
+                return service;
+            }
             var reply = new MemoryStream();
             var writer = new BinaryWriter(reply);
             switch ((MessageNumberEnum)number)
@@ -294,10 +299,10 @@ namespace Stubs.HsiSensor
             }
             else if (address == 16)
             {
-                // Packet size, features low byte (Sections, Texts, HasMinMax), channel count, features
-                // high byte, activity/minimum/maximum masks.
+                // Packet size, features low byte (Sections, Texts, Command, HasMinMax), channel count,
+                // features high byte, activity/minimum/maximum masks.
                 writer.Write((byte)240);
-                writer.Write((byte)0x13);
+                writer.Write((byte)0x17);
                 writer.Write((byte)channels.Length);
                 writer.Write((byte)0);
                 writer.Write(0x7u);
