@@ -76,6 +76,15 @@ namespace MelriNo
             {
                 return Error(Texts.ValidateEmptyError);
             }
+            // The "0x" and "$" prefixes the dialogs show (e.g. "0x0150000A") are taken, as by ParseUInt32(true).
+            if (input.Length > 2 && input[0] == '0' && (input[1] == 'x' || input[1] == 'X'))
+            {
+                input = input.Substring(2);
+            }
+            else if (input.Length > 1 && input[0] == '$')
+            {
+                input = input.Substring(1);
+            }
             if (!ulong.TryParse(input, NumberStyles.AllowHexSpecifier, CultureInfo.InvariantCulture, out value))
             {
                 return Error(Texts.ValidateHexCharError);
@@ -115,11 +124,12 @@ namespace MelriNo
         }
 
         /// <summary>
-        /// A text of at most maximumLength characters.
+        /// A text of at least minimumLength characters (its callers check port names, parity and stop
+        /// bits for a minimum length).
         /// </summary>
-        public static ResultClass ValidateInputLength(string input, int maximumLength)
+        public static ResultClass ValidateInputLength(string input, int minimumLength)
         {
-            return ValidateInputLength(input, 0, maximumLength);
+            return ValidateInputLength(input, minimumLength, -1);
         }
 
         /// <summary>
