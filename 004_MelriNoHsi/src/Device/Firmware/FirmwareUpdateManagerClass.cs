@@ -164,9 +164,10 @@ namespace MelriNo.Hsi.Device.Firmware
             Download,
             Upload,
 
-            // The device's view used by the firmware update dialog: it receives a download and transmits an upload.
-            Receive = Download,
-            Transmit = Upload
+            // The device's view used by the firmware update dialog: it receives the upload
+            // ("Select for transmit") and transmits the download ("Select for verify").
+            Receive = Upload,
+            Transmit = Download
         }
     }
 }
