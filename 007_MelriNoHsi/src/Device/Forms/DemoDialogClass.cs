@@ -24,6 +24,7 @@ using MelriNo.Hsi.Device.TestBench;
 using MelriNo.Hsi.Forms;
 using MelriNo.Hsi.Connection;
 using MelriNo.Hsi.Device;
+using MelriNo.Plugin;
 
 namespace MelriNo.Hsi.Device.Forms
 {
@@ -226,6 +227,27 @@ namespace MelriNo.Hsi.Device.Forms
 			page.SetWidthGroup("ButtonWidthGroup");
 			page.InsertButton("CrcButton", Texts.DemoDialogReadCrc);
 			page.AddClickEvent(CrcButtonClick);
+			page.SetWidthGroup("ButtonWidthGroup");
+			page.InsertButton("TestStateButton", Texts.DemoDialogTestState);
+			page.AddClickEvent(TestStateButtonClick);
+			page.SetWidthGroup("ButtonWidthGroup");
+			page.InsertButton("BusAddressButton", Texts.DemoDialogBusAddress);
+			page.AddClickEvent(BusAddressButtonClick);
+			page.SetWidthGroup("ButtonWidthGroup");
+			page.InsertButton("SearchBaudrateButton", Texts.DemoDialogSearchBaudrate);
+			page.AddClickEvent(SearchBaudrateButtonClick);
+			page.SetWidthGroup("ButtonWidthGroup");
+			page.InsertButton("DateTimeButton", Texts.DemoDialogDateTime);
+			page.AddClickEvent(DateTimeButtonClick);
+			page.SetWidthGroup("ButtonWidthGroup");
+			page.InsertButton("FirmwareSettingsButton", Texts.DemoDialogFirmwareSettings);
+			page.AddClickEvent(FirmwareSettingsButtonClick);
+			page.SetWidthGroup("ButtonWidthGroup");
+			page.InsertButton("CrcOfBinaryDataButton", Texts.DemoDialogCrcOfBinaryData);
+			page.AddClickEvent(CrcOfBinaryDataButtonClick);
+			page.SetWidthGroup("ButtonWidthGroup");
+			page.InsertButton("ConverterButton", Texts.DemoDialogConvertConfiguration);
+			page.AddClickEvent(ConverterButtonClick);
 			page.SetWidthGroup("ButtonWidthGroup");
 
 			return page;
@@ -759,6 +781,130 @@ namespace MelriNo.Hsi.Device.Forms
         void CrcButtonClick(PageClass sender, PageEventArgs e)
         {
             Schedule(new ReceiveCrcJobClass(Device), ProgressSequenceEnum.Nothing);
+        }
+
+        /// <summary>
+        /// Show test state dialog
+        /// </summary>
+        /// <param name="sender">Source of event</param>
+        /// <param name="e">Event parameter</param>
+        void TestStateButtonClick(PageClass sender, PageEventArgs e)
+        {
+            // Return reference to open dialog.
+            if (!DialogManager.Show(Name + ".Device.TestStateDialog"))
+            {
+                // Create and show dialog (it reads the test state itself)
+                TestStateDialogClass dialog = new TestStateDialogClass(Name + ".Device.TestStateDialog", device, false);
+                dialog.Show();
+            }
+        }
+
+        /// <summary>
+        /// Show bus address dialog
+        /// </summary>
+        /// <param name="sender">Source of event</param>
+        /// <param name="e">Event parameter</param>
+        void BusAddressButtonClick(PageClass sender, PageEventArgs e)
+        {
+            // Return reference to open dialog.
+            if (!DialogManager.Show(Name + ".Device.AddressDialog"))
+            {
+                // Create and show dialog
+                AddressDialogClass dialog = new AddressDialogClass(Name + ".Device.AddressDialog", device, device.Address);
+                dialog.Show();
+            }
+        }
+
+        /// <summary>
+        /// Show baud rate search dialog (0xF0 sequence)
+        /// </summary>
+        /// <param name="sender">Source of event</param>
+        /// <param name="e">Event parameter</param>
+        void SearchBaudrateButtonClick(PageClass sender, PageEventArgs e)
+        {
+            // Return reference to open dialog.
+            if (!DialogManager.Show(Name + ".Device.SearchBaudrateDialog"))
+            {
+                // Create and show dialog
+                SearchBaudrateDialogClass dialog = new SearchBaudrateDialogClass(Name + ".Device.SearchBaudrateDialog", device);
+                dialog.Show();
+            }
+        }
+
+        /// <summary>
+        /// Show device clock dialog
+        /// </summary>
+        /// <param name="sender">Source of event</param>
+        /// <param name="e">Event parameter</param>
+        void DateTimeButtonClick(PageClass sender, PageEventArgs e)
+        {
+            // Return reference to open dialog.
+            if (!DialogManager.Show(Name + ".Device.DateTimeDialog"))
+            {
+                // Create and show dialog
+                DateTimeDialogClass dialog = new DateTimeDialogClass(Name + ".Device.DateTimeDialog", device, false);
+                dialog.Show();
+            }
+        }
+
+        /// <summary>
+        /// Edit the settings of a firmware file and create the firmware file from them
+        /// </summary>
+        /// <param name="sender">Source of event</param>
+        /// <param name="e">Event parameter</param>
+        void FirmwareSettingsButtonClick(PageClass sender, PageEventArgs e)
+        {
+            FirmwareSettingsClass firmwareSettings = new FirmwareSettingsClass();
+            if (new FirmwareSettingsDialogClass(firmwareSettings).ShowModal() == MessageResultEnum.Ok)
+            {
+                // Create firmware file in the output folder of the settings
+                FirmwareUpdateFileClass firmwareUpdateFile = new FirmwareUpdateFileClass();
+                ResultClass result = firmwareUpdateFile.LoadFromConfiguration(firmwareSettings);
+                if (result)
+                {
+                    result = firmwareUpdateFile.SaveToFile();
+                }
+                StandardWindows.ShowResultMessage(result);
+            }
+        }
+
+        /// <summary>
+        /// Show CRC dialog for the data of a binary file
+        /// </summary>
+        /// <param name="sender">Source of event</param>
+        /// <param name="e">Event parameter</param>
+        void CrcOfBinaryDataButtonClick(PageClass sender, PageEventArgs e)
+        {
+            PathClass filePath = StandardWindows.PromptForSingleOpen("bin", Texts.DemoDialogBinaryFilter);
+            if (filePath != "")
+            {
+                // Load binary data from address 0
+                BinaryDataClass binaryData = new BinaryDataClass();
+                ResultClass result = binaryData.LoadFromBin(filePath, 0);
+                if (result)
+                {
+                    new CrcDialogClass(binaryData).ShowModal();
+                }
+                else
+                {
+                    StandardWindows.ShowResultMessage(result);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Show converter dialog for old configurations with the converter plugins beside the application
+        /// </summary>
+        /// <param name="sender">Source of event</param>
+        /// <param name="e">Event parameter</param>
+        void ConverterButtonClick(PageClass sender, PageEventArgs e)
+        {
+            PluginManagerClass pluginManager = new PluginManagerClass();
+            pluginManager.IsAutoSetupEnabled = true;
+            pluginManager.PluginSearchPaths.Add(AppDomain.CurrentDomain.BaseDirectory);
+            pluginManager.SupportedPluginTypes.Add(typeof(ISectionConvert));
+            pluginManager.Refresh();
+            ConverterDialog.Execute(pluginManager);
         }
 
         /// <summary>

@@ -219,6 +219,78 @@ namespace MelriNo.Hsi.Device.Forms {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Test state.
+        /// </summary>
+        internal static string DemoDialogTestState {
+            get {
+                return ResourceManager.GetString("DemoDialogTestState", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Bus address.
+        /// </summary>
+        internal static string DemoDialogBusAddress {
+            get {
+                return ResourceManager.GetString("DemoDialogBusAddress", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Search baud rate.
+        /// </summary>
+        internal static string DemoDialogSearchBaudrate {
+            get {
+                return ResourceManager.GetString("DemoDialogSearchBaudrate", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Date and time.
+        /// </summary>
+        internal static string DemoDialogDateTime {
+            get {
+                return ResourceManager.GetString("DemoDialogDateTime", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Firmware file settings.
+        /// </summary>
+        internal static string DemoDialogFirmwareSettings {
+            get {
+                return ResourceManager.GetString("DemoDialogFirmwareSettings", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to CRC of binary data.
+        /// </summary>
+        internal static string DemoDialogCrcOfBinaryData {
+            get {
+                return ResourceManager.GetString("DemoDialogCrcOfBinaryData", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Binary file|*.bin|All files|*.*.
+        /// </summary>
+        internal static string DemoDialogBinaryFilter {
+            get {
+                return ResourceManager.GetString("DemoDialogBinaryFilter", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Convert configuration.
+        /// </summary>
+        internal static string DemoDialogConvertConfiguration {
+            get {
+                return ResourceManager.GetString("DemoDialogConvertConfiguration", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to ReadCRC.
         /// </summary>
         internal static string DemoDialogReadCrc {

@@ -2,6 +2,7 @@ namespace MelriNo.Hsi.Device.Sections.Forms
 {
     using System;
     using System.Collections.Generic;
+    using MelriNo.Plugin;
 
     /// <summary>
     /// One conversion of a parameter group: from the group id of an old configuration to the group id of a new one.
@@ -22,7 +23,8 @@ namespace MelriNo.Hsi.Device.Sections.Forms
     /// <summary>
     /// Interface of a plugin which converts the values of a group of an old configuration into a group of a new configuration.
     /// </summary>
-    public interface ISectionConvert
+    [PluginInterface("Section converter")]
+    public interface ISectionConvert : IPlugin
     {
         /// <summary>
         /// Returns the conversions this plugin can do
