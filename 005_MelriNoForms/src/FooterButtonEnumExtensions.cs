@@ -78,6 +78,8 @@ namespace MelriNo.Forms {
                     return MelriNo.Forms.Texts.ButtonStart;
                 case FooterButtonEnum.Stop:
                     return MelriNo.Forms.Texts.ButtonStop;
+                case FooterButtonEnum.Reset:
+                    return MelriNo.Forms.Texts.ButtonReset;
                 // A button without a caption yields an empty string rather than throwing.
                 default:
                     return "";

@@ -167,6 +167,12 @@ namespace MelriNo.Forms {
             }
         }
         
+        internal static string ButtonReset {
+            get {
+                return ResourceManager.GetString("ButtonReset", resourceCulture);
+            }
+        }
+        
         internal static string ButtonStart {
             get {
                 return ResourceManager.GetString("ButtonStart", resourceCulture);

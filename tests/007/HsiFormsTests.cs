@@ -56,6 +56,13 @@ namespace MelriNo.Tests.Hsi
         }
 
         [Fact]
+        public void DeviceClockDialogOpensWithItsResetButton()
+        {
+            // Reset is inserted as a standard button; without a caption the dialog threw on opening.
+            new MelriNo.Hsi.Device.Forms.DateTimeDialogClass("Clock", new DeviceClass(), false);
+        }
+
+        [Fact]
         public void SectionIsReadIntoThePageAndTheEditedValueWrittenBack()
         {
             DeviceClass device = Connect();
