@@ -244,6 +244,7 @@ namespace MelriNo.Hmg4k.Device.Configurations.VirtualChannel
 				return false;
 			}
 
+			var.Port	= (short)(c - 'a');
 			str		= str.Substring(1);
 
 			// Prüfe ob 1- oder 2-stellig
