@@ -142,5 +142,16 @@ namespace MelriNo.Tests.VirtualChannel
             Assert.Equal(0.0, Evaluate("sqrt(-s1)", true));
             Assert.True(double.IsNaN(Evaluate("sqrt(-s1)", false)));
         }
+
+        [Fact]
+        public void DeviceLexerKeepsPortAndChannelOfEachVariable()
+        {
+            var lexer = new MelriNo.Hmg4k.Device.Configurations.VirtualChannel.LexerClass();
+            Assert.True(lexer.Lex("a1 + c12"));
+            Assert.Equal(0, lexer.GetVariable(50).Port);
+            Assert.Equal(0, lexer.GetVariable(50).Channel);
+            Assert.Equal(2, lexer.GetVariable(51).Port);
+            Assert.Equal(11, lexer.GetVariable(51).Channel);
+        }
     }
 }
