@@ -786,16 +786,22 @@ namespace MelriNo.Forms
         /// <param name="messageResult"></param>
 		public void CloseModal(MessageResultEnum messageResult)
 		{
-			bool prevState = DisableUnwantedClosing;
-			DisableUnwantedClosing = false;
 			if (!form.Modal)
 			{
 				throw new InvalidOperationException("Dialog is not modal.");
 			}
+			// Mono closes a modal form the moment DialogResult is set, .NET once the current
+			// message is handled; queued, a close from a progress step comes after the message
+			// header has finished, as on .NET.
+			form.BeginInvoke(new MethodInvoker(() =>
+			{
+				bool prevState = DisableUnwantedClosing;
+				DisableUnwantedClosing = false;
             // Assigning DialogResult to a modal form makes ShowDialog close it, passing through
             // FormClosing and CanClose; the value must map onto a DialogResult number.
             form.DialogResult = (DialogResult)messageResult;
-			DisableUnwantedClosing = prevState;
+				DisableUnwantedClosing = prevState;
+			}));
 		}
 
         #endregion Public Methods

@@ -238,6 +238,12 @@ namespace MelriNo.HmgWin.Recording.Forms
 
         private void OffsetScrollBarValueChanged(PageClass sender, PageEventArgs e)
         {
+            // Mono's scroll bar also reports a change when the page is laid out, before the
+            // overlay recording is built.
+            if (this.newRecording == null)
+            {
+                return;
+            }
             int value = this.scrollBar.Value;
             sender.SetText("DataSetOffset", value.ToString());
             // Each scroll step moves the overlay by records and redraws the chart at once.
