@@ -188,6 +188,9 @@ namespace MelriNo.Hmg4k.Device.Forms
             {
                 recordingJob = null;
                 onlineRecording.Finish(onlineRecording.State == RecordingStateEnum.Error);
+                // A new recording that was never saved: named by its end time, it is listed and
+                // saved like any other.
+                onlineRecording.FilePath = (MelriNo.Io.PathClass)string.Format("{0:yyyy-MM-dd_HH-mm-ss}.herf4", DateTime.Now);
                 documentManager.AddDocument(onlineRecording);
             }
             ShowValues();
