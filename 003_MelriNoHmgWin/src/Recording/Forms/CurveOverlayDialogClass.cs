@@ -104,6 +104,9 @@ namespace MelriNo.HmgWin.Recording.Forms
                 // two records overlapping; with 500 overlay records the range is -498 to 498.
                 this.scrollBar.Minimum = 2 - this.newRecording.OverlayRecordCount;
                 this.scrollBar.Maximum = this.newRecording.OverlayRecordCount - 2;
+                // Mono keeps the value its layout moved into the first range (-8 for -1 to 1 with
+                // a large change of 10); the overlay starts without offset, as on .NET.
+                this.scrollBar.Value = 0;
 
                 this.BaseDialog.PageBox.Select("OverlayPage");
                 this.BaseDialog.Footer.SetEnabled(FooterButtonEnum.Next, false);
