@@ -196,6 +196,7 @@ namespace MelriNo.Tests
                 FormsDocumentManagerClass manager = new FormsDocumentManagerClass((path, mode) => null, true);
                 manager.ReadFromApplicationSettings("DocumentManager", "");
                 manager.AddRecentFile(new PathClass(Path.Combine(home, "x.ini")));
+                manager.AddRecentFile(new PathClass(Path.Combine(home, "y.ini")));
                 manager.WriteToApplicationSettings("DocumentManager", "");
                 Assert.True((bool)FormsApplicationSettings.SaveToFile());
                 Assert.StartsWith(home, (string)FormsApplicationSettings.FilePath);

@@ -322,11 +322,11 @@ namespace MelriNo.Document {
 
         private void ReadRecentFilesFromApplicationSettings(string sectionName, string prefix) {
             MelriNo.Io.ApplicationSettings.Ini.SelectSection(sectionName);
-            // Entries are read in saved order and each one is pushed to the top, so the saved list
-            // comes back reversed; at or past MaxRecentFileCount and empty entries are skipped.
+            // Each entry is pushed to the top, so the entries are read from the last saved one to
+            // keep the saved order; at or past MaxRecentFileCount and empty entries are skipped.
             int count = MelriNo.Io.ApplicationSettings.Ini.ReadInt32(prefix + "Count", 0);
 
-            for(int i = 0; i < count; i++) {
+            for(int i = count - 1; i >= 0; i--) {
                 PathClass s = (PathClass)MelriNo.Io.ApplicationSettings.Ini.ReadString(string.Format("{0}File{1}", prefix, i), null);
                 if(i < MaxRecentFileCount && !PathClass.IsNullOrEmpty(s)) {
                     AddRecentFile(s);
