@@ -2164,7 +2164,12 @@ namespace MelriNo.HmgWin
             // without one the dialog opens with a null device.
             if (connectionManager.ConnectedDevice == ConnectedDeviceEnum.Hmg4k)
             {
+                // The measurement values dialog polls on the port's launcher: held while this
+                // job uses the connection from here.
+                connectionManager.Port.Launcher.Pause();
+                while (connectionManager.Port.Launcher.State != AsyncLauncherClass.StateEnum.Paused) Thread.Sleep(10);
                 ResultClass initializeResult = new InitializeJobClass(connectionManager.Hmg4kDevice).Execute();
+                connectionManager.Port.Launcher.Start();
                 if (initializeResult)
                 {
                     DeviceUpdateDialogClass updateDlg = new DeviceUpdateDialogClass(this.Name + ".DeviceUpdateDialog", connectionManager.Hmg4kDevice);
