@@ -21,9 +21,6 @@
  * there), which the stand-in builds with gcc at start. Stop it with Ctrl+C.
  */
 using System;
-using System.Diagnostics;
-using System.IO;
-using System.Threading;
 
 namespace Stubs.Hmg4kDevice
 {
@@ -31,50 +28,9 @@ namespace Stubs.Hmg4kDevice
     {
         private static int Main(string[] args)
         {
-            string directory = args.Length > 0 ? args[0] : "/tmp";
-            string appPort = Path.Combine(directory, "hmg4000-app");
-            string devicePort = Path.Combine(directory, "hmg4000-dev");
-
-            string shim = Path.Combine(directory, "hmg4000-ptyshim.so");
-            string shimSource = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ptyshim.c");
-            var gcc = Process.Start(new ProcessStartInfo("gcc", "-shared -fPIC -o " + shim + " " + shimSource + " -ldl") { UseShellExecute = false });
-            gcc.WaitForExit();
-
-            var socat = Process.Start(new ProcessStartInfo("socat",
-                "pty,raw,echo=0,link=" + appPort + " pty,raw,echo=0,link=" + devicePort) { UseShellExecute = false });
-            try
-            {
-                for (int i = 0; i < 50 && !(File.Exists(devicePort) && File.Exists(appPort)); i++)
-                {
-                    Thread.Sleep(100);
-                }
-                if (!File.Exists(devicePort))
-                {
-                    Console.Error.WriteLine("socat did not create " + devicePort);
-                    return 1;
-                }
-
-                Console.CancelKeyPress += (sender, e) => { if (!socat.HasExited) socat.Kill(); };
-                Console.WriteLine("HMG 4000 stand-in running. Port for HmgWin: " + appPort);
-                Console.WriteLine(gcc.ExitCode == 0
-                    ? "Start HmgWin with: LD_PRELOAD=" + shim + " mono HmgWin.exe"
-                    : "gcc could not build " + shim + "; Mono will not open the port without it.");
-                // One stream per direction: Mono's FileStream on a terminal sends the rest of its
-                // read buffer again when the same stream is written after a short read.
-                using (var input = new FileStream(devicePort, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
-                using (var output = new FileStream(devicePort, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
-                {
-                    new StandInDeviceClass(input, output, Console.Out).Run();
-                }
-                return 0;
-            }
-            finally
-            {
-                if (!socat.HasExited)
-                {
-                    socat.Kill();
-                }
-            }
+            return PseudoTerminalClass.Run(args.Length > 0 ? args[0] : "/tmp", "hmg4000",
+                "HMG 4000 stand-in running. Port for HmgWin: ", "Start HmgWin with: LD_PRELOAD={0} mono HmgWin.exe", null,
+                (input, output) => new StandInDeviceClass(input, output, Console.Out).Run());
         }
     }
 }

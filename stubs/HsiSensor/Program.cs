@@ -17,9 +17,6 @@
  * to open a pseudo-terminal; the stand-in builds it with gcc at start). Stop it with Ctrl+C.
  */
 using System;
-using System.Diagnostics;
-using System.IO;
-using System.Threading;
 
 namespace Stubs.HsiSensor
 {
@@ -28,50 +25,10 @@ namespace Stubs.HsiSensor
         private static int Main(string[] args)
         {
             string directory = args.Length > 0 ? args[0] : "/tmp";
-            string appPort = Path.Combine(directory, "hsisensor-app");
-            string devicePort = Path.Combine(directory, "hsisensor-dev");
-
-            string shim = Path.Combine(directory, "hsisensor-ptyshim.so");
-            string shimSource = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ptyshim.c");
-            var gcc = Process.Start(new ProcessStartInfo("gcc", "-shared -fPIC -o " + shim + " " + shimSource + " -ldl") { UseShellExecute = false });
-            gcc.WaitForExit();
-
-            var socat = Process.Start(new ProcessStartInfo("socat",
-                "pty,raw,echo=0,link=" + appPort + " pty,raw,echo=0,link=" + devicePort) { UseShellExecute = false });
-            try
-            {
-                for (int i = 0; i < 50 && !(File.Exists(devicePort) && File.Exists(appPort)); i++)
-                {
-                    Thread.Sleep(100);
-                }
-                if (!File.Exists(devicePort))
-                {
-                    Console.Error.WriteLine("socat did not create " + devicePort);
-                    return 1;
-                }
-
-                HcsiPSensorClass.Start(directory, Console.Out);
-                Console.CancelKeyPress += (sender, e) => { if (!socat.HasExited) socat.Kill(); };
-                Console.WriteLine("HSI sensor stand-in running. Port for the demo: " + appPort);
-                Console.WriteLine(gcc.ExitCode == 0
-                    ? "Start the demo with: LD_PRELOAD=" + shim + " mono HsiDemo.exe"
-                    : "gcc could not build " + shim + "; Mono will not open the port without it.");
-                // Separate streams for reading and writing: Mono's FileStream sends bytes it has read
-                // back out with the next short write when one stream does both.
-                using (var input = new FileStream(devicePort, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
-                using (var output = new FileStream(devicePort, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
-                {
-                    new SensorClass(input, output, Console.Out).Run();
-                }
-                return 0;
-            }
-            finally
-            {
-                if (!socat.HasExited)
-                {
-                    socat.Kill();
-                }
-            }
+            return PseudoTerminalClass.Run(directory, "hsisensor",
+                "HSI sensor stand-in running. Port for the demo: ", "Start the demo with: LD_PRELOAD={0} mono HsiDemo.exe",
+                () => HcsiPSensorClass.Start(directory, Console.Out),
+                (input, output) => new SensorClass(input, output, Console.Out).Run());
         }
     }
 }

@@ -1,0 +1,71 @@
+/*
+ * Part of the stand-in devices (stubs/Hmg4kDevice, stubs/HsiSensor) - not the program's code.
+ *
+ * Opens the pseudo-terminal pair a stand-in plays its device on: builds ptyshim.c (Mono's
+ * SerialPort cannot open a pseudo-terminal without it), starts socat with the links
+ * <directory>/<name>-app (the program's port) and <directory>/<name>-dev (the stand-in's end),
+ * and hands the stand-in one stream per direction until it ends. Stop it with Ctrl+C.
+ */
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+
+namespace Stubs
+{
+    internal static class PseudoTerminalClass
+    {
+        /// <summary>
+        /// Runs <paramref name="play"/> on the stand-in's end of a new pair; returns the exit code.
+        /// <paramref name="runningText"/> is followed by the program's port, <paramref name="startText"/>
+        /// has {0} for the shim; <paramref name="ready"/>, if given, runs once the pair exists.
+        /// </summary>
+        public static int Run(string directory, string name, string runningText, string startText, Action ready, Action<Stream, Stream> play)
+        {
+            string appPort = Path.Combine(directory, name + "-app");
+            string devicePort = Path.Combine(directory, name + "-dev");
+
+            string shim = Path.Combine(directory, name + "-ptyshim.so");
+            string shimSource = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ptyshim.c");
+            var gcc = Process.Start(new ProcessStartInfo("gcc", "-shared -fPIC -o " + shim + " " + shimSource + " -ldl") { UseShellExecute = false });
+            gcc.WaitForExit();
+
+            var socat = Process.Start(new ProcessStartInfo("socat",
+                "pty,raw,echo=0,link=" + appPort + " pty,raw,echo=0,link=" + devicePort) { UseShellExecute = false });
+            try
+            {
+                for (int i = 0; i < 50 && !(File.Exists(devicePort) && File.Exists(appPort)); i++)
+                {
+                    Thread.Sleep(100);
+                }
+                if (!File.Exists(devicePort))
+                {
+                    Console.Error.WriteLine("socat did not create " + devicePort);
+                    return 1;
+                }
+
+                ready?.Invoke();
+                Console.CancelKeyPress += (sender, e) => { if (!socat.HasExited) socat.Kill(); };
+                Console.WriteLine(runningText + appPort);
+                Console.WriteLine(gcc.ExitCode == 0
+                    ? string.Format(startText, shim)
+                    : "gcc could not build " + shim + "; Mono will not open the port without it.");
+                // One stream per direction: Mono's FileStream on a terminal sends the rest of its
+                // read buffer again when the same stream is written after a short read.
+                using (var input = new FileStream(devicePort, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
+                using (var output = new FileStream(devicePort, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
+                {
+                    play(input, output);
+                }
+                return 0;
+            }
+            finally
+            {
+                if (!socat.HasExited)
+                {
+                    socat.Kill();
+                }
+            }
+        }
+    }
+}
