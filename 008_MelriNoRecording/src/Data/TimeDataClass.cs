@@ -15,7 +15,13 @@ namespace MelriNo.Recording.Data {
     public abstract double GetValue(int index);
 
     /// <summary>Times of count records from index, mapped to 0..1 over range.</summary>
-    public abstract double[] GetNormalizedValues(int index, int count, RangeStruct range);
+    public virtual double[] GetNormalizedValues(int index, int count, RangeStruct range) {
+      double[] result = new double[count];
+      for (int i = 0; i < count; i++) {
+        result[i] = (GetValue(index + i) - range.LowerValue) / range.Span;
+      }
+      return result;
+    }
 
     /// <summary>記録データが重複した場合の調整</summary>
     public abstract void Adjust(int start, int count);
@@ -49,14 +55,6 @@ namespace MelriNo.Recording.Data {
 
     public override double GetValue(int index) {
       return this.data[index] * this.secondsPerTick;
-    }
-
-    public override double[] GetNormalizedValues(int index, int count, RangeStruct range) {
-      double[] result = new double[count];
-      for (int i = 0; i < count; i++) {
-        result[i] = (GetValue(index + i) - range.LowerValue) / range.Span;
-      }
-      return result;
     }
 
     public override void Adjust(int start, int count) {
@@ -105,14 +103,6 @@ namespace MelriNo.Recording.Data {
 
     public override double GetValue(int index) {
       return this.data[index] * this.secondsPerTick;
-    }
-
-    public override double[] GetNormalizedValues(int index, int count, RangeStruct range) {
-      double[] result = new double[count];
-      for (int i = 0; i < count; i++) {
-        result[i] = (GetValue(index + i) - range.LowerValue) / range.Span;
-      }
-      return result;
     }
 
     public override void Adjust(int start, int count) {
