@@ -1,12 +1,15 @@
 /*
  * HSI demo: opens the HSI device demo dialog (007 DemoDialogClass). Connect it to an HSI sensor,
  * or to the stand-in sensor stubs/HsiSensor, through its connection settings. With the argument
- * "hcsip" it opens the CAN addressing dialog instead (HcsiPExample.cs).
+ * "hcsip" it opens the CAN addressing dialog instead (HcsiPExample.cs); with "production <port>
+ * [xml directory]" it runs the production facade on that serial port and prints what it reads to
+ * the console (ProductionExample.cs).
  */
 using System;
 using System.Windows.Forms;
 
 using MelriNo.Hsi.Device.Forms;
+using MelriNo.Io;
 
 namespace Examples.HsiDemo
 {
@@ -15,6 +18,12 @@ namespace Examples.HsiDemo
         [STAThread]
         private static void Main(string[] args)
         {
+            if (args.Length > 1 && args[0] == "production")
+            {
+                // Console only, needs no display.
+                ProductionExample.Run(args[1], args.Length > 2 ? args[2] : DirectoryConstants.XmlPath);
+                return;
+            }
             Application.EnableVisualStyles();
             if (args.Length > 0 && args[0] == "hcsip")
             {

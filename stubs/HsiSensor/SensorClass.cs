@@ -73,6 +73,18 @@ namespace Stubs.HsiSensor
                 }
                 sectionData[section.Key] = new byte[size];
             }
+            RestoreDefaults();
+        }
+
+        /// <summary>
+        /// Sets the parameters to their delivery values (at start and on QsRestoreDeliveryStatus).
+        /// </summary>
+        private void RestoreDefaults()
+        {
+            foreach (byte[] values in sectionData.Values)
+            {
+                Array.Clear(values, 0, values.Length);
+            }
             // Defaults: filter time 1.0 s, sample rate 100 Hz, upper limit 250.00, lower limit 0, tag name, brightness 80.
             BitConverter.GetBytes((short)10).CopyTo(sectionData[1], 0);
             BitConverter.GetBytes((ushort)100).CopyTo(sectionData[1], 2);
@@ -335,15 +347,23 @@ namespace Stubs.HsiSensor
             return bytes;
         }
 
-        private void WriteMeasuredValues(BinaryWriter writer, bool resetMinMax)
+        /// <summary>
+        /// The current values of the channels as integers with the channels' decimals.
+        /// </summary>
+        private int[] MeasureValues()
         {
             double seconds = (DateTime.Now - start).TotalSeconds;
-            int[] values =
+            return new[]
             {
                 (int)(Math.Sin(seconds / 2) * 30000),          // pressure, 2 decimals
                 (int)(200 + (seconds * 10) % 300),             // temperature, 1 decimal
                 counter++,
             };
+        }
+
+        private void WriteMeasuredValues(BinaryWriter writer, bool resetMinMax)
+        {
+            int[] values = MeasureValues();
             for (int i = 0; i < values.Length; i++)
             {
                 if (!minMaxValid || resetMinMax)

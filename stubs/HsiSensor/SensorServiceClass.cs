@@ -1,8 +1,9 @@
 /*
  * The stand-in HSI sensor's service side (see Program.cs and SensorClass.cs): firmware update,
  * test bench, internal values, text commands and passwords, I2C tunnel, device tables,
- * pass-through, bus address, device clock and the recording directory, as far as 007's dialogs
- * send them. Not a real sensor: it keeps what is written while it runs and answers from that.
+ * pass-through, bus address, device clock, the recording directory and the quality check, as far
+ * as 007's dialogs and 004's production facade send them. Not a real sensor: it keeps what is
+ * written while it runs and answers from that.
  */
 using System;
 using System.Collections.Generic;
@@ -27,6 +28,7 @@ namespace Stubs.HsiSensor
         private bool loggedOn;
         private bool locked;
         private byte passThroughPort;
+        private long clockOffset;   // seconds the clock was set ahead of the PC's
 
         // Internal values: caption, type (DialogElementEnum), decimals, value.
         private readonly object[][] readValues = { new object[] { "Supply [V]", (byte)9, (sbyte)2, 2410 }, new object[] { "Cycles", (byte)9, (sbyte)0, 0 } };
@@ -96,7 +98,12 @@ namespace Stubs.HsiSensor
                     break;
 
                 case MessageNumberEnum.IoGroupIds:
+                    // The I/O group, then the configuration groups (see SensorClass.groups).
                     writer.Write((ushort)1);
+                    foreach (ushort[] group in groups)
+                    {
+                        writer.Write(group[0]);
+                    }
                     break;
                 case MessageNumberEnum.IoOutput:
                     ioOutput = data;
@@ -113,6 +120,19 @@ namespace Stubs.HsiSensor
                     break;
                 case MessageNumberEnum.TestFunction:
                     writer.Write(Encoding.ASCII.GetBytes(data[0] == 1 ? "Self test passed\0" : "Done\0"));
+                    break;
+
+                case MessageNumberEnum.QsMeasuredValues:
+                    // The channels' current values as Single, scaled by their decimals.
+                    int[] measured = MeasureValues();
+                    for (int i = 0; i < measured.Length; i++)
+                    {
+                        writer.Write((float)(measured[i] / Math.Pow(10, (byte)channels[i][2])));
+                    }
+                    break;
+                case MessageNumberEnum.QsRestoreDeliveryStatus:
+                    RestoreDefaults();
+                    writer.Write((byte)0);
                     break;
 
                 case MessageNumberEnum.InternalValues:
@@ -200,7 +220,11 @@ namespace Stubs.HsiSensor
                     writer.Write(data.Length > 0 ? data[0] : (byte)'a');
                     break;
                 case MessageNumberEnum.DateTime:
-                    writer.Write(data.Length >= 4 ? BitConverter.ToUInt32(data, 0) : Seconds(DateTime.Now));
+                    if (data.Length >= 4)
+                    {
+                        clockOffset = BitConverter.ToUInt32(data, 0) - (long)Seconds(DateTime.Now);
+                    }
+                    writer.Write((uint)(Seconds(DateTime.Now) + clockOffset));
                     break;
 
                 case MessageNumberEnum.CreateDirectory:
