@@ -255,5 +255,26 @@ namespace MelriNo.Tests.Hsi
             Assert.True(dut.TestState.Receive());
             Assert.Equal(new byte[] { 2, 3 }, received);
         }
+
+        [Fact]
+        public void ProductionConfigurationSavesAGroupWithItsCrcAndLoadsItBack()
+        {
+            string dir = NewDirectory();
+            File.WriteAllText(Path.Combine(dir, "ConfigGroup-5.xml"), "<HsiConfigStructureFile><TextSection><TextList IsoCode=\"en\" Id=\"0\" Caption=\"English\">"
+                + "<TextItem Id=\"1\">Gain</TextItem><TextItem Id=\"2\">Settings</TextItem></TextList></TextSection><ConfigSectionList>"
+                + "<ConfigSection Id=\"1\" Name=\"S\"><Element TextId=\"1\" Type=\"9\" Name=\"Gain\" /></ConfigSection></ConfigSectionList>"
+                + "<GroupList><Group TextId=\"2\" Id=\"5\" Name=\"G\" SectionCount=\"1\">1</Group></GroupList></HsiConfigStructureFile>");
+            var configuration = new MelriNo.Hsi.Production.DeviceUnderTestClass(null).Configuration;
+            configuration.LoadXml(5, dir);
+            configuration.SetNumber("S", "Gain", 7);
+            string file = Path.Combine(dir, "group.html");
+
+            configuration.SaveGroup("G", file, "test");
+            configuration.SetNumber("S", "Gain", 0);
+            string crc = configuration.LoadGroup("G", file);
+
+            Assert.Equal(7, configuration.GetNumber("S", "Gain"));
+            Assert.True(uint.TryParse(crc, System.Globalization.NumberStyles.HexNumber, null, out _), crc);
+        }
     }
 }
