@@ -249,6 +249,9 @@ namespace MelriNo.Hsi.Device.Forms
 			page.InsertButton("ConverterButton", Texts.DemoDialogConvertConfiguration);
 			page.AddClickEvent(ConverterButtonClick);
 			page.SetWidthGroup("ButtonWidthGroup");
+			page.InsertButton("RecordingsButton", Texts.DemoDialogRecordings);
+			page.AddClickEvent(RecordingsButtonClick);
+			page.SetWidthGroup("ButtonWidthGroup");
 
 			return page;
 		}
@@ -481,6 +484,22 @@ namespace MelriNo.Hsi.Device.Forms
                                        , ""
                                        , Texts.DemoDialogCrcMask + receiveCrcJob.Crc.Format(receiveCrcJob.Size / 4, true)
                                        , MessageButtonsEnum.Ok);
+            }
+
+            // Check if the recording directory of the device is read: save its recordings to a folder
+            else if (CurrentJob is ReceiveRecordingDirectoryJobClass)
+            {
+                DirectoryUtilities.GetCurrentDirectory(out PathClass currentDirectory);
+                PathClass folder = StandardWindows.PromptForFolder((string)currentDirectory, Texts.DemoDialogRecordingsFolder);
+                if (!folder.IsEmpty)
+                {
+                    SaveToFileManagerClass saveToFileManager = new SaveToFileManagerClass();
+                    saveToFileManager.FileEntries = device.RecordingDirectoryEntries;
+                    saveToFileManager.DestinationFolder = folder;
+                    saveToFileManager.Extension = "herf4";
+                    saveToFileManager.UpdateNewFileNames();
+                    Schedule(new ReceiveRecordingsFromDirectoryJobClass(Device, saveToFileManager), ProgressSequenceEnum.Nothing);
+                }
             }
 
             // Check if read group id of test bench module command returns successfully
@@ -905,6 +924,16 @@ namespace MelriNo.Hsi.Device.Forms
             pluginManager.SupportedPluginTypes.Add(typeof(ISectionConvert));
             pluginManager.Refresh();
             ConverterDialog.Execute(pluginManager);
+        }
+
+        /// <summary>
+        /// Read the recording directory of the device; its recordings are then saved as recording files
+        /// </summary>
+        /// <param name="sender">Source of event</param>
+        /// <param name="e">Event parameter</param>
+        void RecordingsButtonClick(PageClass sender, PageEventArgs e)
+        {
+            Schedule(new ReceiveRecordingDirectoryJobClass(Device), ProgressSequenceEnum.Nothing);
         }
 
         /// <summary>

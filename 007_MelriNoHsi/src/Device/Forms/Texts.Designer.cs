@@ -291,6 +291,24 @@ namespace MelriNo.Hsi.Device.Forms {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Recordings.
+        /// </summary>
+        internal static string DemoDialogRecordings {
+            get {
+                return ResourceManager.GetString("DemoDialogRecordings", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Folder for the recordings of the device.
+        /// </summary>
+        internal static string DemoDialogRecordingsFolder {
+            get {
+                return ResourceManager.GetString("DemoDialogRecordingsFolder", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to ReadCRC.
         /// </summary>
         internal static string DemoDialogReadCrc {
