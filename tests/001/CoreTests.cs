@@ -78,12 +78,12 @@ namespace MelriNo.Tests
             {
                 Assert.False(reader.ReadStartElement("Texts"));
                 log += reader.ReadIntAttribute("Version", 0) + reader.ReadElement() + reader.ReadIntAttribute("Id", -1);
-                log += reader.ReadStringContent() + reader.ReadElement();
+                log += reader.ReadStringContent();
                 Assert.True(reader.ReadStartElement("Empty"));
                 reader.ReadEndElement();
             });
             Assert.True(result, result.ToString());
-            Assert.Equal("2TextItem3Hello\\TextItem", log);
+            Assert.Equal("2TextItem3Hello", log);
         }
 
         [Fact]

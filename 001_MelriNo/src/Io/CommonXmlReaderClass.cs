@@ -128,8 +128,8 @@ namespace MelriNo.Io
         }
 
         /// <summary>
-        /// The text content of the current element; the reader then stands on its end tag, which
-        /// the next ReadElement returns.
+        /// The text content of the current element; its end tag is read too, so the next
+        /// ReadElement returns the tag after it (a V3 configuration's group list needs this).
         /// </summary>
         public string ReadStringContent()
         {
@@ -138,6 +138,10 @@ namespace MelriNo.Io
                 return string.Empty;
             }
             string text = this.reader.ReadString();
+            if (this.reader.NodeType == XmlNodeType.EndElement)
+            {
+                this.reader.Read();
+            }
             this.holdCurrent = true;
             return text;
         }
