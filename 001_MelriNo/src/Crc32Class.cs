@@ -74,6 +74,14 @@ namespace MelriNo
         }
 
         /// <summary>
+        /// The value as 8 hex digits, as HtmlWriter writes it and HtmlReader parses it.
+        /// </summary>
+        public override string ToString()
+        {
+            return this.Value.ToString("X8");
+        }
+
+        /// <summary>
         /// CRC of count bytes of data from offset.
         /// </summary>
         public static uint CalculateData(byte[] data, int offset, int count)

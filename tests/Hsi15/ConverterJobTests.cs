@@ -53,6 +53,7 @@ namespace MelriNo.Tests.Hsi
             string written = Path.Combine(dir, "demo-11.html");
             Assert.True(HtmlWriter.SaveToFile(written, converted, converted.GetGroupById(11), "HSIDEMO"));
             SectionManagerClass result = Structure("ConfigGroup-11-12.xml");
+            result.CrcInHtmlRequired = result.TreatInvalidCrcInHtmlAsError = true;
             Assert.True(HtmlReader.LoadFromFile(written, result, result.GetGroupById(11)));
             Assert.Equal(2.5, double.Parse(Value(result, 11, "FilterTime")));
             Assert.Equal("Psi", ((ListElementClass)result.GetSectionById(11).GetElementByName("PressureUnit")).GetValue());
