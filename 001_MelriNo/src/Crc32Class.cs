@@ -49,14 +49,6 @@ namespace MelriNo
             get { return this.crc ^ 0xFFFFFFFFu; }
         }
 
-        /// <summary>
-        /// The CRC as eight hex digits, as HTML group files store it.
-        /// </summary>
-        public override string ToString()
-        {
-            return this.Value.ToString("X8");
-        }
-
         public void UpdateByte(byte value)
         {
             this.crc = table[(this.crc ^ value) & 0xFF] ^ (this.crc >> 8);

@@ -4,8 +4,7 @@
  * prints what it reads: DeviceApplicationTestClass (connection and quality check), then
  * DeviceUnderTestClass on an opened ComPortClass (id, state, test state, I2C tunnel, clock,
  * configuration groups read, written, saved to and loaded from HTML in the temporary directory).
- * A third argument names the directory of the device's structure file ConfigGroup-1-2.xml (the
- * stand-in's lies in stubs/HsiSensor); without it the demo's Xml directory is used.
+ * The device's structure file ConfigGroup-1-2.xml is read from the demo's Xml directory.
  */
 using System;
 using System.Collections.Generic;

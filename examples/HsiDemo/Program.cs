@@ -1,9 +1,9 @@
 /*
  * HSI demo: opens the HSI device demo dialog (007 DemoDialogClass). Connect it to an HSI sensor,
  * or to the stand-in sensor stubs/HsiSensor, through its connection settings. With the argument
- * "hcsip" it opens the CAN addressing dialog instead (HcsiPExample.cs); with "production <port>
- * [xml directory]" it runs the production facade on that serial port and prints what it reads to
- * the console (ProductionExample.cs).
+ * "hcsip" it opens the CAN addressing dialog instead (HcsiPExample.cs); with "production <port>"
+ * it runs the production facade on that serial port and prints what it reads to the console
+ * (ProductionExample.cs).
  */
 using System;
 using System.Windows.Forms;
@@ -21,7 +21,7 @@ namespace Examples.HsiDemo
             if (args.Length > 1 && args[0] == "production")
             {
                 // Console only, needs no display.
-                ProductionExample.Run(args[1], args.Length > 2 ? args[2] : DirectoryConstants.XmlPath);
+                ProductionExample.Run(args[1], DirectoryConstants.XmlPath);
                 return;
             }
             Application.EnableVisualStyles();
