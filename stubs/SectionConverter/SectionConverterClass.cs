@@ -24,7 +24,11 @@ namespace Stubs.SectionConverter
         /// <summary>
         /// Old group id to new group id: measurement settings 1 to 11, display settings 2 to 12.
         /// </summary>
-        private static readonly ushort[][] convertions = { new ushort[] { 1, 11 }, new ushort[] { 2, 12 } };
+        private static readonly GroupConvertionStruct[] convertions =
+        {
+            new GroupConvertionStruct { From = 1, To = 11 },
+            new GroupConvertionStruct { From = 2, To = 12 },
+        };
 
         public string Description
         {
@@ -38,12 +42,7 @@ namespace Stubs.SectionConverter
 
         public IList<GroupConvertionStruct> GetAvailableConvertions()
         {
-            List<GroupConvertionStruct> result = new List<GroupConvertionStruct>();
-            foreach (ushort[] ids in convertions)
-            {
-                result.Add(new GroupConvertionStruct { From = ids[0], To = ids[1] });
-            }
-            return result;
+            return new List<GroupConvertionStruct>(convertions);
         }
 
         public void Convert(SectionManagerClass source, SectionManagerClass destination, GroupConvertionStruct convertion)
