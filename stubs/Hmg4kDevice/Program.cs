@@ -8,7 +8,9 @@
  *     DeviceInfos (signature) and DeviceState;
  *   - then the HMG 4000 frames (006 framing SOF, 0, content, size, CRC32, data, EOF) for every
  *     content type the 006 jobs send, from a small channel setup of its own (ports A and B analog,
- *     port I digital), with computed values (a sine per channel) and online-recording data;
+ *     port I digital), with computed values (a sine per channel) and online-recording data; what
+ *     is transmitted (configurations, auto units, display filter, the complete configuration) is
+ *     kept in that setup and read back from it;
  *   - the HSI firmware update (004's Fwu messages): identify (standard procedure, platform 0),
  *     enable (boot mode), select, data blocks kept per segment and read back for the verify,
  *     activate (firmware mode again). The firmware is only kept in memory.

@@ -26,7 +26,6 @@ namespace Stubs.Hmg4kDevice
         private readonly TextWriter log;
         private readonly Hmg4kDeviceClass setup = new Hmg4kDeviceClass();
         private readonly DateTime powerOn = DateTime.Now;
-        private byte[] rawConfiguration;
         private int readoutFilter;
 
         // online recording
@@ -85,15 +84,32 @@ namespace Stubs.Hmg4kDevice
             rc.MaxDuration = RecordingConfigurationClass.MdDefault;
             rc.ZoomRange = RecordingConfigurationClass.ZrDefault;
             rc.LogEntryTime = RecordingConfigurationClass.LetDefault;
+        }
 
-            rawConfiguration = Build(w =>
-            {
-                sc.WriteAnalogSmartPortsToBuffer(w);
-                sc.WriteDigitalPortsToBuffer(w);
-                sc.WriteCanConfigurationToBuffer(w);
-                sc.WriteVirtualChannelsToBuffer(w);
-                rc.WriteToBuffer(w);
-            });
+        /// <summary>
+        /// The complete configuration (setup file), written from and read into the stand-in's own
+        /// setup: ports, CAN, virtual channels, auto units and the recording configuration.
+        /// </summary>
+        private void WriteCompleteConfiguration(BufferWriterClass w)
+        {
+            SensorConfigurationClass sc = setup.SensorConfiguration;
+            sc.WriteAnalogSmartPortsToBuffer(w);
+            sc.WriteDigitalPortsToBuffer(w);
+            sc.WriteCanConfigurationToBuffer(w);
+            sc.WriteVirtualChannelsToBuffer(w);
+            sc.AutoUnits.WriteToBuffer(w);
+            setup.RecordingConfiguration.WriteToBuffer(w);
+        }
+
+        private void ReadCompleteConfiguration(BufferReaderClass r)
+        {
+            SensorConfigurationClass sc = setup.SensorConfiguration;
+            sc.ReadAnalogSmartPortFromBuffer(r);
+            sc.ReadDigitalPortsFromBuffer(r);
+            sc.ReadCanConfigurationFromBuffer(r);
+            sc.ReadVirtualChannelsFromBuffer(r);
+            sc.AutoUnits.ReadFromBuffer(r);
+            setup.RecordingConfiguration.ReadFromBuffer(r);
         }
 
         private void SetAnalogPort(int index, string name, int portMode, double lower, double upper, int decimals, string unit)
@@ -404,13 +420,12 @@ namespace Stubs.Hmg4kDevice
                     return Build(w =>
                     {
                         w.WriteUInt32(Crc32Class.CalculateString16("MelriNo-Hmg4SetupFile"));
-                        w.WriteData(rawConfiguration, 0, rawConfiguration.Length);
+                        WriteCompleteConfiguration(w);
                         w.WriteUInt32(0);
                     });
                 case ContentTypeEnum.CompleteConfigurationToSlave:
-                    rawConfiguration = new byte[Math.Max(0, payload.Length - 8)];
-                    Array.Copy(payload, 4, rawConfiguration, 0, rawConfiguration.Length);
-                    return Build(w => w.WriteBoolean32(true));
+                    r.ReadUInt32();     // the setup file's tag
+                    return Accepted(() => ReadCompleteConfiguration(r));
                 case ContentTypeEnum.DisplayFilterToMaster: return Build(w => w.WriteInt32(readoutFilter));
                 case ContentTypeEnum.DisplayFilterToSlave:
                     readoutFilter = r.ReadInt32();
