@@ -687,6 +687,15 @@ namespace MelriNo.HmgWin {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Device trace.
+        /// </summary>
+        internal static string OdShowTrace {
+            get {
+                return ResourceManager.GetString("OdShowTrace", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Working directory.
         /// </summary>
         internal static string OdWorkingDirectory {

@@ -6,9 +6,9 @@ using MelriNo.Io;
 namespace MelriNo.HmgWin.Forms
 {
     /// <summary>
-    /// Edits the program options: the user interface language and the working directory. The
-    /// values are handed to the options object on Ok only; the main window writes them into the
-    /// settings file when it closes.
+    /// Edits the program options: the user interface language, the working directory and whether
+    /// connecting shows the device trace. The values are handed to the options object on Ok only;
+    /// the main window writes language and directory into the settings file when it closes.
     /// </summary>
     public class OptionsDialogClass : ManagedDialogClass
     {
@@ -60,6 +60,11 @@ namespace MelriNo.HmgWin.Forms
             page.Anchor();
             page.InsertButton("BrowseButton", Texts.OdBrowse, 10);
             page.AddClickEvent(BrowseButtonClick);
+
+            page.InsertCaptionLabel("ShowTraceLabel", Texts.OdShowTrace);
+            page.SetWidthGroup("CaptionLabels");
+            page.InsertCheckBox("ShowTraceCheckBox", "", options.ShowTrace);
+            page.Span(2);
             return page;
         }
 
@@ -82,6 +87,7 @@ namespace MelriNo.HmgWin.Forms
                     options.SelectedLanguage = page.GetSelectedItem<LanguageClass>("LanguageComboListBox");
                 }
                 options.WorkingDirectory = (PathClass)page.GetText("WorkingDirectoryTextBox");
+                options.ShowTrace = page.GetChecked("ShowTraceCheckBox");
             }
         }
 
