@@ -203,7 +203,13 @@ namespace MelriNo.Forms
             else
             {
                 e.Finished = true;
-                if (!JobResult)
+                if (!JobResult && e.AbortRequested)
+                {
+                    // A job ended by the user's cancel ends as a cancel, without an error message.
+                    e.ProgressText = Texts.AsyncDialogTaskCanceled;
+                    OnCancel();
+                }
+                else if (!JobResult)
                 {
                     StandardWindows.ShowResultMessage(Texts.AsyncDialogTaskError, JobResult);
                     OnError();
@@ -230,7 +236,8 @@ namespace MelriNo.Forms
         }
 
         /// <summary>
-        /// Called when a job was taken off the launcher before it started.
+        /// Called when a job was taken off the launcher before it started, or ended by the user's
+        /// cancel.
         /// </summary>
         protected virtual void OnCancel()
         {

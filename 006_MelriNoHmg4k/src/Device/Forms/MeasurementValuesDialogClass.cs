@@ -213,7 +213,15 @@ namespace MelriNo.Hmg4k.Device.Forms
 
         protected override void OnCancel()
         {
-            OnError();
+            if (recordingJob == null)
+            {
+                OnError();
+                return;
+            }
+            // A cancelled recording is stopped as by Stop: the next poll sends the stop command.
+            recordingJob = new OnlineRecordingJobClass(device, onlineRecording, RecordingCommandEnum.Stop);
+            recordingSteps.Enqueue(recordingJob);
+            ShowValues();
         }
         #endregion
 
