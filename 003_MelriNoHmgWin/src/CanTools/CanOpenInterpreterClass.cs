@@ -395,7 +395,7 @@ namespace MelriNo.HmgWin.CanTools
             bool e = BitCoding.Get(sdo[0], 1);
             bool s = BitCoding.Get(sdo[0], 0);
             StringBuilder result = new StringBuilder(32);
-            result.Append(string.Format("[{0:X4}, {1:X2}] Init ", BitConverter.ToUInt16(sdo, 0), sdo[2]));
+            result.Append(string.Format("[{0:X4}, {1:X2}] Init ", BitConverter.ToUInt16(sdo, 1), sdo[3]));
             if (download) { result.Append("Download "); }
             else { result.Append("Upload "); }
             // cn counts the unused bytes of the 4-byte data field; example: cn 1 gives 3 bytes.
@@ -420,7 +420,7 @@ namespace MelriNo.HmgWin.CanTools
 
         private static string GetSdoInitResponse(bool download, byte[] sdo)
         {
-            return string.Format("[{0:x4}, {1:x2}] Init {2}", BitConverter.ToUInt16(sdo, 0), sdo[2],
+            return string.Format("[{0:x4}, {1:x2}] Init {2}", BitConverter.ToUInt16(sdo, 1), sdo[3],
                 download ? "Download" : "Upload");
         }
 
@@ -463,7 +463,7 @@ namespace MelriNo.HmgWin.CanTools
 
         private static string GetSdoAbort(byte[] sdo)
         {
-            return string.Format("[{0:X4}, {1:X2}] Abort Transfer {2:X8}", BitConverter.ToUInt16(sdo, 0), sdo[2], BitConverter.ToUInt32(sdo, 4));
+            return string.Format("[{0:X4}, {1:X2}] Abort Transfer {2:X8}", BitConverter.ToUInt16(sdo, 1), sdo[3], BitConverter.ToUInt32(sdo, 4));
         }
 
         #endregion peer 2 peer
