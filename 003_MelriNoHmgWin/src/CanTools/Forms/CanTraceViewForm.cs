@@ -205,9 +205,9 @@ namespace MelriNo.HmgWin.CanTools.Forms
 
 		private void DocumentManagerSelectionChanged( object sender, DocumentEventArgs e )
 		{
-			// The as cast yields null when the list box has no selection, for example after the
+			// The as cast yields null when the manager has no selection, for example after the
 			// last document was closed.
-			this.currentCanTrace = this.fileListBox.SelectedItem as CanTraceClass;
+			this.currentCanTrace = this.documentManager.SelectedDocument as CanTraceClass;
 			// Search hits are row indices of the previously shown trace, so they are dropped on
 			// any selection change.
 			this.ResetSearch();
