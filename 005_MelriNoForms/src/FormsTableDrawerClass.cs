@@ -46,10 +46,10 @@ namespace MelriNo.Forms {
                 }
             } else {
                 // Index muss hier von unten nach oben aufgebaut werden
-                if (data.RowCount - index > vScrollBar.Maximum - this.VisibleRowCount) {
+                if (data.RowCount - 1 - index > vScrollBar.Maximum - this.VisibleRowCount) {
                     vScrollBar.Value = Math.Max(0, vScrollBar.Maximum - this.VisibleRowCount);
                 } else {
-                    vScrollBar.Value = data.RowCount - index;
+                    vScrollBar.Value = data.RowCount - 1 - index;
                 }
             }
         }
