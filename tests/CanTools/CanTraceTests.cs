@@ -24,10 +24,10 @@ namespace MelriNo.Tests.CanTools
             "<Message Id=\"1793\" Length=\"1\" Data=\"5\" TimeStamp=\"400\" Direction=\"0\" />" +
             "</Messages></CanTrace>";
 
-        static CanTraceClass OpenTrace()
+        internal static CanTraceClass OpenTrace(string xml = TraceXml)
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".hectf");
-            File.WriteAllText(path, TraceXml);
+            File.WriteAllText(path, xml);
             CanTraceClass trace = new CanTraceClass() { FilePath = path };
             Assert.True((bool)trace.LoadFromFile());
             return trace;

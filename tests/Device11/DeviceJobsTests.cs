@@ -29,7 +29,7 @@ namespace MelriNo.Tests.Hmg4k
         /// and polls that deliver one record each for the first five polls (A1 = n, A2 = 10 n) and
         /// finish on the stop command.
         /// </summary>
-        private class RecordingPeer : ScriptedPeerClass
+        internal class RecordingPeer : ScriptedPeerClass
         {
             public Hmg4kDeviceClass Device;
             private int sent;
@@ -97,7 +97,7 @@ namespace MelriNo.Tests.Hmg4k
             }
         }
 
-        private static void WaitFor(Func<bool> condition)
+        internal static void WaitFor(Func<bool> condition)
         {
             DateTime end = DateTime.Now.AddSeconds(10);
             while (!condition() && DateTime.Now < end)

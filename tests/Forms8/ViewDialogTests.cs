@@ -54,7 +54,7 @@ namespace MelriNo.Tests.Forms8
         }
 
         /// <summary>Shows a modal dialog; once it is open, drive gets its form and must close it.</summary>
-        private static MessageResultEnum RunModal(Func<MessageResultEnum> showModal, Action<Form> drive)
+        internal static MessageResultEnum RunModal(Func<MessageResultEnum> showModal, Action<Form> drive)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
             Exception failure = null;
@@ -86,7 +86,7 @@ namespace MelriNo.Tests.Forms8
             return result;
         }
 
-        private static void ClickOk(Form form)
+        internal static void ClickOk(Form form)
         {
             ((Button)form.AcceptButton).PerformClick();
         }

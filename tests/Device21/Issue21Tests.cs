@@ -1,0 +1,185 @@
+// Issue 21: the trace option, cancelling an online recording, CANopen SDO decode, a second opened
+// CAN trace, and the descending scroll to a found row, through the classes HmgWin uses.
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+
+using MelriNo.Document.Forms;
+using MelriNo.Forms;
+using MelriNo.HmgWin;
+using MelriNo.HmgWin.CanTools;
+using MelriNo.HmgWin.CanTools.Forms;
+using MelriNo.HmgWin.Forms;
+using MelriNo.Io;
+using MelriNo.Hmg4k.Connection;
+using MelriNo.Hmg4k.Device;
+using MelriNo.Hmg4k.Device.Forms;
+using MelriNo.Hmg4k.Device.OnlineRecording;
+using MelriNo.Hmg4k.Jobs;
+using MelriNo.Tests.CanTools;
+using MelriNo.Tests.Forms8;
+using MelriNo.Tests.Hmg4k;
+using Xunit;
+
+namespace MelriNo.Tests.Device21
+{
+    public class Issue21Tests : ApplicationSettings
+    {
+        public Issue21Tests()
+        {
+            ini = new IniClass();   // an empty settings file
+        }
+
+        /// <summary>A trace of count SDO client messages (id 0x601) whose first is the given 8 bytes.</summary>
+        private static CanTraceClass Trace(int count, ulong firstData)
+        {
+            StringBuilder messages = new StringBuilder();
+            for (int i = 0; i < count; i++)
+            {
+                messages.AppendFormat("<Message Id=\"1537\" Length=\"8\" Data=\"{0}\" TimeStamp=\"{1}\" Direction=\"0\" />", i == 0 ? firstData : 0, i * 10);
+            }
+            return CanTraceTests.OpenTrace(
+                "<CanTrace StartMillis=\"3600000\" StartDays=\"13149\" StopMillis=\"3601000\" StopDays=\"13149\">" +
+                "<IdList IdListLength=\"1\"><Entry Id=\"1537\" Length=\"8\" Data=\"0\" TimeStamp=\"0\" Direction=\"0\" CycleTime=\"10\" Count=\"" + count + "\" /></IdList>" +
+                "<Messages Count=\"" + count + "\">" + messages + "</Messages></CanTrace>");
+        }
+
+        [Fact]
+        public void OptionsDialogTurnsTheDeviceTraceOn()
+        {
+            OptionsClass options = OptionsClass.GetInstance();
+            options.ShowTrace = false;
+            if (options.WorkingDirectory == null)
+            {
+                options.WorkingDirectory = (PathClass)"";
+            }
+            try
+            {
+                OptionsDialogClass dialog = new OptionsDialogClass("Device21.OptionsDialog", options);
+                ViewDialogTests.RunModal(dialog.ShowModal, form =>
+                {
+                    ((CheckBox)form.Controls.Find("ShowTraceCheckBox", true).Single()).Checked = true;
+                    ViewDialogTests.ClickOk(form);
+                });
+                Assert.True(options.ShowTrace);
+            }
+            finally
+            {
+                options.ShowTrace = false;
+            }
+        }
+
+        [Fact]
+        public void CancelDuringOnlineRecordingEndsAsStopWithoutError()
+        {
+            var device = new Hmg4kDeviceClass();
+            var peer = new DeviceJobsTests.RecordingPeer { Device = device };
+            device.Connection = new BpConnectionClass(peer);
+            device.RecordingConfiguration.RecordingMode = MelriNo.Hmg4k.Device.Configurations.RecordingConfigurationClass.RmSingleCurve;
+            device.RecordingConfiguration.CurveSampleRate = 1;
+            device.RecordingConfiguration.FolderName = "Rec";
+            device.RecordingConfiguration.FileName = "Test";
+            Assert.True(new ReceiveExtendedMeasurementValuesJobClass(device).Execute());
+            var documents = new FormsDocumentManagerClass((path, mode) => null, true);
+            peer.Launcher.Start();
+            var dialog = new MeasurementValuesDialogClass("Device21", "Device21.MeasurementValues", device, null, documents, null);
+            // Closes an error box, should one come up, and notes it.
+            bool errorShown = false;
+            Timer closer = new Timer { Interval = 100 };
+            closer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                if (box != null)
+                {
+                    errorShown = true;
+                    box.DialogResult = DialogResult.Abort;
+                }
+            };
+            try
+            {
+                dialog.Show();
+                closer.Start();
+                dialog.StartRecording();
+                DeviceJobsTests.WaitFor(() => dialog.OnlineRecording?.MetaData?.Common?.RecordCount == 5);
+                Form form = Application.OpenForms.Cast<Form>().Last(f => f.Text == "Device21");
+                // The header's cancel button is enabled once the recording's progress shows.
+                DeviceJobsTests.WaitFor(() => Buttons(form).Any(b => b.Text == "X" && b.Enabled));
+                Buttons(form).First(b => b.Text == "X" && b.Enabled).PerformClick();
+                DeviceJobsTests.WaitFor(() => documents.OpenDocuments.Count == 1 || errorShown);
+
+                Assert.False(errorShown);
+                var recording = Assert.IsAssignableFrom<OnlineRecordingClass>(Assert.Single(documents.OpenDocuments));
+                Assert.Equal(RecordingStateEnum.Finished, recording.State);
+                Assert.Contains(peer.RequestFrames, f => BitConverter.ToInt32(f, 8) == (int)ContentTypeEnum.OnlineRecording
+                    && f.Length >= 28 && BitConverter.ToInt32(f, 20) == (int)RecordingCommandEnum.Stop);
+            }
+            finally
+            {
+                closer.Dispose();
+                dialog.Close();
+                peer.Launcher.Stop();
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<Button> Buttons(Control parent)
+        {
+            foreach (Control control in parent.Controls)
+            {
+                if (control is Button) yield return (Button)control;
+                foreach (Button button in Buttons(control)) yield return button;
+            }
+        }
+
+        [Fact]
+        public void CanOpenSdoRequestShowsIndexAndSubIndex()
+        {
+            // 40 40 60 00 00 00 00 00: initiate upload of object 6040, sub-index 00.
+            CanTraceClass trace = Trace(1, 0x604040);
+            trace.CanInterpreterMode = CanInterpreterEnum.CANopen;
+            Assert.Equal("[6040, 00] Init Upload", trace.GetMultiLineCell(0, 4)[1]);
+        }
+
+        [Fact]
+        public void SecondOpenedTraceIsShown()
+        {
+            string first = Trace(5, 0).FilePath;
+            string second = Trace(2, 0).FilePath;
+            CanTraceViewForm form = new CanTraceViewForm("Device21.CanTraceView");
+            try
+            {
+                form.Show();
+                form.OpenCanTrace(first);
+                form.OpenCanTrace(second);
+                CanTraceClass shown = (CanTraceClass)typeof(CanTraceViewForm).GetField("currentCanTrace", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                Assert.Equal(second, (string)shown.FilePath);
+            }
+            finally
+            {
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void DescendingGoToIndexScrollsTheRowIntoView()
+        {
+            CanTraceClass trace = Trace(40, 0);
+            trace.SortMode = SortModeEnum.Descending;
+            using (Form form = new Form { ClientSize = new System.Drawing.Size(600, 200) })
+            {
+                PictureBox box = new PictureBox { Bounds = new System.Drawing.Rectangle(0, 0, 560, 180) };
+                VScrollBar vScroll = new VScrollBar();
+                HScrollBar hScroll = new HScrollBar();
+                form.Controls.AddRange(new Control[] { box, vScroll, hScroll });
+                FormsCanTraceClass view = new FormsCanTraceClass(box, vScroll, hScroll, null);
+                view.SetData(trace);
+                form.Show();
+                box.Refresh();
+                view.GoToIndex(10);
+                // Data row 10 of 40 is view row 29 in descending order.
+                Assert.Equal(29, vScroll.Value);
+            }
+        }
+    }
+}
