@@ -105,8 +105,8 @@ namespace MelriNo.Tests.Device21
                 DeviceJobsTests.WaitFor(() => dialog.OnlineRecording?.MetaData?.Common?.RecordCount == 5);
                 Form form = Application.OpenForms.Cast<Form>().Last(f => f.Text == "Device21");
                 // The header's cancel button is enabled once the recording's progress shows.
-                DeviceJobsTests.WaitFor(() => Buttons(form).Any(b => b.Text == "X" && b.Enabled));
-                Buttons(form).First(b => b.Text == "X" && b.Enabled).PerformClick();
+                DeviceJobsTests.WaitFor(() => FormsTests.Buttons(form).Any(b => b.Text == "X" && b.Enabled));
+                FormsTests.Buttons(form).First(b => b.Text == "X" && b.Enabled).PerformClick();
                 DeviceJobsTests.WaitFor(() => documents.OpenDocuments.Count == 1 || errorShown);
 
                 Assert.False(errorShown);
@@ -120,15 +120,6 @@ namespace MelriNo.Tests.Device21
                 closer.Dispose();
                 dialog.Close();
                 peer.Launcher.Stop();
-            }
-        }
-
-        private static System.Collections.Generic.IEnumerable<Button> Buttons(Control parent)
-        {
-            foreach (Control control in parent.Controls)
-            {
-                if (control is Button) yield return (Button)control;
-                foreach (Button button in Buttons(control)) yield return button;
             }
         }
 
