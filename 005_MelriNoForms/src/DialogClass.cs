@@ -646,11 +646,11 @@ namespace MelriNo.Forms
 			InternalButtonCloseReason = false;
 
 			// A close by CloseModal is allowed at once, as .NET does for it (CloseReason.None);
-			// Mono raises it as UserClosing.
+			// Mono raises it as UserClosing. A footer button close still runs the Closing handlers.
 			if (modalCloseRequested)
 			{
 				modalCloseRequested = false;
-				return true;
+				return internalClose ? OnClosing() : true;
 			}
 
 			if (!internalClose)
