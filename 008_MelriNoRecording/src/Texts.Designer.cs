@@ -120,6 +120,15 @@ namespace MelriNo.Recording {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Error in the formula..
+        /// </summary>
+        internal static string FormulaSyntaxError {
+            get {
+                return ResourceManager.GetString("FormulaSyntaxError", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to HMG 2020.
         /// </summary>
         internal static string HMG2020 {

@@ -28,8 +28,8 @@ namespace MelriNo.Recording.VirtualChannel
         /// </summary>
         /// <param name="tokens">Token string of the lexer.</param>
         /// <param name="length">Number of valid tokens.</param>
-        /// <returns>False if the formula has a syntax error.</returns>
-        public bool Parse(TokenStruct[] tokens, int length)
+        /// <returns>An error result with the syntax error text if the formula has a syntax error.</returns>
+        public ResultClass Parse(TokenStruct[] tokens, int length)
         {
             this.tokens = tokens;
             this.tokenLength = length;
@@ -42,7 +42,7 @@ namespace MelriNo.Recording.VirtualChannel
                 return true;
             }
             this.programLength = 0;
-            return false;
+            return new ResultClass(Texts.FormulaSyntaxError);
         }
 
         /// <summary>
