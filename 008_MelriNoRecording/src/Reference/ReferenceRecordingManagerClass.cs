@@ -7,7 +7,7 @@ namespace MelriNo.Recording.Reference
 {
     /// <summary>
     /// Lays the channels of the reference recording over a recording: each becomes an added
-    /// channel "Ref. name" with the reference's values record by record, so the graph shows it
+    /// channel "Ref. name" with the reference's values at the same times, so the graph shows it
     /// with the recording's own curves.
     /// </summary>
     public class ReferenceRecordingManagerClass
@@ -46,7 +46,10 @@ namespace MelriNo.Recording.Reference
             }
 
             RecordingViewClass referenceView = referenceRecording.ViewManager.SelectedView;
-            int recordCount = Math.Min(recording.MetaData.Common.RecordCount, referenceRecording.MetaData.Common.RecordCount);
+            TimeDataClass referenceTime = referenceRecording.Data.Time;
+            int referenceCount = referenceRecording.MetaData.Common.RecordCount;
+            // Half a time tick (1/10000 s) absorbs the rounding of times computed from record numbers.
+            double endTime = referenceTime.GetValue(referenceCount - 1) + 0.00005;
             for (int channel = 0; channel < referenceRecording.MetaData.Common.ChannelCount; channel++)
             {
                 ChannelMetaDataClass metaData = referenceRecording.MetaData.GetChannel(channel);
@@ -59,9 +62,19 @@ namespace MelriNo.Recording.Reference
                     metaData.MeasuringRange, metaData.Unit, metaData.Decimals);
                 ValueDataClass source = referenceRecording.Data.GetChannel(channel).Values;
                 ValueDataClass target = recording.Data.GetChannel(recording.MetaData.Common.ChannelCount - 1).Values;
-                for (int record = 0; record < recordCount; record++)
+                // Each record takes the reference value valid at its time; records before or past
+                // the reference stay unset.
+                int referenceRecord = -1;
+                for (int record = 0; record < recording.MetaData.Common.RecordCount && recording.Data.Time.GetValue(record) <= endTime; record++)
                 {
-                    target.SetValue(record, source.GetValue(record));
+                    while (referenceRecord + 1 < referenceCount && referenceTime.GetValue(referenceRecord + 1) <= recording.Data.Time.GetValue(record) + 0.00005)
+                    {
+                        referenceRecord++;
+                    }
+                    if (referenceRecord >= 0)
+                    {
+                        target.SetValue(record, source.GetValue(referenceRecord));
+                    }
                 }
                 recording.FinishChannelAdded(recording.MetaData.Common.ChannelCount - 1, (string)Settings.ReferenceRecordingPath);
             }
