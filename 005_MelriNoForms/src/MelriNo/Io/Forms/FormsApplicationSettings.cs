@@ -23,11 +23,16 @@ namespace MelriNo.Io.Forms
         }
 
         /// <summary>
-        /// Reads the settings file into ApplicationSettings.Ini. A missing or unreadable file
-        /// leaves the settings empty, so every value takes its default.
+        /// Reads the settings file into ApplicationSettings.Ini once per process, so a second main
+        /// window keeps the changes made since. A missing or unreadable file leaves the settings
+        /// empty, so every value takes its default.
         /// </summary>
         public static ResultClass LoadFromFile()
         {
+            if (ini is IniFileClass && ((IniFileClass)ini).FilePath == FilePath)
+            {
+                return true;
+            }
             IniFileClass file = new IniFileClass();
             file.FilePath = FilePath;
             ini = file;
