@@ -980,11 +980,11 @@ namespace MelriNo.Recording.Import
                 {
                     if (HasHeadline)
                     {
-                        caption[index + caption_offs] = CsvParserClass.GetCsvPart(Delimiter, csvData[0], index + caption_offs);
+                        caption[index + caption_offs] = CsvParserClass.GetCsvPart(Delimiter, csvData[0], index + dataOffset);
                     }
                     else
                     {
-                        caption[index + caption_offs] = string.Format(Texts.IrChannel, (char)('A' + index + caption_offs));
+                        caption[index + caption_offs] = string.Format(Texts.IrChannel, (char)('A' + index));
                     }
                 }
 
@@ -1043,7 +1043,9 @@ namespace MelriNo.Recording.Import
                             {
                                 prevInterval = this.timeInterval;
                                 timeInterval = dVal - prevSeconds;
-                                if (prevInterval != timeInterval)
+                                // Intervals are kept in ticks of 1/10000 s, so they differ
+                                // only when their tick counts do.
+                                if (System.Math.Round(prevInterval * TimeSpan.TicksPerMillisecond) != System.Math.Round(timeInterval * TimeSpan.TicksPerMillisecond))
                                 {
                                     hasRelativeTime = true;
                                 }
