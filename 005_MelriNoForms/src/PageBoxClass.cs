@@ -180,7 +180,7 @@ namespace MelriNo.Forms
       if (currentPage != null) {
         // The zero-size divider at the page's minimum width and height keeps the auto-scrolling
         // control panel's scroll area at least that large.
-        this.rightBottomAnchor.Bounds = new Rectangle (currentPage.MinWidth , currentPage.MinHeight, 0, 0);
+        this.rightBottomAnchor.Bounds = new Rectangle (currentPage.MinWidth - 1, currentPage.MinHeight - 1, 1, 1);
       }
     }
 
@@ -270,7 +270,7 @@ namespace MelriNo.Forms
         startSize = new Size (GetPage (0).MinWidth, GetPage (0).MinHeight);
       }
       rightBottomAnchor = new DividerClass ();
-      rightBottomAnchor.Bounds = new Rectangle(startSize.Width, startSize.Height, 0, 0);
+      rightBottomAnchor.Bounds = new Rectangle(startSize.Width - 1, startSize.Height - 1, 1, 1);
       // The divider is added to the control panel, so it is part of the scroll area computed for
       // it.
       rightBottomAnchor.Parent = this.controlPanel;
