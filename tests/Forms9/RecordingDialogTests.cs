@@ -47,7 +47,7 @@ namespace MelriNo.Tests.Forms9
             return recording;
         }
 
-        private static FormsDocumentManagerClass Manager(params RecordingClass[] recordings)
+        internal static FormsDocumentManagerClass Manager(params RecordingClass[] recordings)
         {
             FormsDocumentManagerClass manager = new FormsDocumentManagerClass((p, m) => new RecordingClass(), true);
             foreach (RecordingClass recording in recordings)

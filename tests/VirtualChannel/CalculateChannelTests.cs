@@ -9,7 +9,7 @@ namespace MelriNo.Tests.VirtualChannel
 {
     public class CalculateChannelTests
     {
-        private static RecordingClass LoadExample()
+        internal static RecordingClass LoadExample()
         {
             string dir = Path.Combine(Path.GetTempPath(), "calc_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
