@@ -178,7 +178,7 @@ namespace MelriNo.Forms
     internal void AdjustCurrentPage ()
     {
       if (currentPage != null) {
-        // The zero-size divider at the page's minimum width and height keeps the auto-scrolling
+        // The 1x1 divider ending at the page's minimum width and height keeps the auto-scrolling
         // control panel's scroll area at least that large.
         this.rightBottomAnchor.Bounds = new Rectangle (currentPage.MinWidth - 1, currentPage.MinHeight - 1, 1, 1);
       }
