@@ -23,6 +23,15 @@ namespace MelriNo.Tests.Hsi
         /// <summary>Bytes sent outside a frame (such as the 0xF0 sequence).</summary>
         public readonly List<byte> Stray = new List<byte>();
 
+        /// <summary>Opens the port and connects a device (by default a new one at address 'a') over BP through it.</summary>
+        public MelriNo.Hsi.Device.DeviceClass Connect(MelriNo.Hsi.Device.DeviceClass device = null)
+        {
+            Open(new PortSettingsClass());
+            device = device ?? new MelriNo.Hsi.Device.DeviceClass { Address = 'a', Id = new MelriNo.Hsi.Device.IdClass() };
+            device.Connection = new MelriNo.Hsi.Connection.BpConnectionClass(this) { DefaultResponseTimeout = TimeSpan.FromMilliseconds(200) };
+            return device;
+        }
+
         public static byte[] Frame(char address, byte number, byte[] data)
         {
             byte[] frame = new byte[data.Length + 6];

@@ -13,18 +13,11 @@ namespace MelriNo.Tests.Hsi
     {
         private static byte[] Ascii(string text) { return Encoding.ASCII.GetBytes(text); }
 
-        private static DeviceClass Connect(DevicePortClass port)
-        {
-            var device = new DeviceClass { Address = 'a' };
-            device.Connection = new BpConnectionClass(port) { DefaultResponseTimeout = TimeSpan.FromMilliseconds(200) };
-            return device;
-        }
-
         [Fact]
         public void FrameIsBuiltAndReplyFromStarAddressIsParsedAfterTheEcho()
         {
             var port = new DevicePortClass { Echo = true, Answer = (a, n, d) => Ascii("HMG4000 V01.02  ") };
-            var device = Connect(port);
+            var device = port.Connect();
 
             ResultClass result = new ReceiveIdJobClass(device).Execute();
 
@@ -39,12 +32,12 @@ namespace MelriNo.Tests.Hsi
         public void BadChecksumAndMissingReplyAreReportedAsErrors()
         {
             var port = new DevicePortClass { CorruptChecksum = true, Answer = (a, n, d) => Ascii("HMG4000 V01.02  ") };
-            ResultClass result = new ReceiveIdJobClass(Connect(port)).Execute();
+            ResultClass result = new ReceiveIdJobClass(port.Connect()).Execute();
             Assert.False(result);
             Assert.Contains("ChecksumError", result.ErrorMessage);
 
             port = new DevicePortClass { Answer = (a, n, d) => null };
-            result = new ReceiveIdJobClass(Connect(port)).Execute();
+            result = new ReceiveIdJobClass(port.Connect()).Execute();
             Assert.False(result);
         }
 
@@ -65,7 +58,7 @@ namespace MelriNo.Tests.Hsi
                 }
                 return image.Skip(offset).Take(240).ToArray();
             };
-            var device = Connect(port);
+            var device = port.Connect();
             var connection = (BpConnectionClass)device.Connection;
 
             connection.Prepare(device, MessageNumberEnum.FwuDataToSlave);
@@ -102,7 +95,7 @@ namespace MelriNo.Tests.Hsi
                 }
                 return null;
             };
-            var device = Connect(port);
+            var device = port.Connect();
 
             ResultClass result = new InitializeJobClass(device).Execute();
 
@@ -136,7 +129,7 @@ namespace MelriNo.Tests.Hsi
                     default: return channel.Skip(BitConverter.ToUInt16(d, 0) - 32).Take(16).ToArray();
                 }
             };
-            var device = Connect(port);
+            var device = port.Connect();
 
             Assert.True(new ReceiveInformationJobClass(device).Execute());
             ResultClass result = new ReceiveMeasurementJobClass(device).Execute();

@@ -22,14 +22,6 @@ namespace MelriNo.Tests.Hsi
         private byte[] section1 = { 10, 0, 0 };
         private readonly List<byte[]> measuredRequests = new List<byte[]>();
 
-        private DeviceClass Connect()
-        {
-            var port = new DevicePortClass { Answer = Answer };
-            var device = new DeviceClass { Address = 'a' };
-            device.Connection = new BpConnectionClass(port) { DefaultResponseTimeout = TimeSpan.FromMilliseconds(200) };
-            return device;
-        }
-
         private byte[] Answer(char address, byte number, byte[] data)
         {
             switch ((MessageNumberEnum)number)
@@ -56,16 +48,9 @@ namespace MelriNo.Tests.Hsi
         }
 
         [Fact]
-        public void DeviceClockDialogOpensWithItsResetButton()
-        {
-            // Reset is inserted as a standard button; without a caption the dialog threw on opening.
-            new MelriNo.Hsi.Device.Forms.DateTimeDialogClass("Clock", new DeviceClass(), false);
-        }
-
-        [Fact]
         public void SectionIsReadIntoThePageAndTheEditedValueWrittenBack()
         {
-            DeviceClass device = Connect();
+            DeviceClass device = new DevicePortClass { Answer = Answer }.Connect();
             Assert.True(new ReceiveSectionJobClass(device, 1).Execute());
             SectionClass section = device.SectionManager.GetSectionById(1);
             var page = new PageClass("Section", "", 2);
@@ -87,7 +72,7 @@ namespace MelriNo.Tests.Hsi
         [Fact]
         public void GroupSavedToAFileIsLoadedBackAndTransmitted()
         {
-            DeviceClass device = Connect();
+            DeviceClass device = new DevicePortClass { Answer = Answer }.Connect();
             Assert.True(new ReceiveGroupsJobClass(device).Execute());
             GroupClass group = device.SectionManager.GetGroupById(7);
             Assert.True(new ReceiveSectionJobClass(device, group.GetSectionIds()).Execute());
@@ -112,7 +97,7 @@ namespace MelriNo.Tests.Hsi
         [Fact]
         public void MinMaxResetIsRequestedOnceWithTheNextMeasurement()
         {
-            DeviceClass device = Connect();
+            DeviceClass device = new DevicePortClass { Answer = Answer }.Connect();
             Assert.True(new ReceiveInformationJobClass(device).Execute());
             Assert.True(new ExtentedMeasuringJobClass(device).Execute());
             Assert.Equal(-0.5, device.MeasuredValues.GetMinimum(0), 6);

@@ -33,7 +33,7 @@ namespace MelriNo.Tests.Hmg4k
                 return null;
             };
             manager.Port = port;
-            manager.HsiDevice.Connection = new BpConnectionClass(port) { DefaultResponseTimeout = TimeSpan.FromMilliseconds(200) };
+            port.Connect(manager.HsiDevice);
             ResultClass result = new InitializeJobClass(manager.HsiDevice).Execute();
             Assert.True(result, result.ErrorMessage);
             return manager;
@@ -47,7 +47,6 @@ namespace MelriNo.Tests.Hmg4k
             Assert.Equal("HMG4000", manager.ConnectedDeviceId.Family);
 
             manager = Connect("HSI     P03*07  ");
-            Assert.NotEqual(ConnectedDeviceEnum.Hmg4k, manager.ConnectedDevice);
             Assert.Equal(ConnectedDeviceEnum.SmartSensor, manager.ConnectedDevice);
 
             manager.Reset();

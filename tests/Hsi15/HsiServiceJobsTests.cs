@@ -16,14 +16,6 @@ namespace MelriNo.Tests.Hsi
     {
         private static byte[] Ascii(string text) { return Encoding.ASCII.GetBytes(text); }
 
-        private static DeviceClass Connect(DevicePortClass port)
-        {
-            port.Open(new MelriNo.Ports.PortSettingsClass());
-            var device = new DeviceClass { Address = 'a', Id = new IdClass() };
-            device.Connection = new BpConnectionClass(port) { DefaultResponseTimeout = TimeSpan.FromMilliseconds(200) };
-            return device;
-        }
-
         private static string NewDirectory()
         {
             string dir = Path.Combine(Path.GetTempPath(), "hsi15-" + Guid.NewGuid().ToString("N"));
@@ -80,13 +72,14 @@ namespace MelriNo.Tests.Hsi
                     default: return new byte[] { 0 };
                 }
             };
-            var device = Connect(port);
+            var device = port.Connect();
             device.FirmwareUpdateManager = new FirmwareUpdateManagerClass(file);
 
             Ok(new CompleteFirmwareUpdateJobClass(device, true).Execute());
 
             Assert.Equal(image, flash);
             Assert.Equal(MessageNumberEnum.FwuActivate, messages.Last());
+            Assert.NotEmpty(port.Stray);   // the 0xF0 sequence before the bootloader is addressed
             Assert.All(port.Stray, b => Assert.Equal(0xF0, b));
         }
 
@@ -112,7 +105,7 @@ namespace MelriNo.Tests.Hsi
                     default: return new byte[] { 0 };
                 }
             };
-            var device = Connect(port);
+            var device = port.Connect();
             var prepare = new PrepareTestBenchDialogJobClass(device, true);
             Ok(prepare.Execute());
             Ok(device.TestBenchManager.LoadFromXmlFile(prepare.IoGroupId, dir));
@@ -146,7 +139,7 @@ namespace MelriNo.Tests.Hsi
                 }
                 return null;
             };
-            var device = Connect(port);
+            var device = port.Connect();
             Ok(new InitializeTableJobClass(device).Execute());
             Assert.Equal(new[] { "Curve", "Limits" }, device.TableManager.TableList);
             device.TableManager.CurrentSelectedTableIndex = 0;
@@ -167,7 +160,7 @@ namespace MelriNo.Tests.Hsi
         {
             var port = new DevicePortClass();
             port.Answer = (a, n, d) => Ascii(Encoding.ASCII.GetString(d) == "Logon secret" ? "Logged on" : "Wrong password");
-            var device = Connect(port);
+            var device = port.Connect();
             device.PasswordManager.Mode = MelriNo.Hsi.Device.Service.PasswordModeEnum.Logon;
 
             device.PasswordManager.SetCommand("guess");
@@ -208,7 +201,7 @@ namespace MelriNo.Tests.Hsi
                 }
                 return null;
             };
-            var device = Connect(port);
+            var device = port.Connect();
             device.Id.Parse("HSI     V01.02  ");
             Ok(new ReceiveRecordingDirectoryJobClass(device).Execute());
             Assert.Equal(42, device.RecordingDirectoryEntries.Single().Number);
@@ -274,7 +267,11 @@ namespace MelriNo.Tests.Hsi
             string crc = configuration.LoadGroup("G", file);
 
             Assert.Equal(7, configuration.GetNumber("S", "Gain"));
-            Assert.True(uint.TryParse(crc, System.Globalization.NumberStyles.HexNumber, null, out _), crc);
+            string html = File.ReadAllText(file, Encoding.GetEncoding("ISO-8859-1"));
+            int body = html.IndexOf("<body>") + 6;
+            var bodyCrc = new Crc32Class();
+            foreach (char c in html.Substring(body, html.IndexOf("</body>") - body).Where(c => c != '\r' && c != '\n')) bodyCrc.UpdateByte((byte)c);
+            Assert.Equal(bodyCrc.Value, uint.Parse(crc, System.Globalization.NumberStyles.HexNumber));
         }
     }
 }
