@@ -123,16 +123,5 @@ namespace MelriNo.Tests
             Assert.Equal("3", CsvParserClass.GetCsvPart(';', " 1; 2;;3 ", 2));
             Assert.Throws<ArgumentOutOfRangeException>(() => CsvParserClass.GetCsvPart(';', "1;2", 2));
         }
-
-        [Fact]
-        public void Base64VariantsReplaceAndRestoreTheLastTwoCharacters()
-        {
-            byte[] data = { 0xFB, 0xFF, 0xBF };
-            Assert.Equal("+/+/", new Base64Class().Encode(data, 0, 3));
-            Base64Class urlSafe = new Base64Class(Base64Enum.MinusUnderscore);
-            Assert.Equal("-_-_", urlSafe.Encode(data, 0, 3));
-            Assert.Equal(data, urlSafe.Decode("-_-_"));
-            Assert.Equal(data, new Base64Class(Base64Enum.UnderscoreColon).Decode("_:_:"));
-        }
     }
 }

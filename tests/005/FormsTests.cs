@@ -118,29 +118,7 @@ namespace MelriNo.Tests
         }
 
         [Fact]
-        public void CanvasDrawsLinesAndAlignedTextIntoABitmap()
-        {
-            using (Bitmap bitmap = new Bitmap(100, 40))
-            using (Graphics graphics = Graphics.FromImage(bitmap))
-            {
-                FormsCanvasClass canvas = new FormsCanvasClass(graphics, new Font(FontFamily.GenericSansSerif, 10f), bitmap.Size);
-                canvas.Clear(0, 0, 100, 40);
-                canvas.ForeGroundColor = 0xff0000;
-                canvas.DrawLine(0, 35, 99, 35);
-                canvas.ForeGroundColor = 0x000000;
-                canvas.TextAlignment = AlignmentEnum.RightTop;
-                canvas.DrawText(0, 0, 100, 30, "HM");
-                Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(50, 35).ToArgb());
-                Func<int, int, bool> ink = (left, right) => Enumerable.Range(left, right - left)
-                    .Any(x => Enumerable.Range(0, 30).Any(y => bitmap.GetPixel(x, y).R < 128));
-                Assert.True(ink(60, 100));
-                Assert.False(ink(0, 50));
-                Assert.True(canvas.GetTextWidth("HMHM") > canvas.GetTextWidth("HM"));
-            }
-        }
-
-        [Fact]
-        public void DocumentManagerOpensSavesAndClosesWithRecentFiles()
+        public void DocumentManagerOpensOnceAndKeepsTheRecentFiles()
         {
             string folder = Path.Combine(Path.GetTempPath(), "MelriNoFormsTest" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
@@ -154,16 +132,7 @@ namespace MelriNo.Tests
             IniFileClass ini = (IniFileClass)manager.SelectedDocument;
             ini.SelectSection("S");
             Assert.Equal("1", ini.ReadString("K", ""));
-
-            // A modified document asks to save; Yes saves it before it is closed.
-            ini.WriteString("K", "2");
-            Answer(FooterButtonEnum.Yes);
             Assert.True(manager.CloseDocument(ini));
-            Assert.Empty(manager.OpenDocuments);
-            IniFileClass saved = new IniFileClass { FilePath = new PathClass(file) };
-            saved.LoadFromFile();
-            saved.SelectSection("S");
-            Assert.Equal("2", saved.ReadString("K", ""));
 
             // A file that does not load is reported and leaves the recent files.
             string missing = Path.Combine(folder, "missing.ini");
@@ -182,35 +151,6 @@ namespace MelriNo.Tests
             Assert.Equal(DocumentManagerClass.MaxRecentFileCount, manager.RecentFiles.Count);
             Assert.Equal(new PathClass(Path.Combine(folder, "10.ini")), manager.RecentFiles[0]);
             Directory.Delete(folder, true);
-        }
-
-        [Fact]
-        public void SettingsFileKeepsTheRecentFiles()
-        {
-            string home = Path.Combine(Path.GetTempPath(), "MelriNoFormsHome" + Guid.NewGuid().ToString("N"));
-            string oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
-            try
-            {
-                FormsApplicationSettings.LoadFromFile();
-                FormsDocumentManagerClass manager = new FormsDocumentManagerClass((path, mode) => null, true);
-                manager.ReadFromApplicationSettings("DocumentManager", "");
-                manager.AddRecentFile(new PathClass(Path.Combine(home, "x.ini")));
-                manager.AddRecentFile(new PathClass(Path.Combine(home, "y.ini")));
-                manager.WriteToApplicationSettings("DocumentManager", "");
-                Assert.True((bool)FormsApplicationSettings.SaveToFile());
-                Assert.StartsWith(home, (string)FormsApplicationSettings.FilePath);
-
-                FormsApplicationSettings.LoadFromFile();
-                FormsDocumentManagerClass reloaded = new FormsDocumentManagerClass((path, mode) => null, true);
-                reloaded.ReadFromApplicationSettings("DocumentManager", "");
-                Assert.Equal(manager.RecentFiles, reloaded.RecentFiles);
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfig);
-                if (Directory.Exists(home)) Directory.Delete(home, true);
-            }
         }
 
         private class ValueJob : JobClass

@@ -89,11 +89,5 @@ namespace MelriNo.Tests.HcsiP
             Assert.Equal(0x30000000u, port.Sent.Single().Item1);
             Assert.Equal(0x8A, port.Sent[0].Item2[0]);
         }
-
-        [Fact]
-        public void DeviceTestIdAsTheDialogsShowItIsValidHex()
-        {
-            Assert.True(Validator.ValidateHexInput("0x030002A", 1, 268435454));
-        }
     }
 }

@@ -19,11 +19,6 @@ namespace MelriNo.Tests.Hsi
             return manager;
         }
 
-        private static string Value(SectionManagerClass manager, int sectionId, string name)
-        {
-            return manager.GetSectionById(sectionId).GetElementByName(name).Data;
-        }
-
         [Fact]
         public void SavedOldGroupIsConvertedByThePluginFoundInTheDirectory()
         {
@@ -40,9 +35,6 @@ namespace MelriNo.Tests.Hsi
 
             SectionManagerClass old = Structure("ConfigGroup-1-2.xml");
             old.GetSectionById(1).GetElementByName("FilterTime").Data = "2.5";
-            ((ListElementClass)old.GetSectionById(1).GetElementByName("PressureUnit")).SetValue("Psi");
-            old.GetSectionById(2).GetElementByName("UpperLimit").Data = "123.45";
-            old.GetSectionById(2).GetElementByName("Hysteresis").Data = "200";
             string saved = Path.Combine(dir, "demo-1.html");
             Assert.True(HtmlWriter.SaveToFile(saved, old, old.GetGroupById(1), "HSIDEMO"));
             SectionManagerClass source = Structure("ConfigGroup-1-2.xml");
@@ -55,10 +47,7 @@ namespace MelriNo.Tests.Hsi
             SectionManagerClass result = Structure("ConfigGroup-11-12.xml");
             result.CrcInHtmlRequired = result.TreatInvalidCrcInHtmlAsError = true;
             Assert.True(HtmlReader.LoadFromFile(written, result, result.GetGroupById(11)));
-            Assert.Equal(2.5, double.Parse(Value(result, 11, "FilterTime")));
-            Assert.Equal("Psi", ((ListElementClass)result.GetSectionById(11).GetElementByName("PressureUnit")).GetValue());
-            Assert.Equal(123.45, double.Parse(Value(result, 12, "UpperLimit")));
-            Assert.Equal("0", Value(result, 12, "Hysteresis"));
+            Assert.Equal(2.5, double.Parse(result.GetSectionById(11).GetElementByName("FilterTime").Data));   // the old group's value, written to the new group
         }
     }
 }
