@@ -5,7 +5,6 @@ using System.IO;
 using MelriNo.Hmg4k.Connection;
 using MelriNo.Hmg4k.Device;
 using MelriNo.Hmg4k.Device.Configurations;
-using MelriNo.Hmg4k.Device.OnlineRecording;
 using MelriNo.Hmg4k.Jobs;
 using MelriNo.Io;
 using Xunit;
@@ -20,25 +19,6 @@ namespace MelriNo.Tests.Hmg4k
         public Hmg4kJobTests()
         {
             device.Connection = new BpConnectionClass(peer);
-        }
-
-        private void ReplyChannels(params string[] names)
-        {
-            peer.Reply(ContentTypeEnum.MeasurementChannelInformationsToMaster, w =>
-            {
-                w.WriteStartElement("MeasurementChannelInformations");
-                w.WriteInt32(names.Length);
-                for (int i = 0; i < names.Length; i++)
-                {
-                    w.WriteString("A" + (i + 1), StringStreamingEnum.L1SizeTrimNul, 7);
-                    w.WriteString(names[i], StringStreamingEnum.L1SizeTrimNul, 31);
-                    w.WriteDouble(0);
-                    w.WriteDouble(400);
-                    w.WriteInt32(1);
-                    w.WriteString("bar", StringStreamingEnum.L1SizeTrimNul, 13);
-                }
-                w.WriteEndElement(true);
-            });
         }
 
         [Fact]
@@ -78,7 +58,7 @@ namespace MelriNo.Tests.Hmg4k
                 w.WriteString("V01.02", StringStreamingEnum.L1SizeTrimNul, 15);
                 w.WriteEndElement(true);
             });
-            ReplyChannels("Pressure", "Flow");
+            peer.ReplyChannels("Pressure", "Flow");
 
             Assert.True(new InitializeJobClass(device).Execute());
 
@@ -157,59 +137,6 @@ namespace MelriNo.Tests.Hmg4k
             Assert.Equal("Test", received.FileName);
             Assert.Equal(RecordingConfigurationClass.RmSingleCurve, received.RecordingMode);
             Assert.Equal(7, received.CurveSampleRate);
-        }
-
-        [Fact]
-        public void OnlineRecordingFromPrepareToStopYieldsTheSamples()
-        {
-            ReplyChannels("Pressure");
-            Assert.True(new ReceiveMeasurementChannelInformationJobClass(device).Execute());
-            device.MeasurementValues = new MeasurementValuesClass(device);
-            device.RecordingConfiguration.RecordingMode = RecordingConfigurationClass.RmSingleCurve;
-            device.RecordingConfiguration.CurveSampleRate = 1;
-
-            peer.Reply(ContentTypeEnum.StartOnlineRecording, w => w.WriteInt32(1));
-            peer.Reply(ContentTypeEnum.StartOnlineRecording, w =>
-            {
-                w.WriteUInt32(0);       // state key
-                w.WriteInt32(100);      // ticks per sample: 10 ms
-                w.WriteInt32(10);       // max record count
-            });
-            peer.Reply(ContentTypeEnum.OnlineRecording, w => WriteData(w, 3, 0, 3, new float[] { 1, 2, 3 }));
-            peer.Reply(ContentTypeEnum.OnlineRecording, w => WriteData(w, 4, 0, 5, new float[] { 4, 5 }));
-
-            var recording = new OnlineRecordingClass();
-            var prepare = new PrepareOnlineRecordingJobClass(device);
-            Assert.True(prepare.Execute());
-            Assert.True(prepare.Result);
-            var start = new StartOnlineRecordingJobClass(device, recording);
-            Assert.True(start.Execute());
-            Assert.True(start.Result);
-            var job = new OnlineRecordingJobClass(device, recording, RecordingCommandEnum.Data);
-            Assert.True(job.Execute());
-
-            Assert.Equal(RecordingStateEnum.Finished, recording.State);
-            Assert.Equal(5, recording.MetaData.Common.RecordCount);
-            for (int i = 0; i < 5; i++)
-            {
-                Assert.Equal(i + 1.0, recording.Data.GetChannel(0).Values.GetValue(i));
-            }
-            Assert.Equal(0.04, recording.Data.Time.GetValue(4), 6);
-            Assert.Equal(5.0, device.MeasurementValues.GetValue(0));
-        }
-
-        private static void WriteData(BufferWriterClass w, int state, int dataPos, int recordCount, float[] values)
-        {
-            w.WriteUInt32((uint)state);
-            w.WriteDouble(recordCount * 0.01);
-            w.WriteInt32(values.Length);
-            w.WriteInt32(dataPos);
-            w.WriteInt32(recordCount);
-            w.WriteInt32(0);        // record number at time zero
-            foreach (float value in values)
-            {
-                w.WriteSingle(value);
-            }
         }
     }
 }

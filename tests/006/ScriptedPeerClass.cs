@@ -32,6 +32,26 @@ namespace MelriNo.Tests.Hmg4k
             replies[content].Enqueue(stream.ToArray());
         }
 
+        /// <summary>Queues the channel information reply: channels A1, A2, ... with the given names, 0 to 400 bar.</summary>
+        public void ReplyChannels(params string[] names)
+        {
+            Reply(ContentTypeEnum.MeasurementChannelInformationsToMaster, w =>
+            {
+                w.WriteStartElement("MeasurementChannelInformations");
+                w.WriteInt32(names.Length);
+                for (int i = 0; i < names.Length; i++)
+                {
+                    w.WriteString("A" + (i + 1), StringStreamingEnum.L1SizeTrimNul, 7);
+                    w.WriteString(names[i], StringStreamingEnum.L1SizeTrimNul, 31);
+                    w.WriteDouble(0);
+                    w.WriteDouble(400);
+                    w.WriteInt32(1);
+                    w.WriteString("bar", StringStreamingEnum.L1SizeTrimNul, 13);
+                }
+                w.WriteEndElement(true);
+            });
+        }
+
         public static byte[] Frame(int content, byte[] payload, bool corruptCrc)
         {
             var stream = new MemoryStream();

@@ -41,21 +41,7 @@ namespace MelriNo.Tests.Hmg4k
                 switch (content)
                 {
                     case ContentTypeEnum.MeasurementChannelInformationsToMaster:
-                        Reply(content, w =>
-                        {
-                            w.WriteStartElement("MeasurementChannelInformations");
-                            w.WriteInt32(2);
-                            foreach (string name in new[] { "Pressure", "Flow" })
-                            {
-                                w.WriteString(name == "Pressure" ? "A1" : "A2", StringStreamingEnum.L1SizeTrimNul, 7);
-                                w.WriteString(name, StringStreamingEnum.L1SizeTrimNul, 31);
-                                w.WriteDouble(0);
-                                w.WriteDouble(400);
-                                w.WriteInt32(1);
-                                w.WriteString("bar", StringStreamingEnum.L1SizeTrimNul, 13);
-                            }
-                            w.WriteEndElement(true);
-                        });
+                        ReplyChannels("Pressure", "Flow");
                         break;
                     case ContentTypeEnum.MeasurmentValuesToMaster:
                         Reply(content, w =>
