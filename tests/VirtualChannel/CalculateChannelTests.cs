@@ -3,6 +3,7 @@ using System.IO;
 using MelriNo.HmgWin.Recording;
 using MelriNo.Io;
 using MelriNo.Recording;
+using MelriNo.Tests.Recording;
 using Xunit;
 
 namespace MelriNo.Tests.VirtualChannel
@@ -11,14 +12,7 @@ namespace MelriNo.Tests.VirtualChannel
     {
         private static RecordingClass LoadExample()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "calc_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            PathClass path = Path.Combine(dir, "example.herf4");
-            RecordingExample.CreateBinaryFile(path, 2, 20, false, false);
-            RecordingClass recording = new RecordingClass();
-            recording.FilePath = path;
-            Assert.True(recording.LoadFromFile());
-            return recording;
+            return RecordingTests.LoadExample(RecordingTests.NewDirectory(), 2, 20);
         }
 
         [Fact]
