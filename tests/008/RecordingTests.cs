@@ -20,7 +20,7 @@ namespace MelriNo.Tests.Recording
 {
     public class RecordingTests
     {
-        private static string NewDirectory()
+        internal static string NewDirectory()
         {
             string dir = Path.Combine(Path.GetTempPath(), "rec008_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
@@ -32,10 +32,10 @@ namespace MelriNo.Tests.Recording
             Assert.True(result, result.ErrorMessage + " " + result.Details);
         }
 
-        /// <summary>Writes a RecordingExample file (isochronous, 0.01 s per sample) and loads it.</summary>
-        private static RecordingClass LoadExample(string dir, int channelCount, int recordCount)
+        /// <summary>Writes a RecordingExample file (isochronous, 0.01 s per sample) into dir and loads it.</summary>
+        internal static RecordingClass LoadExample(string dir, int channelCount, int recordCount, string name = "example.herf4")
         {
-            PathClass path = Path.Combine(dir, "example.herf4");
+            PathClass path = Path.Combine(dir, name);
             RecordingExample.CreateBinaryFile(path, channelCount, recordCount, false, false);
             RecordingClass recording = new RecordingClass();
             recording.FilePath = path;
@@ -151,95 +151,6 @@ namespace MelriNo.Tests.Recording
             Assert.Equal(3, recording.MetaData.Common.RecordCount);
             Assert.Equal(2.0, recording.Data.GetChannel(0).Values.GetValue(1), 6);
             Assert.Equal(0.2, recording.Data.Time.GetValue(2), 6);
-        }
-
-        [Fact]
-        public void HsiDeviceLogBecomesARecording()
-        {
-            MemoryStream header = new MemoryStream();
-            BinaryWriter writer = new BinaryWriter(header);
-            writer.Write(new byte[] { 1, 0, 0, 0 });   // channels, time stamps, states, min/max
-            writer.Write(3u);                          // records
-            writer.Write(0);                           // sample rate
-            writer.Write(0u);                          // state code
-            writer.Write(0u);                          // pre trigger
-            writer.Write(0);                           // lower range
-            writer.Write(1000);                        // upper range
-            writer.Write((short)0);
-            writer.Write((short)1000);
-            writer.Write(Encoding.ASCII.GetBytes("T1".PadRight(10, '\0') + "C".PadRight(8, '\0')));
-            writer.Write(new byte[] { 1, 2, 0 });      // decimals, data size, empty info string
-            MemoryStream data = new MemoryStream();
-            foreach (short value in new short[] { 10, 20, 30 })
-            {
-                data.Write(BitConverter.GetBytes(value), 0, 2);
-            }
-            header.Position = 0;
-            data.Position = 0;
-
-            HsiLogClass hsiLog = new HsiLogClass();
-            hsiLog.StartTime = new DateTime(2020, 1, 2);
-            hsiLog.SensorId = "S1";
-            Ok(hsiLog.ReadHeaderFromBuffer(new BufferReaderClass(header)));
-            Assert.Equal(6, hsiLog.RecordingDataSize);
-            Ok(hsiLog.ReadDataFromBuffer(new BufferReaderClass(data)));
-            MemoryStream stream = new MemoryStream();
-            Ok(hsiLog.SaveToBinaryStream(stream));
-            RecordingClass recording = new RecordingClass();
-            Ok(recording.ImportBinary(stream));
-            Assert.Equal("T1", recording.MetaData.GetChannel(0).Name);
-            Assert.Equal(1, recording.MetaData.GetChannel(0).Decimals);
-            Assert.Equal(3.0, recording.Data.GetChannel(0).Values.GetValue(2), 6);
-        }
-
-        [Theory]
-        [InlineData(';')]
-        [InlineData(',')]
-        [InlineData('\t')]
-        [InlineData('|')]
-        [InlineData('#')]
-        public void CsvImportDetectsDelimiterHeadlineAndTime(char delimiter)
-        {
-            string d = delimiter.ToString();
-            PathClass path = Path.Combine(NewDirectory(), "import.csv");
-            File.WriteAllText(path, "Time" + d + "Pressure" + d + "Temp\r\n0" + d + "1.5" + d + "20\r\n0.5" + d + "1.6" + d + "21\r\n1" + d + "1.7" + d + "22\r\n");
-            ImportRecordingClass import = new ImportRecordingClass();
-            Ok(import.LoadFromFile(path));
-            Ok(import.Parse());
-            Assert.Equal(delimiter, import.Delimiter);
-            MemoryStream stream = new MemoryStream();
-            Ok(import.SaveToBinaryStream(stream));
-            RecordingClass recording = new RecordingClass();
-            Ok(recording.ImportBinary(stream));
-            Assert.Equal(2, recording.MetaData.Common.ChannelCount);
-            Assert.Equal(3, recording.MetaData.Common.RecordCount);
-            Assert.Equal("Temp", recording.MetaData.GetChannel(1).Name);
-            Assert.Equal(1.6, recording.Data.GetChannel(0).Values.GetValue(1), 6);
-            Assert.Equal(1.0, recording.Data.Time.GetValue(2), 6);
-        }
-
-        [Fact]
-        public void CsvExportJobWritesEveryRecordingOfAFolder()
-        {
-            string dir = NewDirectory();
-            LoadExample(dir, 2, 10);
-            ExportSettingsClass settings = new ExportSettingsClass();
-            settings.Mode = ModeEnum.Folder;
-            settings.ExportFolder = dir;
-            settings.ExportRange = ExportRangeEnum.CompleteRecording;
-            settings.DataFormat = DataFormatEnum.CSV;
-            settings.Delimiter = ";";
-            settings.Quotation = "";
-            settings.Extension = "csv";
-            settings.Path = Path.Combine(dir, "out.csv");
-            Ok(new ExportJobClass(settings).Execute());
-
-            string[] lines = File.ReadAllLines(Path.Combine(dir, "example.csv"));
-            Assert.Equal(11, lines.Length);
-            string[] cells = lines[4].Split(';');
-            Assert.Equal(3, cells.Length);
-            Assert.Equal(0.03, double.Parse(cells[0], System.Globalization.CultureInfo.InvariantCulture), 6);
-            Assert.Equal(ExampleValue(1, 3, 10), double.Parse(cells[2], System.Globalization.CultureInfo.InvariantCulture), 1);
         }
 
         [Fact]

@@ -11,6 +11,7 @@ using MelriNo.Recording;
 using MelriNo.Recording.Forms;
 using MelriNo.Recording.Presentation;
 using MelriNo.Recording.View;
+using MelriNo.Tests.Recording;
 using Xunit;
 
 namespace MelriNo.Tests.Forms8
@@ -31,21 +32,9 @@ namespace MelriNo.Tests.Forms8
             }
         }
 
-        private static string NewDirectory()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "forms8_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            return dir;
-        }
-
         private static RecordingClass Load(string dir)
         {
-            PathClass path = Path.Combine(dir, "example.herf4");
-            RecordingExample.CreateBinaryFile(path, 2, 500, false, false);
-            RecordingClass recording = new RecordingClass();
-            recording.FilePath = path;
-            Assert.True(recording.LoadFromFile());
-            return recording;
+            return RecordingTests.LoadExample(dir, 2, 500);
         }
 
         private static T Find<T>(Form form, string name) where T : Control
@@ -106,7 +95,7 @@ namespace MelriNo.Tests.Forms8
         [Fact]
         public void GraphViewPaintsTheRecordingAndZoomAndTrackerChangeTheView()
         {
-            RecordingClass recording = Load(NewDirectory());
+            RecordingClass recording = Load(RecordingTests.NewDirectory());
             RecordingViewClass view = recording.ViewManager[0];
             MouseBox graph;
             FormsGraphicViewClass graphicView;
@@ -140,7 +129,7 @@ namespace MelriNo.Tests.Forms8
         [Fact]
         public void ScaleDialogSettingsReachTheView()
         {
-            RecordingViewClass view = Load(NewDirectory()).ViewManager[0];
+            RecordingViewClass view = Load(RecordingTests.NewDirectory()).ViewManager[0];
             view.GetChannel(0).CurrentRange = new RangeStruct(-3.3, 250.7);
             RecordingViewConfigurationClass configuration = new RecordingViewConfigurationClass();
             ScaleSettingsDialogClass dialog = new ScaleSettingsDialogClass("ScaleSettingsDialog", view, configuration);
@@ -161,7 +150,7 @@ namespace MelriNo.Tests.Forms8
         [Fact]
         public void ViewDialogAppliesAChannelPageAndInformationAndTableOpen()
         {
-            RecordingClass recording = Load(NewDirectory());
+            RecordingClass recording = Load(RecordingTests.NewDirectory());
             RecordingViewClass view = recording.ViewManager[0];
             MessageResultEnum result = RunModal(new RecordingViewDialog(view, 0, 1 + 3).ShowModal, form =>
             {
@@ -181,13 +170,20 @@ namespace MelriNo.Tests.Forms8
                 ClickOk(form);
             });
             Assert.Contains("bar", info);
-            Assert.Equal(MessageResultEnum.Ok, RunModal(new TableViewDialogClass("TableViewDialog", view).ShowModal, ClickOk));
+            int rows = 0, columns = 0;
+            RunModal(new TableViewDialogClass("TableViewDialog", view).ShowModal, form =>
+            {
+                rows = Find<VScrollBar>(form, "TableVScrollBar").Maximum + 1;
+                columns = Find<HScrollBar>(form, "TableHScrollBar").Maximum + 1;
+                ClickOk(form);
+            });
+            Assert.Equal(new[] { 500, 2 }, new[] { rows, columns });   // every record; time and the visible channel
         }
 
         [Fact]
         public void FavoriteIsStoredAndApplied()
         {
-            RecordingClass recording = Load(NewDirectory());
+            RecordingClass recording = Load(RecordingTests.NewDirectory());
             RecordingViewClass view = recording.ViewManager[0];
             RangeStruct stored = view.Time.CurrentRange;
             FavoritesManagerDialogClass dialog = new FavoritesManagerDialogClass("Main.FavoritesManagerDialog", recording);
@@ -216,7 +212,7 @@ namespace MelriNo.Tests.Forms8
         [Fact]
         public void CommentIsChangedAndSaved()
         {
-            string dir = NewDirectory();
+            string dir = RecordingTests.NewDirectory();
             RecordingClass recording = Load(dir);
             MessageResultEnum result = RunModal(new CommentDialogClass(recording).ShowModal, form =>
             {
@@ -236,7 +232,7 @@ namespace MelriNo.Tests.Forms8
         [Fact]
         public void PictureOfTheGraphIsSavedAsFile()
         {
-            string dir = NewDirectory();
+            string dir = RecordingTests.NewDirectory();
             MouseBox graph;
             FormsGraphicViewClass graphicView;
             using (Form form = ShowGraph(Load(dir).ViewManager[0], out graph, out graphicView))

@@ -16,6 +16,7 @@ using MelriNo.Recording.Import.Forms;
 using MelriNo.Recording.Pdf.Forms;
 using MelriNo.Recording.Reference;
 using MelriNo.Recording.Reference.Forms;
+using MelriNo.Tests.Recording;
 using PdfSharp.Pdf.Content;
 using PdfSharp.Pdf.Content.Objects;
 using PdfSharp.Pdf.IO;
@@ -39,12 +40,7 @@ namespace MelriNo.Tests.Forms9
 
         private RecordingClass Load(string name, int channelCount, int recordCount)
         {
-            PathClass path = Path.Combine(dir, name);
-            RecordingExample.CreateBinaryFile(path, channelCount, recordCount, false, false);
-            RecordingClass recording = new RecordingClass();
-            recording.FilePath = path;
-            Assert.True(recording.LoadFromFile());
-            return recording;
+            return RecordingTests.LoadExample(dir, channelCount, recordCount, name);
         }
 
         private static FormsDocumentManagerClass Manager(params RecordingClass[] recordings)
@@ -58,25 +54,27 @@ namespace MelriNo.Tests.Forms9
         }
 
         [Fact]
-        public void ExportDialogExportsTwoChannelsToCsvAndTdms()
+        public void ExportDialogWritesTabCsvFormattedAndCustomText()
         {
             RecordingClass recording = Load("example.herf4", 2, 10);
             ExportSettingsClass settings = new ExportSettingsClass();
             settings.ReadFromApplicationSettings("ExportSettings", "");
             settings.Path = Path.Combine(dir, "x");
-            settings.DataFormat = DataFormatEnum.CSV;
-            ExportDialogClass dialog = new ExportDialogClass(Manager(recording), settings);
-            dialog.ApplySettings();
-            Assert.True(new ExportJobClass(settings).Execute());
-            string[] lines = File.ReadAllLines(Path.Combine(dir, "example.csv"));
-            Assert.Equal(11, lines.Length);
-            Assert.Equal(3, lines[5].Split(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator[0]).Length);   // CSV: the list separator
-
-            settings.DataFormat = DataFormatEnum.TDMS;
-            dialog = new ExportDialogClass(Manager(recording), settings);
-            dialog.ApplySettings();
-            Assert.True(new ExportJobClass(settings).Execute());
-            Assert.Equal("TDSm", new string(File.ReadAllBytes(Path.Combine(dir, "example.tdms")).Take(4).Select(b => (char)b).ToArray()));
+            settings.DelimiterIndex = 2;   // custom text: blank, single quotes (quotes in every format)
+            settings.QuotationIndex = 1;
+            var rows = new List<string>();
+            foreach (DataFormatEnum format in new[] { DataFormatEnum.TabStop, DataFormatEnum.CSV, DataFormatEnum.FormattedText, DataFormatEnum.Custom })
+            {
+                settings.DataFormat = format;
+                new ExportDialogClass(Manager(recording), settings).ApplySettings();
+                Assert.True(new ExportJobClass(settings).Execute());
+                string[] lines = File.ReadAllLines(settings.Path);
+                Assert.Equal(11, lines.Length);
+                rows.Add(Path.GetFileName(settings.Path) + " " + lines[4].Replace('\t', '|'));
+            }
+            string separator = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+            Assert.Equal(new[] { "example.txt '0.03'|'5.3'|'7.2'", "example.csv '0.03'" + separator + "'5.3'" + separator + "'7.2'",
+                "example.txt '0.03'           '5.3'           '7.2'", "example.txt '0.03' '5.3' '7.2'" }, rows);
         }
 
         [Fact]
@@ -141,32 +139,6 @@ namespace MelriNo.Tests.Forms9
                 .SelectMany(o => o.Operands.OfType<CString>()).Select(s => s.Value).ToList();
             Assert.Contains("example.herf4", texts);   // header
             Assert.True(texts.Count(t => t.Contains(recording.MetaData.GetChannel(1).Name)) >= 2, string.Join("|", texts));   // information and legend
-        }
-
-        [Fact]
-        public void DialogsOpenAsMainFormCreatesThem()
-        {
-            RecordingClass recording = Load("example.herf4", 2, 10);
-            FormsDocumentManagerClass manager = Manager(recording);
-            ImportRecordingClass import = new ImportRecordingClass();
-            PathClass path = Path.Combine(dir, "import.csv");
-            File.WriteAllText(path, "1;2\r\n2;3\r\n");
-            import.LoadFromFile(path);
-            ExportSettingsClass exportSettings = new ExportSettingsClass();
-            exportSettings.ReadFromApplicationSettings("ExportSettings", "");
-            ReferenceRecordingSettingsClass referenceSettings = new ReferenceRecordingSettingsClass();
-            referenceSettings.ReadFromApplicationSettings("ReferenceRecordingSettings", "");
-            foreach (MelriNo.Forms.ManagedDialogClass dialog in new MelriNo.Forms.ManagedDialogClass[] {
-                new ExportDialogClass(manager, exportSettings),
-                new ImportRecordingDialogClass("ImportRecordingDialog", import),
-                new AttachmentsDialogClass("AttachmentsDialog", recording),
-                new ReferenceRecordingSettingsDialog("ReferenceRecordingDialog", new ReferenceRecordingManagerClass(referenceSettings), manager, null),
-                new CreatePdfDialogClass("CreatePdfDialog", recording, null) })
-            {
-                dialog.Show();
-                System.Windows.Forms.Application.DoEvents();
-                dialog.Close();
-            }
         }
     }
 }

@@ -8,6 +8,7 @@ using MelriNo.HmgWin;
 using MelriNo.Io;
 using MelriNo.Io.Forms;
 using MelriNo.Recording;
+using MelriNo.Tests.Recording;
 using Xunit;
 
 namespace MelriNo.Tests.HmgWin13
@@ -26,10 +27,7 @@ namespace MelriNo.Tests.HmgWin13
         /// <summary>Starts the program with a recording of 008's example writer on the command line.</summary>
         private static MainForm Start(out string path)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "hmgwin13_" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            path = Path.Combine(dir, "start.herf4");
-            RecordingExample.CreateBinaryFile((PathClass)path, 2, 100, false, false);
+            path = (string)RecordingTests.LoadExample(RecordingTests.NewDirectory(), 2, 100, "start.herf4").FilePath;
             HmgWinContextClass context = new HmgWinContextClass();
             context.SetNewArgs(new string[] { path });
             MainForm form = Application.OpenForms.OfType<MainForm>().Last();
