@@ -209,6 +209,25 @@ namespace MelriNo.Tests.Recording
         }
 
         [Fact]
+        public void ExtractTakesTheVisibleRangeAndChannelsWithTheirRemarks()
+        {
+            RecordingClass recording = LoadExample(NewDirectory(), 2, 100);
+            RecordingViewClass view = recording.ViewManager.SelectedView;
+            recording.Remarks.Add(50).Text = "inside";
+            recording.Remarks.Add(10).Text = "outside";
+            view.ZoomX(0.4, 0.6);
+            view.GetChannel(0).IsVisible = false;
+
+            RecordingClass part = view.ExtractRecording();
+
+            Assert.Equal(new[] { 1, 21 }, new[] { part.MetaData.Common.ChannelCount, part.MetaData.Common.RecordCount });   // 0.40 s to 0.60 s
+            Assert.Equal(recording.MetaData.GetChannel(1).Name, part.MetaData.GetChannel(0).Name);
+            Assert.Equal(recording.Data.GetChannel(1).Values.GetValue(40), part.Data.GetChannel(0).Values.GetValue(0));
+            Assert.Equal(recording.Data.GetChannel(1).Values.GetValue(60), part.Data.GetChannel(0).Values.GetValue(20));
+            Assert.Equal(new object[] { 1, "inside", 10 }, new object[] { part.Remarks.Count, part.Remarks[0].Text, part.Remarks[0].RecordNumber1 });
+        }
+
+        [Fact]
         public void ChannelIsDeletedWithItsRemarks()
         {
             RecordingClass recording = LoadExample(NewDirectory(), 3, 10);
