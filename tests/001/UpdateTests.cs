@@ -7,7 +7,7 @@ namespace MelriNo.Tests
 {
     public class UpdateTests
     {
-        private abstract class Settings : ApplicationSettings
+        internal abstract class Settings : ApplicationSettings
         {
             public static void Use(IniClass iniClass)
             {
@@ -27,12 +27,12 @@ namespace MelriNo.Tests
             SoftwareUpdateManagerClass manager = new SoftwareUpdateManagerClass("{120E74B8-8C58-41E4-A82B-E06A66F6C964}");
 
             File.WriteAllText(Path.Combine(folder, "HmgWin_04.01.exe"), "");
-            Assert.True(manager.CheckForUpdates("04.02"));
+            new MelriNo.Update.Forms.CheckForUpdatesDialogClass("CheckForUpdatesDialog", manager, "04.02");   // checks on opening, as Help > Check for updates
             Assert.Null(manager.NewVersion);
             Assert.Equal(UpdateStepEnum.NoUpdateAvailable, manager.CurrentUpdateStep);
 
             File.WriteAllText(Path.Combine(folder, "HmgWin_04.10.exe"), "");
-            Assert.True(manager.CheckForUpdates("04.02"));
+            new MelriNo.Update.Forms.CheckForUpdatesDialogClass("CheckForUpdatesDialog", manager, "04.02");   // checks on opening, as Help > Check for updates
             Assert.Equal("04.10", manager.NewVersion);
             Assert.Equal(UpdateStepEnum.UpdateAvailable, manager.CurrentUpdateStep);
             Directory.Delete(folder, true);
