@@ -41,7 +41,7 @@ namespace MelriNo.Tests
             return shown;
         }
 
-        private static IEnumerable<Button> Buttons(Control parent)
+        internal static IEnumerable<Button> Buttons(Control parent)
         {
             foreach (Control control in parent.Controls)
             {

@@ -22,7 +22,7 @@ namespace MelriNo.Tests.Forms8
     public class ViewDialogTests
     {
         /// <summary>Picture box whose mouse events a test can raise.</summary>
-        private class MouseBox : PictureBox
+        internal class MouseBox : PictureBox
         {
             public void Drag(int x1, int y1, int x2, int y2)
             {
@@ -37,13 +37,13 @@ namespace MelriNo.Tests.Forms8
             return RecordingTests.LoadExample(dir, 2, 500);
         }
 
-        private static T Find<T>(Form form, string name) where T : Control
+        internal static T Find<T>(Form form, string name) where T : Control
         {
             return (T)form.Controls.Find(name, true).Single(c => c.Visible);
         }
 
         /// <summary>Shows a modal dialog; once it is open, drive gets its form and must close it.</summary>
-        private static MessageResultEnum RunModal(Func<MessageResultEnum> showModal, Action<Form> drive)
+        internal static MessageResultEnum RunModal(Func<MessageResultEnum> showModal, Action<Form> drive)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
             Exception failure = null;
@@ -75,12 +75,12 @@ namespace MelriNo.Tests.Forms8
             return result;
         }
 
-        private static void ClickOk(Form form)
+        internal static void ClickOk(Form form)
         {
             ((Button)form.AcceptButton).PerformClick();
         }
 
-        private static Form ShowGraph(RecordingViewClass view, out MouseBox graph, out FormsGraphicViewClass graphicView)
+        internal static Form ShowGraph(RecordingViewClass view, out MouseBox graph, out FormsGraphicViewClass graphicView)
         {
             Form form = new Form { ClientSize = new Size(600, 300) };
             graph = new MouseBox { Bounds = new Rectangle(0, 0, 450, 300), BackColor = Color.White };

@@ -43,7 +43,7 @@ namespace MelriNo.Tests.Forms9
             return RecordingTests.LoadExample(dir, channelCount, recordCount, name);
         }
 
-        private static FormsDocumentManagerClass Manager(params RecordingClass[] recordings)
+        internal static FormsDocumentManagerClass Manager(params RecordingClass[] recordings)
         {
             FormsDocumentManagerClass manager = new FormsDocumentManagerClass((p, m) => new RecordingClass(), true);
             foreach (RecordingClass recording in recordings)
