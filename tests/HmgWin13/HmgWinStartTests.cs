@@ -95,7 +95,7 @@ namespace MelriNo.Tests.HmgWin13
             form.Close();
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> AllControls(Control parent)
+        internal static System.Collections.Generic.IEnumerable<Control> AllControls(Control parent)
         {
             foreach (Control control in parent.Controls)
             {
