@@ -1,6 +1,7 @@
 using System.IO;
 using MelriNo.Io;
 using MelriNo.Update;
+using MelriNo.Update.Forms;
 using Xunit;
 
 namespace MelriNo.Tests
@@ -15,6 +16,18 @@ namespace MelriNo.Tests
             }
         }
 
+        /// <summary>Opens the dialog as Help > Check for updates does (it checks on opening) and closes it without installing.</summary>
+        private static string ShownNewVersion(SoftwareUpdateManagerClass manager)
+        {
+            string shown = null;
+            Forms8.ViewDialogTests.RunModal(new CheckForUpdatesDialogClass("CheckForUpdatesDialog", manager, "04.02").ShowModal, form =>
+            {
+                shown = Forms8.ViewDialogTests.Find<System.Windows.Forms.Label>(form, "NewVersionValueLabel").Text;
+                form.Close();
+            });
+            return shown;
+        }
+
         [Fact]
         public void UpdateCheckReportsANewerVersionFileOfTheLocalSourceOnly()
         {
@@ -27,13 +40,11 @@ namespace MelriNo.Tests
             SoftwareUpdateManagerClass manager = new SoftwareUpdateManagerClass("{120E74B8-8C58-41E4-A82B-E06A66F6C964}");
 
             File.WriteAllText(Path.Combine(folder, "HmgWin_04.01.exe"), "");
-            new MelriNo.Update.Forms.CheckForUpdatesDialogClass("CheckForUpdatesDialog", manager, "04.02");   // checks on opening, as Help > Check for updates
-            Assert.Null(manager.NewVersion);
+            Assert.Equal("-", ShownNewVersion(manager));
             Assert.Equal(UpdateStepEnum.NoUpdateAvailable, manager.CurrentUpdateStep);
 
             File.WriteAllText(Path.Combine(folder, "HmgWin_04.10.exe"), "");
-            new MelriNo.Update.Forms.CheckForUpdatesDialogClass("CheckForUpdatesDialog", manager, "04.02");   // checks on opening, as Help > Check for updates
-            Assert.Equal("04.10", manager.NewVersion);
+            Assert.Equal("04.10", ShownNewVersion(manager));
             Assert.Equal(UpdateStepEnum.UpdateAvailable, manager.CurrentUpdateStep);
             Directory.Delete(folder, true);
         }
