@@ -1,6 +1,7 @@
 namespace MelriNo.Hmg4k.Connection {
 	using System;
 	using System.IO;
+	using MelriNo.Connection;
 	using MelriNo.Io;
 	using MelriNo.Ports;
 	using MelriNo.Hmg4k;

@@ -8,6 +8,7 @@ namespace MelriNo.Hmg4k.Device
 {
     using System.Collections.Generic;
 
+    using MelriNo.Connection;
     using MelriNo.Hmg4k.Connection;
     using MelriNo.Hmg4k.Device.Configurations;
     using MelriNo.Hsi.Device;
