@@ -24,7 +24,7 @@ namespace MelriNo.Io
         /// <summary>7 bit encoded byte count, then UTF-8 bytes.</summary>
         Dynamic = 0,
         /// <summary>Int32 character count, UTF-16 units, zero terminator, one more zero if the count is even.</summary>
-        Flex16 = 1,
+        Flex16 = 5,
         /// <summary>UTF-16 units, zero padded to the length, plus a terminator.</summary>
         Fix16 = 2,
         /// <summary>8 bit characters and a zero byte.</summary>
@@ -32,7 +32,7 @@ namespace MelriNo.Io
         /// <summary>8 bit characters and a zero byte, padded with zeros to the length.</summary>
         TerminatedPadded8 = 4,
         /// <summary>8 bit characters without terminator.</summary>
-        Unterminated8 = 5,
+        Unterminated8 = 1,
         /// <summary>8 bit characters without terminator, padded with zeros to the length.</summary>
         UnterminatedPadded8 = 6,
 

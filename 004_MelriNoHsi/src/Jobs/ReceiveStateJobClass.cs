@@ -48,7 +48,7 @@ namespace MelriNo.Hsi.Jobs
             // follows finds fewer than four bytes whenever text is present.
             if (connection.Reader.UnreadBytes > 0)
                 {
-                string textIdentifier = connection.Reader.ReadString(StringStreamingEnum.AnyCharacter, connection.Reader.UnreadBytes);
+                string textIdentifier = connection.Reader.ReadString((StringStreamingEnum)1, connection.Reader.UnreadBytes);
                 state.HasText = true;
 
                 ushort textId;
@@ -110,7 +110,7 @@ namespace MelriNo.Hsi.Jobs
             state.HasStateKey = true;
             state.DeviceMode = (DeviceModeEnum)connection.Reader.ReadByte();
 
-            state.Text = connection.Reader.ReadString(StringStreamingEnum.AnyCharacter);
+            state.Text = connection.Reader.ReadString((StringStreamingEnum)1);
             state.HasText = true;
             state.HasTextId = false;
             state.TextId = 0;

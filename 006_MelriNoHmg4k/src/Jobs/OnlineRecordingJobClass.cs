@@ -29,8 +29,6 @@ namespace MelriNo.Hmg4k.Jobs
             500,
             500,
             500,
-            500,
-            500,
             500
         };
 

@@ -1150,7 +1150,7 @@ namespace MelriNo.Recording.View
             ResultClass result = XmlReaderClass.LoadFromBinaryStream(data, ReadFromXmlForFavorites);
             // The position is reset so the caller can read the stream again.
             data.Position = 0;
-            return result ? result : new ResultClass(Texts.UnexpectedError, result.ErrorMessage);
+            return new ResultClass(Texts.UnexpectedError, result.ErrorMessage);
         }
 
 

@@ -569,7 +569,7 @@ namespace MelriNo.Hmg4k.Device.OnlineRecording {
 					channelCaption += ((recordingEvent.EncodedChannelIndex % 32) + 1).ToString();
 				}
 				String lowerWindow = recordingEvent.LowerWindowBorder.Format(decimals);
-				String upperWindow = recordingEvent.UpperWindowBorder.Format(decimals);
+				String upperWindow = recordingEvent.UpperWindowBorder.Format(hasChannelInfo);
 				upperWindow = upperWindow + " " + unit;
 				text = string.Format(text, channelCaption, lowerWindow, upperWindow);
 				sb.Append(text);
