@@ -45,62 +45,33 @@ namespace MelriNo.Io
         public abstract bool ReadBooleanElement(string name);
         public abstract bool ReadBoolean32Element(string name);
         public abstract uint ReadColorElement(string name);
-        public abstract sbyte ReadSByteElement(string name);
         public abstract byte ReadByteElement(string name);
-        public abstract short ReadInt16Element(string name);
         public abstract ushort ReadUInt16Element(string name);
         public abstract int ReadInt32Element(string name);
         public abstract uint ReadUInt32Element(string name);
-        public abstract long ReadInt64Element(string name);
         public abstract ulong ReadUInt64Element(string name);
-        public abstract float ReadSingleElement(string name);
-        public abstract double ReadDoubleElement(string name);
         public abstract string ReadStringElement(string name);
         public abstract string ReadStringElement(string name, int length);
         public abstract DateTime ReadDateTimeElement(string name);
-        public abstract T ReadEnum8Element<T>(string name) where T : struct, IConvertible;
-        public abstract T ReadEnum16Element<T>(string name) where T : struct, IConvertible;
         public abstract T ReadEnum32Element<T>(string name) where T : struct, IConvertible;
-        public abstract T ReadEnum64Element<T>(string name) where T : struct, IConvertible;
         public abstract RangeStruct ReadRangeElement(string name);
-        public abstract RectangleStruct ReadRectangleElement(string name);
-        public abstract LineStruct ReadLineElement(string name);
-        public abstract PointStruct ReadPointElement(string name);
         public abstract MemoryStream ReadMemoryStreamElement(string name);
 
         /// <summary>
         /// The array readers fill the given array, whose length must equal the stored count.
         /// </summary>
         public abstract void ReadByteArrayElement(string name, byte[] values);
-        public abstract void ReadInt16ArrayElement(string name, short[] values);
-        public abstract void ReadUInt16ArrayElement(string name, ushort[] values);
         public abstract void ReadInt32ArrayElement(string name, int[] values);
-        public abstract void ReadUInt32ArrayElement(string name, uint[] values);
         public abstract void ReadInt64ArrayElement(string name, long[] values);
-        public abstract void ReadUInt64ArrayElement(string name, ulong[] values);
         public abstract void ReadSingleArrayElement(string name, float[] values);
         public abstract void ReadDoubleArrayElement(string name, double[] values);
 
         public abstract bool ReadBooleanAttribute(string name);
-        public abstract bool ReadBoolean32Attribute(string name);
-        public abstract uint ReadColorAttribute(string name);
-        public abstract T ReadEnum8Attribute<T>(string name) where T : struct, IConvertible;
-        public abstract T ReadEnum16Attribute<T>(string name) where T : struct, IConvertible;
         public abstract T ReadEnum32Attribute<T>(string name) where T : struct, IConvertible;
-        public abstract T ReadEnum64Attribute<T>(string name) where T : struct, IConvertible;
-        public abstract sbyte ReadSByteAttribute(string name);
-        public abstract byte ReadByteAttribute(string name);
-        public abstract short ReadInt16Attribute(string name);
-        public abstract ushort ReadUInt16Attribute(string name);
         public abstract int ReadInt32Attribute(string name);
         public abstract uint ReadUInt32Attribute(string name);
-        public abstract long ReadInt64Attribute(string name);
         public abstract ulong ReadUInt64Attribute(string name);
-        public abstract float ReadSingleAttribute(string name);
-        public abstract double ReadDoubleAttribute(string name);
         public abstract string ReadStringAttribute(string name);
-        public abstract string ReadStringAttribute(string name, int length);
-        public abstract DateTime ReadDateTimeAttribute(string name);
 
         /// <summary>
         /// Runs the delegate on this reader and turns every exception into an error result.
@@ -196,16 +167,11 @@ namespace MelriNo.Io
         public override bool ReadBooleanElement(string name) { return this.reader.ReadBoolean(); }
         public override bool ReadBoolean32Element(string name) { return this.reader.ReadBoolean32(); }
         public override uint ReadColorElement(string name) { return this.reader.ReadUInt32(); }
-        public override sbyte ReadSByteElement(string name) { return this.reader.ReadSByte(); }
         public override byte ReadByteElement(string name) { return this.reader.ReadByte(); }
-        public override short ReadInt16Element(string name) { return this.reader.ReadInt16(); }
         public override ushort ReadUInt16Element(string name) { return this.reader.ReadUInt16(); }
         public override int ReadInt32Element(string name) { return this.reader.ReadInt32(); }
         public override uint ReadUInt32Element(string name) { return this.reader.ReadUInt32(); }
-        public override long ReadInt64Element(string name) { return this.reader.ReadInt64(); }
         public override ulong ReadUInt64Element(string name) { return this.reader.ReadUInt64(); }
-        public override float ReadSingleElement(string name) { return this.reader.ReadSingle(); }
-        public override double ReadDoubleElement(string name) { return this.reader.ReadDouble(); }
         public override string ReadStringElement(string name) { return this.reader.ReadString(StringStreamingEnum.Flex16); }
         public override string ReadStringElement(string name, int length) { return this.reader.ReadString(StringStreamingEnum.Fix16, length); }
 
@@ -214,37 +180,12 @@ namespace MelriNo.Io
             return new DateTime(ValueUtilities.TicksUntil2000 + this.reader.ReadUInt32() * TimeSpan.TicksPerSecond);
         }
 
-        public override T ReadEnum8Element<T>(string name) { return (T)Enum.ToObject(typeof(T), this.reader.ReadByte()); }
-        public override T ReadEnum16Element<T>(string name) { return (T)Enum.ToObject(typeof(T), this.reader.ReadUInt16()); }
         public override T ReadEnum32Element<T>(string name) { return (T)Enum.ToObject(typeof(T), this.reader.ReadInt32()); }
-        public override T ReadEnum64Element<T>(string name) { return (T)Enum.ToObject(typeof(T), this.reader.ReadInt64()); }
 
         public override RangeStruct ReadRangeElement(string name)
         {
             double lower = this.reader.ReadDouble();
             return new RangeStruct(lower, this.reader.ReadDouble());
-        }
-
-        public override RectangleStruct ReadRectangleElement(string name)
-        {
-            float left = this.reader.ReadSingle();
-            float top = this.reader.ReadSingle();
-            float width = this.reader.ReadSingle();
-            return new RectangleStruct(left, top, width, this.reader.ReadSingle());
-        }
-
-        public override LineStruct ReadLineElement(string name)
-        {
-            LineStruct line = new LineStruct();
-            line.P1 = this.ReadPointElement(name);
-            line.P2 = this.ReadPointElement(name);
-            return line;
-        }
-
-        public override PointStruct ReadPointElement(string name)
-        {
-            float x = this.reader.ReadSingle();
-            return new PointStruct(x, this.reader.ReadSingle());
         }
 
         public override MemoryStream ReadMemoryStreamElement(string name) { return this.reader.ReadMemoryStream(); }
@@ -254,34 +195,14 @@ namespace MelriNo.Io
             for (int i = 0; i < values.Length; i++) values[i] = this.reader.ReadByte();
         }
 
-        public override void ReadInt16ArrayElement(string name, short[] values)
-        {
-            for (int i = 0; i < values.Length; i++) values[i] = this.reader.ReadInt16();
-        }
-
-        public override void ReadUInt16ArrayElement(string name, ushort[] values)
-        {
-            for (int i = 0; i < values.Length; i++) values[i] = this.reader.ReadUInt16();
-        }
-
         public override void ReadInt32ArrayElement(string name, int[] values)
         {
             for (int i = 0; i < values.Length; i++) values[i] = this.reader.ReadInt32();
         }
 
-        public override void ReadUInt32ArrayElement(string name, uint[] values)
-        {
-            for (int i = 0; i < values.Length; i++) values[i] = this.reader.ReadUInt32();
-        }
-
         public override void ReadInt64ArrayElement(string name, long[] values)
         {
             for (int i = 0; i < values.Length; i++) values[i] = this.reader.ReadInt64();
-        }
-
-        public override void ReadUInt64ArrayElement(string name, ulong[] values)
-        {
-            for (int i = 0; i < values.Length; i++) values[i] = this.reader.ReadUInt64();
         }
 
         public override void ReadSingleArrayElement(string name, float[] values)
@@ -295,25 +216,11 @@ namespace MelriNo.Io
         }
 
         public override bool ReadBooleanAttribute(string name) { return this.ReadBooleanElement(name); }
-        public override bool ReadBoolean32Attribute(string name) { return this.ReadBoolean32Element(name); }
-        public override uint ReadColorAttribute(string name) { return this.ReadColorElement(name); }
-        public override T ReadEnum8Attribute<T>(string name) { return this.ReadEnum8Element<T>(name); }
-        public override T ReadEnum16Attribute<T>(string name) { return this.ReadEnum16Element<T>(name); }
         public override T ReadEnum32Attribute<T>(string name) { return this.ReadEnum32Element<T>(name); }
-        public override T ReadEnum64Attribute<T>(string name) { return this.ReadEnum64Element<T>(name); }
-        public override sbyte ReadSByteAttribute(string name) { return this.ReadSByteElement(name); }
-        public override byte ReadByteAttribute(string name) { return this.ReadByteElement(name); }
-        public override short ReadInt16Attribute(string name) { return this.ReadInt16Element(name); }
-        public override ushort ReadUInt16Attribute(string name) { return this.ReadUInt16Element(name); }
         public override int ReadInt32Attribute(string name) { return this.ReadInt32Element(name); }
         public override uint ReadUInt32Attribute(string name) { return this.ReadUInt32Element(name); }
-        public override long ReadInt64Attribute(string name) { return this.ReadInt64Element(name); }
         public override ulong ReadUInt64Attribute(string name) { return this.ReadUInt64Element(name); }
-        public override float ReadSingleAttribute(string name) { return this.ReadSingleElement(name); }
-        public override double ReadDoubleAttribute(string name) { return this.ReadDoubleElement(name); }
         public override string ReadStringAttribute(string name) { return this.ReadStringElement(name); }
-        public override string ReadStringAttribute(string name, int length) { return this.ReadStringElement(name, length); }
-        public override DateTime ReadDateTimeAttribute(string name) { return this.ReadDateTimeElement(name); }
     }
 
     /// <summary>
@@ -393,49 +300,20 @@ namespace MelriNo.Io
         public override bool ReadBooleanElement(string name) { return XmlConvert.ToBoolean(ElementText(name)); }
         public override bool ReadBoolean32Element(string name) { return XmlConvert.ToBoolean(ElementText(name)); }
         public override uint ReadColorElement(string name) { return ElementText(name).ParseColor(); }
-        public override sbyte ReadSByteElement(string name) { return XmlConvert.ToSByte(ElementText(name)); }
         public override byte ReadByteElement(string name) { return XmlConvert.ToByte(ElementText(name)); }
-        public override short ReadInt16Element(string name) { return XmlConvert.ToInt16(ElementText(name)); }
         public override ushort ReadUInt16Element(string name) { return XmlConvert.ToUInt16(ElementText(name)); }
         public override int ReadInt32Element(string name) { return XmlConvert.ToInt32(ElementText(name)); }
         public override uint ReadUInt32Element(string name) { return XmlConvert.ToUInt32(ElementText(name)); }
-        public override long ReadInt64Element(string name) { return XmlConvert.ToInt64(ElementText(name)); }
         public override ulong ReadUInt64Element(string name) { return XmlConvert.ToUInt64(ElementText(name)); }
-        public override float ReadSingleElement(string name) { return XmlConvert.ToSingle(ElementText(name)); }
-        public override double ReadDoubleElement(string name) { return XmlConvert.ToDouble(ElementText(name)); }
         public override string ReadStringElement(string name) { return ElementText(name); }
         public override string ReadStringElement(string name, int length) { return ElementText(name); }
         public override DateTime ReadDateTimeElement(string name) { return XmlConvert.ToDateTime(ElementText(name), XmlDateTimeSerializationMode.RoundtripKind); }
-        public override T ReadEnum8Element<T>(string name) { return ParseEnum<T>(ElementText(name)); }
-        public override T ReadEnum16Element<T>(string name) { return ParseEnum<T>(ElementText(name)); }
         public override T ReadEnum32Element<T>(string name) { return ParseEnum<T>(ElementText(name)); }
-        public override T ReadEnum64Element<T>(string name) { return ParseEnum<T>(ElementText(name)); }
 
         public override RangeStruct ReadRangeElement(string name)
         {
             string[] parts = SplitList(ElementText(name));
             return new RangeStruct(XmlConvert.ToDouble(parts[0]), XmlConvert.ToDouble(parts[1]));
-        }
-
-        public override RectangleStruct ReadRectangleElement(string name)
-        {
-            string[] parts = SplitList(ElementText(name));
-            return new RectangleStruct(XmlConvert.ToSingle(parts[0]), XmlConvert.ToSingle(parts[1]), XmlConvert.ToSingle(parts[2]), XmlConvert.ToSingle(parts[3]));
-        }
-
-        public override LineStruct ReadLineElement(string name)
-        {
-            string[] parts = SplitList(ElementText(name));
-            LineStruct line = new LineStruct();
-            line.P1 = new PointStruct(XmlConvert.ToSingle(parts[0]), XmlConvert.ToSingle(parts[1]));
-            line.P2 = new PointStruct(XmlConvert.ToSingle(parts[2]), XmlConvert.ToSingle(parts[3]));
-            return line;
-        }
-
-        public override PointStruct ReadPointElement(string name)
-        {
-            string[] parts = SplitList(ElementText(name));
-            return new PointStruct(XmlConvert.ToSingle(parts[0]), XmlConvert.ToSingle(parts[1]));
         }
 
         public override MemoryStream ReadMemoryStreamElement(string name)
@@ -456,34 +334,16 @@ namespace MelriNo.Io
         }
 
         public override void ReadByteArrayElement(string name, byte[] values) { ReadArray(name, values, XmlConvert.ToByte); }
-        public override void ReadInt16ArrayElement(string name, short[] values) { ReadArray(name, values, XmlConvert.ToInt16); }
-        public override void ReadUInt16ArrayElement(string name, ushort[] values) { ReadArray(name, values, XmlConvert.ToUInt16); }
         public override void ReadInt32ArrayElement(string name, int[] values) { ReadArray(name, values, XmlConvert.ToInt32); }
-        public override void ReadUInt32ArrayElement(string name, uint[] values) { ReadArray(name, values, XmlConvert.ToUInt32); }
         public override void ReadInt64ArrayElement(string name, long[] values) { ReadArray(name, values, XmlConvert.ToInt64); }
-        public override void ReadUInt64ArrayElement(string name, ulong[] values) { ReadArray(name, values, XmlConvert.ToUInt64); }
         public override void ReadSingleArrayElement(string name, float[] values) { ReadArray(name, values, XmlConvert.ToSingle); }
         public override void ReadDoubleArrayElement(string name, double[] values) { ReadArray(name, values, XmlConvert.ToDouble); }
 
         public override bool ReadBooleanAttribute(string name) { return XmlConvert.ToBoolean(AttributeText(name)); }
-        public override bool ReadBoolean32Attribute(string name) { return XmlConvert.ToBoolean(AttributeText(name)); }
-        public override uint ReadColorAttribute(string name) { return AttributeText(name).ParseColor(); }
-        public override T ReadEnum8Attribute<T>(string name) { return ParseEnum<T>(AttributeText(name)); }
-        public override T ReadEnum16Attribute<T>(string name) { return ParseEnum<T>(AttributeText(name)); }
         public override T ReadEnum32Attribute<T>(string name) { return ParseEnum<T>(AttributeText(name)); }
-        public override T ReadEnum64Attribute<T>(string name) { return ParseEnum<T>(AttributeText(name)); }
-        public override sbyte ReadSByteAttribute(string name) { return XmlConvert.ToSByte(AttributeText(name)); }
-        public override byte ReadByteAttribute(string name) { return XmlConvert.ToByte(AttributeText(name)); }
-        public override short ReadInt16Attribute(string name) { return XmlConvert.ToInt16(AttributeText(name)); }
-        public override ushort ReadUInt16Attribute(string name) { return XmlConvert.ToUInt16(AttributeText(name)); }
         public override int ReadInt32Attribute(string name) { return XmlConvert.ToInt32(AttributeText(name)); }
         public override uint ReadUInt32Attribute(string name) { return XmlConvert.ToUInt32(AttributeText(name)); }
-        public override long ReadInt64Attribute(string name) { return XmlConvert.ToInt64(AttributeText(name)); }
         public override ulong ReadUInt64Attribute(string name) { return XmlConvert.ToUInt64(AttributeText(name)); }
-        public override float ReadSingleAttribute(string name) { return XmlConvert.ToSingle(AttributeText(name)); }
-        public override double ReadDoubleAttribute(string name) { return XmlConvert.ToDouble(AttributeText(name)); }
         public override string ReadStringAttribute(string name) { return AttributeText(name); }
-        public override string ReadStringAttribute(string name, int length) { return AttributeText(name); }
-        public override DateTime ReadDateTimeAttribute(string name) { return XmlConvert.ToDateTime(AttributeText(name), XmlDateTimeSerializationMode.RoundtripKind); }
     }
 }
