@@ -13,11 +13,6 @@ namespace MelriNo.Recording.Forms
     /// </summary>
     public class RecordingViewDialog : ManagedDialogClass
     {
-        /// <summary>
-        /// Page index of the first channel page.
-        /// </summary>
-        public const int FirstChannelPage = 3;
-
         private RecordingViewClass recordingView;
         private PageClass commonPage;
         private PageClass timePage;
