@@ -1,9 +1,8 @@
 // Stand-in for the ComponentPro.Pdf document and page types (commercial library, served by no registry):
-// a document of pages, each with its PdfGraphics, saved to a file or stream by PDFsharp.
+// a document of pages, each with its PdfGraphics, saved to a file by PDFsharp.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
 using ComponentPro.Pdf.Graphics;
 using PdfSharp.Drawing;
 
@@ -41,7 +40,7 @@ namespace ComponentPro.Pdf
     }
 
     /// <summary>
-    /// The document's title, author, subject and creator.
+    /// The document's title and creator.
     /// </summary>
     public class PdfDocumentInformation
     {
@@ -56,18 +55,6 @@ namespace ComponentPro.Pdf
         {
             get { return info.Title; }
             set { info.Title = value; }
-        }
-
-        public string Author
-        {
-            get { return info.Author; }
-            set { info.Author = value; }
-        }
-
-        public string Subject
-        {
-            get { return info.Subject; }
-            set { info.Subject = value; }
         }
 
         public string Creator
@@ -133,16 +120,6 @@ namespace ComponentPro.Pdf
             this.document = document;
         }
 
-        public int Count
-        {
-            get { return pages.Count; }
-        }
-
-        public PdfPage this[int index]
-        {
-            get { return pages[index]; }
-        }
-
         /// <summary>
         /// Adds a page of the document's current page size and orientation.
         /// </summary>
@@ -196,17 +173,6 @@ namespace ComponentPro.Pdf
         {
             Pages.Flush();
             document.Save(path);
-        }
-
-        public void Save(Stream stream)
-        {
-            Pages.Flush();
-            document.Save(stream, false);
-        }
-
-        public void Close()
-        {
-            Dispose();
         }
 
         public void Dispose()

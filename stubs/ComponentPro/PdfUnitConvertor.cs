@@ -9,7 +9,6 @@ namespace ComponentPro.Pdf.Graphics
     /// </summary>
     public enum PdfGraphicsUnit
     {
-        Point,
         Millimeter,
         Inch
     }
@@ -36,13 +35,9 @@ namespace ComponentPro.Pdf.Graphics
             {
                 length = XUnit.FromMillimeter(value);
             }
-            else if (unit == PdfGraphicsUnit.Inch)
-            {
-                length = XUnit.FromInch(value);
-            }
             else
             {
-                length = XUnit.FromPoint(value);
+                length = XUnit.FromInch(value);
             }
             return (float)(length.Point * dpi / 72.0);
         }

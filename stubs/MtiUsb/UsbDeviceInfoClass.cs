@@ -19,11 +19,6 @@ namespace Mti.Usb
     /// </summary>
     public class UsbDeviceInfoClass
     {
-        /// <summary>
-        /// Environment variable naming the ports of HMG 4000 devices.
-        /// </summary>
-        public const string Hmg4000PortsVariable = "HMGWIN_HMG4000_PORTS";
-
         private UsbDeviceInfoClass(string deviceId, string description)
         {
             DeviceID = deviceId;
@@ -46,7 +41,7 @@ namespace Mti.Usb
         public static IList<UsbDeviceInfoClass> GetUsbDevices()
         {
             var devices = new List<UsbDeviceInfoClass>();
-            string named = Environment.GetEnvironmentVariable(Hmg4000PortsVariable) ?? "";
+            string named = Environment.GetEnvironmentVariable("HMGWIN_HMG4000_PORTS") ?? "";
             foreach (string port in named.Split(new[] { ';', ':' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 devices.Add(new UsbDeviceInfoClass(port.Trim(), "HMG4000 USB Serial Port"));
