@@ -1,14 +1,14 @@
 /*
- * Part of the stand-in HMG 4000 device (stubs/Hmg4kDevice) - not the program's code.
+ * Part of the stand-ins (stubs/Hmg4kDevice, stubs/HsiSensor) - not the program's code.
  *
  * Linux pseudo-terminals refuse the modem-line ioctls (TIOCMGET/TIOCMSET/TIOCMBIS/TIOCMBIC) with
  * ENOTTY, and Mono's SerialPort.Open sets DTR/RTS with them, so opening the stand-in's port fails
- * with "Inappropriate ioctl for device". Preloaded into HmgWin's Mono process, this library lets
+ * with "Inappropriate ioctl for device". Preloaded into the client's Mono process, this library lets
  * those calls succeed on such a device (no modem lines; reads report DSR, CTS and CD set), so the
  * program's own ComPortClass opens the pseudo-terminal unchanged. Every other ioctl is passed on.
  *
- * The stand-in builds it at start (gcc -shared -fPIC -o ptyshim.so ptyshim.c -ldl) and prints
- * the LD_PRELOAD setting to start HmgWin with.
+ * Each stand-in builds it at start (gcc -shared -fPIC -o ptyshim.so ptyshim.c -ldl) and prints
+ * the LD_PRELOAD setting to start HmgWin or the demo with.
  */
 #define _GNU_SOURCE
 #include <dlfcn.h>
