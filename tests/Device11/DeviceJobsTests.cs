@@ -34,6 +34,20 @@ namespace MelriNo.Tests.Hmg4k
             public Hmg4kDeviceClass Device;
             private int sent;
 
+            /// <summary>A device on a new peer, with single-curve recording settings and its channels read.</summary>
+            internal static RecordingPeer Connect()
+            {
+                var peer = new RecordingPeer { Device = new Hmg4kDeviceClass() };
+                peer.Device.Connection = new MelriNo.Hmg4k.Connection.BpConnectionClass(peer);
+                peer.Device.RecordingConfiguration.RecordingMode = MelriNo.Hmg4k.Device.Configurations.RecordingConfigurationClass.RmSingleCurve;
+                peer.Device.RecordingConfiguration.CurveSampleRate = 1;
+                peer.Device.RecordingConfiguration.FolderName = "Rec";
+                peer.Device.RecordingConfiguration.FileName = "Test";
+                Assert.True(new ReceiveExtendedMeasurementValuesJobClass(peer.Device).Execute());
+                peer.Launcher.Start();
+                return peer;
+            }
+
             protected override void InternalTransmitData(byte[] data, int offset, int count)
             {
                 var content = (ContentTypeEnum)BitConverter.ToInt32(data, offset + 8);
@@ -96,16 +110,9 @@ namespace MelriNo.Tests.Hmg4k
         [Fact]
         public void OnlineRecordingStartedAndStoppedFromTheDialogReachesTheDocumentManager()
         {
-            var device = new Hmg4kDeviceClass();
-            var peer = new RecordingPeer { Device = device };
-            device.Connection = new MelriNo.Hmg4k.Connection.BpConnectionClass(peer);
-            device.RecordingConfiguration.RecordingMode = MelriNo.Hmg4k.Device.Configurations.RecordingConfigurationClass.RmSingleCurve;
-            device.RecordingConfiguration.CurveSampleRate = 1;
-            device.RecordingConfiguration.FolderName = "Rec";
-            device.RecordingConfiguration.FileName = "Test";
-            Assert.True(new ReceiveExtendedMeasurementValuesJobClass(device).Execute());
+            var peer = RecordingPeer.Connect();
+            var device = peer.Device;
             var documents = new FormsDocumentManagerClass((path, mode) => null, true);
-            peer.Launcher.Start();
             var dialog = new MeasurementValuesDialogClass("HmgWin", "Device11.MeasurementValues", device, null, documents, null);
             try
             {

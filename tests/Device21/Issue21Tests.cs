@@ -74,17 +74,9 @@ namespace MelriNo.Tests.Device21
         [Fact]
         public void CancelDuringOnlineRecordingEndsAsStopWithoutError()
         {
-            var device = new Hmg4kDeviceClass();
-            var peer = new DeviceJobsTests.RecordingPeer { Device = device };
-            device.Connection = new BpConnectionClass(peer);
-            device.RecordingConfiguration.RecordingMode = MelriNo.Hmg4k.Device.Configurations.RecordingConfigurationClass.RmSingleCurve;
-            device.RecordingConfiguration.CurveSampleRate = 1;
-            device.RecordingConfiguration.FolderName = "Rec";
-            device.RecordingConfiguration.FileName = "Test";
-            Assert.True(new ReceiveExtendedMeasurementValuesJobClass(device).Execute());
+            var peer = DeviceJobsTests.RecordingPeer.Connect();
             var documents = new FormsDocumentManagerClass((path, mode) => null, true);
-            peer.Launcher.Start();
-            var dialog = new MeasurementValuesDialogClass("Device21", "Device21.MeasurementValues", device, null, documents, null);
+            var dialog = new MeasurementValuesDialogClass("Device21", "Device21.MeasurementValues", peer.Device, null, documents, null);
             // Closes an error box, should one come up, and notes it.
             bool errorShown = false;
             Timer closer = new Timer { Interval = 100 };
