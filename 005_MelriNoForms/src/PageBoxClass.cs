@@ -17,7 +17,7 @@ namespace MelriNo.Forms
       Always,
       // Other spellings used by the applications.
       OnlyIfMoreThanOnePage = Auto,
-      Hidden = Never,
+      Hidden = Always,
       Hide = Never,
       None = Never,
       NotSelectable = Never

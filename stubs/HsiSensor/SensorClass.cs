@@ -20,7 +20,7 @@ namespace Stubs.HsiSensor
         // Texts by id (id 1 is the language list the device sends for text id 1, parameter 0).
         private static readonly Dictionary<ushort, string> texts = new Dictionary<ushort, string>
         {
-            { 10, "Measuring" }, { 20, "Main menu" }, { 21, "Measurement" }, { 22, "Limits" }, { 23, "Display" },
+            { 10, "Measuring" }, { 20, "Main menu" }, { 21, "Measurement" }, { 22, "Limits" }, { 23, "Display" }, { 24, "Save and back" },
             { 30, "Filter time [s]" }, { 31, "Sample rate [Hz]" }, { 32, "Zero offset" }, { 33, "Pressure unit" },
             { 34, "bar" }, { 35, "psi" }, { 36, "MPa" },
             { 40, "Upper limit" }, { 41, "Lower limit" }, { 42, "Hysteresis [%]" },
@@ -29,12 +29,13 @@ namespace Stubs.HsiSensor
         };
 
         // Sections: elements as (text id, kind, additional info); kinds as ElementClass.ElementTypes.
+        // The data sections end with a send link (16) back to the main menu, through which the section dialog writes.
         private static readonly Dictionary<byte, ushort[][]> sections = new Dictionary<byte, ushort[][]>
         {
             { 0, new[] { E(20, 0, 0), E(21, 1, 1), E(22, 1, 2), E(23, 1, 3) } },
-            { 1, new[] { E(30, 6, 1), E(31, 9, 0), E(32, 13, 0), E(33, 14, 3), E(34, 15, 0), E(35, 15, 0), E(36, 15, 0) } },
-            { 2, new[] { E(40, 7, 2), E(41, 7, 2), E(42, 8, 0) } },
-            { 3, new[] { E(50, 3, 16), E(51, 8, 0), E(52, 13, 0) } },
+            { 1, new[] { E(30, 6, 1), E(31, 9, 0), E(32, 13, 0), E(33, 14, 3), E(34, 15, 0), E(35, 15, 0), E(36, 15, 0), E(24, 16, 0) } },
+            { 2, new[] { E(40, 7, 2), E(41, 7, 2), E(42, 8, 0), E(24, 16, 0) } },
+            { 3, new[] { E(50, 3, 16), E(51, 8, 0), E(52, 13, 0), E(24, 16, 0) } },
         };
 
         // Groups: id, text id, section ids.
@@ -58,6 +59,7 @@ namespace Stubs.HsiSensor
         private bool minMaxValid;
         private int counter;
         private bool testState = true;
+        private byte busAddress = (byte)'a';   // set by the Busaddress message (SensorServiceClass.cs)
 
         public SensorClass(Stream input, Stream output, TextWriter log)
         {
@@ -151,6 +153,11 @@ namespace Stubs.HsiSensor
                 if ((byte)~sum != rest[length] || rest[length + 1] != Etx)
                 {
                     log.WriteLine("frame with bad checksum dropped");
+                    continue;
+                }
+                if (rest[0] != busAddress && rest[0] != '*')
+                {
+                    log.WriteLine("frame to address '{0}' ignored", (char)rest[0]);
                     continue;
                 }
                 byte number = rest[1];

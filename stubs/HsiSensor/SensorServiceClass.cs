@@ -217,7 +217,11 @@ namespace Stubs.HsiSensor
                     }
                     break;
                 case MessageNumberEnum.Busaddress:
-                    writer.Write(data.Length > 0 ? data[0] : (byte)'a');
+                    if (data.Length > 0)
+                    {
+                        busAddress = data[0];
+                    }
+                    writer.Write(busAddress);
                     break;
                 case MessageNumberEnum.DateTime:
                     if (data.Length >= 4)
@@ -326,7 +330,7 @@ namespace Stubs.HsiSensor
             var writer = new BinaryWriter(header);
             writer.Write(new byte[] { 1, 0, 0, 0 });
             writer.Write(50u);
-            writer.Write(10);
+            writer.Write(1000000);   // 10 Hz: ticks (100 ns) per sample
             writer.Write(0u);
             writer.Write(0u);
             writer.Write(0);

@@ -93,7 +93,7 @@ namespace MelriNo.Hsi.Device.Forms
 			// Set dialog header caption
 			BaseDialog.Header.Caption = Texts.DemoDialogCaption;
 
-			// Hide page tabs
+			// Page list: the connection page, and the service page while connected
             BaseDialog.PageBox.ListVisibility = PageBoxClass.ListVisibilityEnum.Hidden;
 
             // Create connection page
@@ -383,9 +383,8 @@ namespace MelriNo.Hsi.Device.Forms
                 connectionPage.SetText("ConnectedDeviceText", device.Id.Value + "    " + device.GetSignature());
                 connectionPage.SetText("State", device.State.Format());
 
-                // Add service page and show it (the page tabs are hidden; disconnecting selects "Connection" again)
+                // Add service page
                 BaseDialog.PageBox.Add(servicePage);
-                BaseDialog.PageBox.Select(servicePage.Name);
 
                 // Start automatic dialog update
                 BaseDialog.TimerEnabled = true;
@@ -634,7 +633,10 @@ namespace MelriNo.Hsi.Device.Forms
                     port.Close();
                 }
                 else
+                {
+                    canPort.Launcher.Stop();
                     canPort.Close();
+                }
             }
 
             // Clear device connection state and name
