@@ -222,12 +222,16 @@ namespace MelriNo
         }
 
         /// <summary>
-        /// A bus address in hexadecimal characters; with fullLength exactly 12 (6 bytes), else at
-        /// most 12.
+        /// A bus address in hexadecimal characters, exactly 12 (6 bytes); without fullLength the
+        /// one character of an HSI bus address.
         /// </summary>
         public static ResultClass ValidateBusAddress(string address, bool fullLength)
         {
             address = (address ?? string.Empty).Trim();
+            if (!fullLength)
+            {
+                return ValidateInputLength(address, 1, 1);
+            }
             foreach (char c in address)
             {
                 if (!Uri.IsHexDigit(c))

@@ -86,11 +86,11 @@ namespace MelriNo.Hsi.Device.Firmware
         }
 
         /// <summary>
-        /// A file in the local platform settings folder; callers replace the file name.
+        /// Local folder of the platform settings files, with a trailing separator; created when missing.
         /// </summary>
         public static PathClass PlatformFileLocalPath
         {
-            get { return Path.Combine(DirectoryConstants.LocalXmlPath, "Platforms", "Platform.xml"); }
+            get { return Directory.CreateDirectory(Path.Combine(DirectoryConstants.LocalXmlPath, "Platforms")).FullName + Path.DirectorySeparatorChar; }
         }
     }
 

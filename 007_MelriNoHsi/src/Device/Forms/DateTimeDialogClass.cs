@@ -49,14 +49,14 @@ namespace MelriNo.Hsi.Device.Forms
         {
             if (e.Button == FooterButtonEnum.Send)
             {
-                uint DateTimeToSet;
-                bool dateTimeParseResult = ParseExtensions.TryParseDateTime(page.GetText("SendDateTimeTextBox"), out DateTime semd);
-                DateTimeToSet = semd.ToUInt32();
+                // The device holds seconds since 2000 (ToUInt32 throws outside this century)
+                bool dateTimeParseResult = ParseExtensions.TryParseDateTime(page.GetText("SendDateTimeTextBox"), out DateTime semd)
+                    && semd.Year >= 2000 && semd.Year < 2100;
 
                 if (dateTimeParseResult)
                 {
                     page.ClearAllErrors();
-                    Schedule(new TransferDateTimeJobClass(device, DateTimeToSet.ToDateTime()), new ProgressSequenceEnum());
+                    Schedule(new TransferDateTimeJobClass(device, semd), new ProgressSequenceEnum());
                 }
                 else
                 {

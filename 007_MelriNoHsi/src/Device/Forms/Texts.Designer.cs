@@ -66,7 +66,7 @@ namespace MelriNo.Hsi.Device.Forms {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Demo {0}.
+        ///   Looks up a localized string similar to Connected with.
         /// </summary>
         internal static string DemoDailogConnectedWtih {
             get {
@@ -111,7 +111,7 @@ namespace MelriNo.Hsi.Device.Forms {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to CRC-Files|*.crc.
+        ///   Looks up a localized string similar to CRC: .
         /// </summary>
         internal static string DemoDialogCrcMask {
             get {
@@ -490,7 +490,7 @@ namespace MelriNo.Hsi.Device.Forms {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Ch. {0}.
+        ///   Looks up a localized string similar to Channel.
         /// </summary>
         internal static string MvChannel {
             get {
@@ -499,7 +499,7 @@ namespace MelriNo.Hsi.Device.Forms {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Measurement channel.
+        ///   Looks up a localized string similar to Measurement channel .
         /// </summary>
         internal static string MvChannelMask {
             get {

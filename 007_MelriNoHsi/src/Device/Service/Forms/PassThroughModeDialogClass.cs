@@ -73,12 +73,7 @@ namespace MelriNo.Hsi.Device.Service.Forms
             else if (e.Button == FooterButtonEnum.Button3)
             {
                 var portNumber = (byte)(page.GetSelectedIndex("PortSelectionComboListBox") + 1);
-                if (page.GetChecked("PermanentModeCheckBox"))
-                {
-                    portNumber += 0x80;
-                }
-
-                Schedule(new EnterPassThroughModeJobClass(device, portNumber, false), ProgressSequenceEnum.NoLog);
+                Schedule(new EnterPassThroughModeJobClass(device, portNumber, page.GetChecked("PermanentModeCheckBox")), ProgressSequenceEnum.NoLog);
             }
         }
 
