@@ -213,6 +213,7 @@ namespace Stubs.HsiSensor
                     else
                     {
                         passThroughPort = data[0];
+                        log.WriteLine("pass-through to port {0}{1}", passThroughPort & 0x7F, (passThroughPort & 0x80) != 0 ? ", permanent" : "");
                         writer.Write(passThroughPort);
                     }
                     break;
@@ -220,6 +221,7 @@ namespace Stubs.HsiSensor
                     if (data.Length > 0)
                     {
                         busAddress = data[0];
+                        log.WriteLine("bus address now '{0}'", (char)busAddress);
                     }
                     writer.Write(busAddress);
                     break;
@@ -330,7 +332,7 @@ namespace Stubs.HsiSensor
             var writer = new BinaryWriter(header);
             writer.Write(new byte[] { 1, 0, 0, 0 });
             writer.Write(50u);
-            writer.Write(1000000);   // 10 Hz: ticks (100 ns) per sample
+            writer.Write(1000);   // 10 Hz: ticks (100 us) per sample
             writer.Write(0u);
             writer.Write(0u);
             writer.Write(0);
