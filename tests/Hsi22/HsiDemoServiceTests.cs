@@ -85,7 +85,7 @@ namespace MelriNo.Tests.Hsi
         [Fact]
         public void DeviceClockDateOutsideItsRangeIsMarkedAndNotSent()
         {
-            var dialog = new DateTimeDialogClass("Clock", new DeviceClass(), false);
+            var dialog = new DateTimeDialogClass("Hsi22.Clock", new DeviceClass(), false);
             PageClass page = Field<PageClass>(dialog, "page");
             page.SetText("SendDateTimeTextBox", new DateTime(1999, 1, 1, 12, 0, 0).Format());
 
@@ -104,12 +104,28 @@ namespace MelriNo.Tests.Hsi
             port.Launcher.Start();
             try
             {
-                var dialog = new PassThroughModeDialogClass("PassThrough", device, 2);
-                Field<PageClass>(dialog, "page").SetChecked("PermanentModeCheckBox", true);
+                var dialog = new PassThroughModeDialogClass("Hsi22.PassThrough", device, 2);
+                Form form = ((DialogClass)typeof(ManagedDialogClass).GetProperty("BaseDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).Form;
+                // Shown modally as the demo shows it: Permanent, Activate; the success message is answered and the dialog closes itself
+                DateTime end = DateTime.Now.AddSeconds(10);
+                bool clicked = false;
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    Form box = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && f != form);
+                    if (!clicked && form.Visible)
+                    {
+                        clicked = true;
+                        Field<PageClass>(dialog, "page").SetChecked("PermanentModeCheckBox", true);
+                        Call(dialog, "FooterButtonClickEvent", null, new FooterEventArgs(null, FooterButtonEnum.Button3, false));
+                    }
+                    else if (box != null) box.Close();
+                    else if (DateTime.Now > end) form.Close();
+                };
+                timer.Start();
+                dialog.ShowModal();
+                timer.Dispose();
 
-                Call(dialog, "FooterButtonClickEvent", null, new FooterEventArgs(null, FooterButtonEnum.Button3, false));
-
-                WaitFor(() => port.Requests.Count > 0);
                 Assert.Equal(0x81, port.Requests.Last()[4]);   // 02 length address message data sum 03
             }
             finally
