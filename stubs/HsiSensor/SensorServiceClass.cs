@@ -213,11 +213,17 @@ namespace Stubs.HsiSensor
                     else
                     {
                         passThroughPort = data[0];
+                        log.WriteLine("pass-through to port {0}{1}", passThroughPort & 0x7F, (passThroughPort & 0x80) != 0 ? ", permanent" : "");
                         writer.Write(passThroughPort);
                     }
                     break;
                 case MessageNumberEnum.Busaddress:
-                    writer.Write(data.Length > 0 ? data[0] : (byte)'a');
+                    if (data.Length > 0)
+                    {
+                        busAddress = data[0];
+                        log.WriteLine("bus address now '{0}'", (char)busAddress);
+                    }
+                    writer.Write(busAddress);
                     break;
                 case MessageNumberEnum.DateTime:
                     if (data.Length >= 4)
@@ -326,7 +332,7 @@ namespace Stubs.HsiSensor
             var writer = new BinaryWriter(header);
             writer.Write(new byte[] { 1, 0, 0, 0 });
             writer.Write(50u);
-            writer.Write(10);
+            writer.Write(1000);   // 10 Hz: ticks (100 us) per sample
             writer.Write(0u);
             writer.Write(0u);
             writer.Write(0);
