@@ -26,18 +26,10 @@ namespace Stubs
             string devicePort = Path.Combine(directory, name + "-dev");
 
             string shim = Path.Combine(directory, name + "-ptyshim.so");
-            string shimSource = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ptyshim.c");
-            var gcc = Process.Start(new ProcessStartInfo("gcc", "-shared -fPIC -o " + shim + " " + shimSource + " -ldl") { UseShellExecute = false });
-            gcc.WaitForExit();
-
-            var socat = Process.Start(new ProcessStartInfo("socat",
-                "pty,raw,echo=0,link=" + appPort + " pty,raw,echo=0,link=" + devicePort) { UseShellExecute = false });
+            bool built = Gcc("ptyshim.c", "-o " + shim + " -ldl");
+            var socat = Pair(appPort, devicePort);
             try
             {
-                for (int i = 0; i < 50 && !(File.Exists(devicePort) && File.Exists(appPort)); i++)
-                {
-                    Thread.Sleep(100);
-                }
                 if (!File.Exists(devicePort))
                 {
                     Console.Error.WriteLine("socat did not create " + devicePort);
@@ -45,18 +37,11 @@ namespace Stubs
                 }
 
                 ready?.Invoke();
-                Console.CancelKeyPress += (sender, e) => { if (!socat.HasExited) socat.Kill(); };
                 Console.WriteLine(runningText + appPort);
-                Console.WriteLine(gcc.ExitCode == 0
+                Console.WriteLine(built
                     ? string.Format(startText, shim)
                     : "gcc could not build " + shim + "; Mono will not open the port without it.");
-                // One stream per direction: Mono's FileStream on a terminal sends the rest of its
-                // read buffer again when the same stream is written after a short read.
-                using (var input = new FileStream(devicePort, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
-                using (var output = new FileStream(devicePort, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
-                {
-                    play(input, output);
-                }
+                Play(devicePort, play);
                 return 0;
             }
             finally
@@ -65,6 +50,40 @@ namespace Stubs
                 {
                     socat.Kill();
                 }
+            }
+        }
+
+        /// <summary>Builds a shared library from a C file beside the stand-in; true when gcc succeeded.</summary>
+        public static bool Gcc(string source, string arguments)
+        {
+            var gcc = Process.Start(new ProcessStartInfo("gcc",
+                "-shared -fPIC " + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, source) + " " + arguments) { UseShellExecute = false });
+            gcc.WaitForExit();
+            return gcc.ExitCode == 0;
+        }
+
+        /// <summary>Starts socat with the two links and waits for them; Ctrl+C ends it.</summary>
+        public static Process Pair(string appPort, string devicePort)
+        {
+            var socat = Process.Start(new ProcessStartInfo("socat",
+                "pty,raw,echo=0,link=" + appPort + " pty,raw,echo=0,link=" + devicePort) { UseShellExecute = false });
+            Console.CancelKeyPress += (sender, e) => { if (!socat.HasExited) socat.Kill(); };
+            for (int i = 0; i < 50 && !(File.Exists(devicePort) && File.Exists(appPort)); i++)
+            {
+                Thread.Sleep(100);
+            }
+            return socat;
+        }
+
+        /// <summary>Runs <paramref name="play"/> on the stand-in's end of a pair until it ends.</summary>
+        public static void Play(string devicePort, Action<Stream, Stream> play)
+        {
+            // One stream per direction: Mono's FileStream on a terminal sends the rest of its
+            // read buffer again when the same stream is written after a short read.
+            using (var input = new FileStream(devicePort, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
+            using (var output = new FileStream(devicePort, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
+            {
+                play(input, output);
             }
         }
     }

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 using MelriNo;
@@ -38,8 +39,7 @@ namespace Stubs.Hmg4kDevice
 
         // firmware update: boot mode after enable, the segments sent (0xFF where nothing was sent)
         private byte deviceMode;
-        private int selectedSegment;
-        private readonly Dictionary<int, byte[]> segments = new Dictionary<int, byte[]>();
+        private readonly FirmwareMemoryClass firmware = new FirmwareMemoryClass();
 
         public StandInDeviceClass(Stream stream, Stream output, TextWriter log)
         {
@@ -191,26 +191,15 @@ namespace Stubs.Hmg4kDevice
 
         private void HandleBpFrame()
         {
-            byte[] head = ReadBytes(3);
-            int length = head[0];
-            byte message = head[2];
-            byte[] data = ReadBytes(Math.Max(0, length - 2));
-            ReadBytes(2);   // checksum and 03
-
-            byte[] reply = AnswerBp((MessageNumberEnum)message, data);
-            byte sum = (byte)(reply.Length + 2);
-            sum += (byte)'*';
-            sum += message;
-            var frame = new List<byte> { 0x02, (byte)(reply.Length + 2), (byte)'*', message };
-            foreach (byte b in reply)
+            byte[] frame = BpFramingClass.ReadFrame(stream);
+            if (frame == null)
             {
-                frame.Add(b);
-                sum += b;
+                return;
             }
-            frame.Add((byte)~sum);
-            frame.Add(0x03);
+            byte message = frame[1];
+            byte[] reply = AnswerBp((MessageNumberEnum)message, frame.Skip(2).ToArray());
             log.WriteLine("BP message " + (MessageNumberEnum)message);
-            Send(frame.ToArray());
+            Send(BpFramingClass.Frame(message, reply));
         }
 
         private byte[] AnswerBp(MessageNumberEnum message, byte[] data)
@@ -238,33 +227,13 @@ namespace Stubs.Hmg4kDevice
                     deviceMode = 1;
                     return new byte[] { 0 };
                 case MessageNumberEnum.FwuSelect:
-                    selectedSegment = BitConverter.ToUInt16(data, 0);
-                    if (BitConverter.ToUInt16(data, 2) == 1)    // upload: the segment's size follows
-                    {
-                        var segment = new byte[BitConverter.ToUInt32(data, 4)];
-                        for (int i = 0; i < segment.Length; i++) segment[i] = 0xFF;
-                        segments[selectedSegment] = segment;
-                    }
+                    firmware.Select(data);
                     return new byte[] { 0 };
                 case MessageNumberEnum.FwuDataToSlave:
-                    {
-                        int offset = BitConverter.ToInt32(data, 0);
-                        byte[] segment = segments[selectedSegment];
-                        Array.Copy(data, 4, segment, offset, Math.Min(data.Length - 4, segment.Length - offset));
-                        log.WriteLine("firmware segment " + selectedSegment + ": " + (offset + data.Length - 4) + " of " + segment.Length + " bytes");
-                        return new byte[] { 0 };
-                    }
+                    log.WriteLine(firmware.Write(data));
+                    return new byte[] { 0 };
                 case MessageNumberEnum.FwuDataToMaster:
-                    {
-                        int offset = BitConverter.ToInt32(data, 0);
-                        byte[] segment;
-                        segments.TryGetValue(selectedSegment, out segment);
-                        segment = segment ?? new byte[0];
-                        int count = Math.Max(0, Math.Min(240, segment.Length - offset));
-                        var chunk = new byte[count];
-                        Array.Copy(segment, Math.Min(offset, segment.Length), chunk, 0, count);
-                        return chunk;
-                    }
+                    return firmware.Read(data, 240);
                 case MessageNumberEnum.FwuActivate:
                     deviceMode = 0;
                     log.WriteLine("firmware update activated");

@@ -13,7 +13,6 @@
  * The id starts as 0x0150000A and is kept while the stand-in runs.
  */
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Text;
 using System.Threading;
@@ -49,30 +48,13 @@ namespace Stubs.HsiSensor
             string appPort = Path.Combine(directory, "hsisensor-can");
             string devicePort = Path.Combine(directory, "hsisensor-can-dev");
             string library = Path.Combine(directory, "libPCANBasic.so");
-            string source = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "pcanbasic.c");
-            var gcc = Process.Start(new ProcessStartInfo("gcc",
-                "-shared -fPIC \"-DPCAN_PORT=\\\"" + appPort + "\\\"\" -o " + library + " " + source) { UseShellExecute = false });
-            gcc.WaitForExit();
-
-            var socat = Process.Start(new ProcessStartInfo("socat",
-                "pty,raw,echo=0,link=" + appPort + " pty,raw,echo=0,link=" + devicePort) { UseShellExecute = false });
-            Console.CancelKeyPress += (sender, e) => { if (!socat.HasExited) socat.Kill(); };
-            for (int i = 0; i < 50 && !(File.Exists(devicePort) && File.Exists(appPort)); i++)
-            {
-                Thread.Sleep(100);
-            }
-            log.WriteLine(gcc.ExitCode == 0
+            bool built = PseudoTerminalClass.Gcc("pcanbasic.c", "\"-DPCAN_PORT=\\\"" + appPort + "\\\"\" -o " + library);
+            PseudoTerminalClass.Pair(appPort, devicePort);
+            log.WriteLine(built
                 ? "CAN (PEAK stand-in) for the demo: add LD_LIBRARY_PATH=" + directory + " and choose the PCAN-USB adapter."
                 : "gcc could not build " + library + "; the demo will find no CAN adapter.");
 
-            var thread = new Thread(() =>
-            {
-                using (var input = new FileStream(devicePort, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1))
-                using (var output = new FileStream(devicePort, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1))
-                {
-                    new HcsiPSensorClass(input, output, log).Run();
-                }
-            }) { IsBackground = true };
+            var thread = new Thread(() => PseudoTerminalClass.Play(devicePort, (input, output) => new HcsiPSensorClass(input, output, log).Run())) { IsBackground = true };
             thread.Start();
         }
 

@@ -14,8 +14,6 @@ namespace Stubs.HsiSensor
     internal partial class SensorClass
     {
         private const string DeviceId = "HSIDEMO V01.02  ";
-        private const byte Stx = 0x02;
-        private const byte Etx = 0x03;
 
         // Texts by id (id 1 is the language list the device sends for text id 1, parameter 0).
         private static readonly Dictionary<ushort, string> texts = new Dictionary<ushort, string>
@@ -125,32 +123,20 @@ namespace Stubs.HsiSensor
                 {
                     return;
                 }
-                if (b != Stx)
+                if (b != 0x02)
                 {
                     continue; // wake-up sequences (0x1B, 0xF0) and noise
                 }
-                int length = input.ReadByte();
-                if (length < 2)
+                byte[] rest;
+                try
                 {
-                    continue;
+                    rest = BpFramingClass.ReadFrame(input);
                 }
-                byte[] rest = new byte[length + 2];
-                int read = 0;
-                while (read < rest.Length)
+                catch (EndOfStreamException)
                 {
-                    int n = input.Read(rest, read, rest.Length - read);
-                    if (n <= 0)
-                    {
-                        return;
-                    }
-                    read += n;
+                    return;
                 }
-                byte sum = (byte)length;
-                for (int i = 0; i < length; i++)
-                {
-                    sum += rest[i];
-                }
-                if ((byte)~sum != rest[length] || rest[length + 1] != Etx)
+                if (rest == null)
                 {
                     log.WriteLine("frame with bad checksum dropped");
                     continue;
@@ -161,7 +147,7 @@ namespace Stubs.HsiSensor
                     continue;
                 }
                 byte number = rest[1];
-                byte[] data = new byte[length - 2];
+                byte[] data = new byte[rest.Length - 2];
                 Array.Copy(rest, 2, data, 0, data.Length);
                 byte[] reply;
                 try
@@ -176,29 +162,11 @@ namespace Stubs.HsiSensor
                 log.WriteLine("{0} ({1} bytes) -> {2}", (MessageNumberEnum)number, data.Length, reply == null ? "no reply" : reply.Length + " bytes");
                 if (reply != null)
                 {
-                    byte[] frame = Frame(number, reply);
+                    byte[] frame = BpFramingClass.Frame(number, reply);
                     output.Write(frame, 0, frame.Length);
                     output.Flush();
                 }
             }
-        }
-
-        private static byte[] Frame(byte number, byte[] data)
-        {
-            byte[] frame = new byte[data.Length + 6];
-            frame[0] = Stx;
-            frame[1] = (byte)(data.Length + 2);
-            frame[2] = (byte)'*';
-            frame[3] = number;
-            Array.Copy(data, 0, frame, 4, data.Length);
-            byte sum = 0;
-            for (int i = 1; i < frame.Length - 2; i++)
-            {
-                sum += frame[i];
-            }
-            frame[frame.Length - 2] = (byte)~sum;
-            frame[frame.Length - 1] = Etx;
-            return frame;
         }
 
         /// <summary>

@@ -18,8 +18,7 @@ namespace Stubs.HsiSensor
     internal partial class SensorClass
     {
         // Firmware: procedure 3 on platform 7, memory areas by number, the selected area.
-        private readonly Dictionary<ushort, List<byte>> flash = new Dictionary<ushort, List<byte>>();
-        private ushort selectedArea;
+        private readonly FirmwareMemoryClass flash = new FirmwareMemoryClass();
         private bool updateEnabled;
 
         // Test bench I/O group 1 (Xml/IoGroup-1.xml): outputs as written, inputs computed from them.
@@ -57,7 +56,7 @@ namespace Stubs.HsiSensor
                     {
                         return null;
                     }
-                    writer.Write(Crc16(flash.ContainsKey(0) ? flash[0] : new List<byte>()));
+                    writer.Write(Crc16(flash.Area(0)));
                     break;
 
                 case MessageNumberEnum.FwuIdentify:
@@ -72,27 +71,18 @@ namespace Stubs.HsiSensor
                     writer.Write((byte)0);
                     break;
                 case MessageNumberEnum.FwuSelect:
-                    selectedArea = BitConverter.ToUInt16(data, 0);
-                    if (BitConverter.ToUInt16(data, 2) == 1)
-                    {
-                        flash[selectedArea] = new List<byte>(new byte[BitConverter.ToUInt32(data, 4)].Select(b => (byte)0xFF));
-                    }
+                    flash.Select(data);
                     writer.Write((byte)(updateEnabled ? 0 : 1));
                     break;
                 case MessageNumberEnum.FwuDataToSlave:
-                    int offset = BitConverter.ToInt32(data, 0);
-                    List<byte> area = flash[selectedArea];
-                    for (int i = 4; i < data.Length && offset + i - 4 < area.Count; i++)
-                    {
-                        area[offset + i - 4] = data[i];
-                    }
+                    flash.Write(data);
                     writer.Write((byte)0);
                     break;
                 case MessageNumberEnum.FwuDataToMaster:
-                    writer.Write(Chunk(flash.ContainsKey(selectedArea) ? flash[selectedArea].ToArray() : new byte[0], data, 64));
+                    writer.Write(flash.Read(data, 64));
                     break;
                 case MessageNumberEnum.FwuActivate:
-                    log.WriteLine("firmware activated: " + string.Join(", ", flash.Select(f => "area " + f.Key + " " + f.Value.Count + " bytes")));
+                    log.WriteLine("firmware activated: " + flash);
                     updateEnabled = false;
                     writer.Write((byte)0);
                     break;
