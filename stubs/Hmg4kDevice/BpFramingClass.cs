@@ -47,6 +47,14 @@ namespace Stubs
             return (byte)~sum == rest[length] && rest[length + 1] == 0x03 ? rest.Take(length).ToArray() : null;
         }
 
+        /// <summary>
+        /// The packet of a multipacket transfer at the offset the request starts with.
+        /// </summary>
+        public static byte[] Chunk(byte[] all, byte[] request, int size)
+        {
+            return all.Skip(BitConverter.ToInt32(request, 0)).Take(size).ToArray();
+        }
+
         /// <summary>The reply frame from address '*' to message <paramref name="number"/>.</summary>
         public static byte[] Frame(byte number, byte[] data)
         {
@@ -104,7 +112,7 @@ namespace Stubs
         /// <summary>FwuDataToMaster: up to <paramref name="size"/> bytes of the selected area from the offset the request starts with.</summary>
         public byte[] Read(byte[] data, int size)
         {
-            return Area(selected).Skip(BitConverter.ToInt32(data, 0)).Take(size).ToArray();
+            return BpFramingClass.Chunk(Area(selected), data, size);
         }
 
         public override string ToString()

@@ -182,7 +182,7 @@ namespace Stubs.HsiSensor
                     }
                     break;
                 case MessageNumberEnum.InternalTableToMaster:
-                    writer.Write(Chunk(tableRows[selectedTable].SelectMany(r => r.SelectMany(v => BitConverter.GetBytes(v))).ToArray(), data, 64));
+                    writer.Write(BpFramingClass.Chunk(tableRows[selectedTable].SelectMany(r => r.SelectMany(v => BitConverter.GetBytes(v))).ToArray(), data, 64));
                     break;
                 case MessageNumberEnum.InternalTableToSlave:
                     tableUpload.AddRange(data.Skip(4));
@@ -234,14 +234,14 @@ namespace Stubs.HsiSensor
                     entryWriter.Write(Encoding.ASCII.GetBytes("Pressure".PadRight(32, '\0')));
                     entryWriter.Write(1);
                     entryWriter.Write(Seconds(start));
-                    writer.Write(Chunk(entry.ToArray(), data, 64));
+                    writer.Write(BpFramingClass.Chunk(entry.ToArray(), data, 64));
                     break;
                 case MessageNumberEnum.RequestFile:
                     requestedFile = BitConverter.ToInt16(data, 2) == 0 ? RecordingHeader() : RecordingData();
                     writer.Write((byte)0);
                     break;
                 case MessageNumberEnum.FileToMaster:
-                    writer.Write(Chunk(requestedFile, data, 64));
+                    writer.Write(BpFramingClass.Chunk(requestedFile, data, 64));
                     break;
 
                 default:
@@ -285,15 +285,6 @@ namespace Stubs.HsiSensor
                 default:
                     return "OK: " + string.Join(" ", words);
             }
-        }
-
-        /// <summary>
-        /// The packet of a multipacket transfer at the offset the request starts with.
-        /// </summary>
-        private static byte[] Chunk(byte[] all, byte[] request, int size)
-        {
-            int offset = BitConverter.ToInt32(request, 0);
-            return all.Skip(offset).Take(size).ToArray();
         }
 
         private static uint Seconds(DateTime time)
