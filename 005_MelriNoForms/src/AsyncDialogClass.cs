@@ -9,7 +9,7 @@ namespace MelriNo.Forms
     /// launcher and starts a progress sequence in the message header; the header's refresh
     /// calls ProgressRefresh, which reports the outcome through OnSuccess, OnError or OnCancel.
     /// After a successful job OnLauncherReady tells the dialog that the next job may follow.
-    /// With useTimer the dialog timer calls OnRefresh while no job is running.
+    /// With useTimer the dialog timer calls OnRefresh while no job is running and no close waits.
     /// </summary>
     public class AsyncDialogClass : ManagedDialogClass
     {
@@ -40,6 +40,7 @@ namespace MelriNo.Forms
                 BaseDialog.TimerEnabled = true;
             }
             BaseDialog.Closed += DialogClosed;
+            BaseDialog.Form.FormClosing += FormClosing;
         }
 
         /// <summary>
@@ -135,7 +136,27 @@ namespace MelriNo.Forms
             if (!BaseDialog.MessageHeader.Active)
             {
                 startTimer.Enabled = false;
-                BaseDialog.MessageHeader.StartProgress(pendingSequence);
+                if (BaseDialog.MessageHeader.CloseRequest)
+                {
+                    BaseDialog.MessageHeader.CloseRequest = false;
+                    Close();
+                }
+                else
+                {
+                    BaseDialog.MessageHeader.StartProgress(pendingSequence);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A close refused while the message header is active has left it the close request, which
+        /// reaches the job as an abort; the dialog closes once the header has finished.
+        /// </summary>
+        private void FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (e.Cancel && BaseDialog.MessageHeader.CloseRequest)
+            {
+                startTimer.Enabled = true;
             }
         }
 
@@ -156,7 +177,7 @@ namespace MelriNo.Forms
 
         private void DialogTimerTick(DialogClass sender, EventArgs e)
         {
-            if (!busy)
+            if (!busy && !BaseDialog.MessageHeader.CloseRequest)
             {
                 OnRefresh();
             }

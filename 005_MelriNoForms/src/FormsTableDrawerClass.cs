@@ -39,15 +39,15 @@ namespace MelriNo.Forms {
             if (data.SortMode == SortModeEnum.Ascending) {
                 // Clamps so the last page stays filled instead of scrolling past the final row;
                 // Math.Max keeps the value at zero when everything fits.
-                if (index > vScrollBar.Maximum - this.VisibleRowCount) {
-                    vScrollBar.Value = Math.Max(0, vScrollBar.Maximum - this.VisibleRowCount);
+                if (index > data.RowCount - this.VisibleRowCount) {
+                    vScrollBar.Value = Math.Max(0, data.RowCount - this.VisibleRowCount);
                 } else {
                     vScrollBar.Value = index;
                 }
             } else {
                 // Index muss hier von unten nach oben aufgebaut werden
-                if (data.RowCount - 1 - index > vScrollBar.Maximum - this.VisibleRowCount) {
-                    vScrollBar.Value = Math.Max(0, vScrollBar.Maximum - this.VisibleRowCount);
+                if (data.RowCount - 1 - index > data.RowCount - this.VisibleRowCount) {
+                    vScrollBar.Value = Math.Max(0, data.RowCount - this.VisibleRowCount);
                 } else {
                     vScrollBar.Value = data.RowCount - 1 - index;
                 }

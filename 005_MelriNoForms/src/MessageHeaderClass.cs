@@ -299,7 +299,7 @@ namespace MelriNo.Forms
 			// sequence stays active and the panel keeps polling.
 			if( progressHandler != null && !progressFinished)
 			{
-				ProgressEventArgs eventArgs=new ProgressEventArgs(abortClicked);
+				ProgressEventArgs eventArgs=new ProgressEventArgs(abortClicked || CloseRequest);
 				progressHandler(this,eventArgs);
 				bar.Progress=eventArgs.ProgressValue;
 				label.Text=eventArgs.ProgressText;

@@ -97,16 +97,6 @@ namespace MelriNo.Tests.Hmg4k
             }
         }
 
-        internal static void WaitFor(Func<bool> condition)
-        {
-            DateTime end = DateTime.Now.AddSeconds(10);
-            while (!condition() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(5);
-            }
-        }
-
         [Fact]
         public void OnlineRecordingStartedAndStoppedFromTheDialogReachesTheDocumentManager()
         {
@@ -118,9 +108,9 @@ namespace MelriNo.Tests.Hmg4k
             {
                 dialog.Show();
                 dialog.StartRecording();
-                WaitFor(() => dialog.OnlineRecording?.MetaData?.Common?.RecordCount == 5);
+                FormsTests.WaitFor(() => dialog.OnlineRecording?.MetaData?.Common?.RecordCount == 5);
                 dialog.StopRecording();
-                WaitFor(() => documents.OpenDocuments.Count == 1);
+                FormsTests.WaitFor(() => documents.OpenDocuments.Count == 1);
 
                 var recording = Assert.IsAssignableFrom<RecordingClass>(Assert.Single(documents.OpenDocuments));
                 Assert.Equal(RecordingStateEnum.Finished, ((OnlineRecordingClass)recording).State);
@@ -244,7 +234,7 @@ namespace MelriNo.Tests.Hmg4k
                 dialog.LoadFromFile(new PathClass(file));
                 timer.Start();
                 dialog.StartUpdate();
-                WaitFor(() => message != null);
+                FormsTests.WaitFor(() => message != null);
                 return message;
             }
             finally

@@ -94,12 +94,12 @@ namespace MelriNo.Tests.Device21
                 dialog.Show();
                 closer.Start();
                 dialog.StartRecording();
-                DeviceJobsTests.WaitFor(() => dialog.OnlineRecording?.MetaData?.Common?.RecordCount == 5);
+                FormsTests.WaitFor(() => dialog.OnlineRecording?.MetaData?.Common?.RecordCount == 5);
                 Form form = Application.OpenForms.Cast<Form>().Last(f => f.Text == "Device21");
                 // The header's cancel button is enabled once the recording's progress shows.
-                DeviceJobsTests.WaitFor(() => FormsTests.Buttons(form).Any(b => b.Text == "X" && b.Enabled));
+                FormsTests.WaitFor(() => FormsTests.Buttons(form).Any(b => b.Text == "X" && b.Enabled));
                 FormsTests.Buttons(form).First(b => b.Text == "X" && b.Enabled).PerformClick();
-                DeviceJobsTests.WaitFor(() => documents.OpenDocuments.Count == 1 || errorShown);
+                FormsTests.WaitFor(() => documents.OpenDocuments.Count == 1 || errorShown);
 
                 Assert.False(errorShown);
                 var recording = Assert.IsAssignableFrom<OnlineRecordingClass>(Assert.Single(documents.OpenDocuments));
@@ -145,7 +145,7 @@ namespace MelriNo.Tests.Device21
         }
 
         [Fact]
-        public void DescendingGoToIndexScrollsTheRowIntoView()
+        public void GoToIndexScrollsTheRowIntoView()
         {
             CanTraceClass trace = Trace(40, 0);
             trace.SortMode = SortModeEnum.Descending;
@@ -162,6 +162,12 @@ namespace MelriNo.Tests.Device21
                 view.GoToIndex(10);
                 // Data row 10 of 40 is view row 29 in descending order.
                 Assert.Equal(29, vScroll.Value);
+                // The last row in either order: the bottom page (LargeChange rows) ends with it.
+                view.GoToIndex(0);
+                Assert.Equal(40 - vScroll.LargeChange, vScroll.Value);
+                trace.SortMode = SortModeEnum.Ascending;
+                view.GoToIndex(39);
+                Assert.Equal(40 - vScroll.LargeChange, vScroll.Value);
             }
         }
     }

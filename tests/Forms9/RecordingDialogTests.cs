@@ -75,6 +75,14 @@ namespace MelriNo.Tests.Forms9
             string separator = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
             Assert.Equal(new[] { "example.txt '0.03'|'5.3'|'7.2'", "example.csv '0.03'" + separator + "'5.3'" + separator + "'7.2'",
                 "example.txt '0.03'           '5.3'           '7.2'", "example.txt '0.03' '5.3' '7.2'" }, rows);
+
+            // All recordings of a folder, each written to the target folder under its own name
+            settings.Mode = ModeEnum.Folder;
+            settings.ExportFolder = dir;
+            settings.Path = Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "folder")).FullName, "x");
+            new ExportDialogClass(Manager(), settings).ApplySettings();
+            Assert.True(new ExportJobClass(settings).Execute());
+            Assert.Equal(11, File.ReadAllLines(Path.Combine(dir, "folder", "example.txt")).Length);
         }
 
         [Fact]
@@ -107,24 +115,6 @@ namespace MelriNo.Tests.Forms9
             PathClass copy = Path.Combine(dir, "copy.txt");
             Assert.True(loaded.Attachments.SaveToFile(0, copy));
             Assert.Equal("hello", File.ReadAllText(copy));
-        }
-
-        [Fact]
-        public void ReferenceRecordingIsLaidOverTheCurrentRecordingAndKeptInTheSettings()
-        {
-            RecordingClass reference = Load("reference.herf4", 1, 10);
-            RecordingClass current = Load("current.herf4", 2, 10);
-            ReferenceRecordingSettingsClass settings = new ReferenceRecordingSettingsClass();
-            settings.ReadFromApplicationSettings("ReferenceRecordingSettings", "");
-            ReferenceRecordingManagerClass manager = new ReferenceRecordingManagerClass(settings);
-            Assert.True(new ReferenceRecordingSettingsDialog(null, manager, Manager(reference, current), null).Apply());
-
-            Assert.Equal(3, current.MetaData.Common.ChannelCount);
-            Assert.Equal(reference.Data.GetChannel(0).Values.GetValue(7), current.Data.GetChannel(2).Values.GetValue(7), 6);
-            settings.WriteToApplicationSettings("ReferenceRecordingSettings", "");
-            ReferenceRecordingSettingsClass read = new ReferenceRecordingSettingsClass();
-            read.ReadFromApplicationSettings("ReferenceRecordingSettings", "");
-            Assert.Equal(reference.FilePath, read.ReferenceRecordingPath);
         }
 
         [Fact]

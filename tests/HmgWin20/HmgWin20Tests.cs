@@ -88,11 +88,16 @@ namespace MelriNo.Tests.HmgWin20
             RecordingClass reference = Import("reference.csv", Seconds(0.5, 3));
             Assert.True(reference.SaveToFile());
             RecordingClass current = Import("current.csv", Seconds(0.1, 20));
-            ReferenceRecordingManagerClass manager = new ReferenceRecordingManagerClass(new ReferenceRecordingSettingsClass());
+            ReferenceRecordingSettingsClass settings = new ReferenceRecordingSettingsClass();
+            ReferenceRecordingManagerClass manager = new ReferenceRecordingManagerClass(settings);
             Assert.True(new ReferenceRecordingSettingsDialog(null, manager, RecordingDialogTests.Manager(reference, current), null).Apply());
 
             double[] expected = Enumerable.Range(0, 20).Select(i => i < 5 ? 10.0 : i < 10 ? 20.0 : i == 10 ? 30.0 : 0.0).ToArray();
             Assert.Equal(expected, Enumerable.Range(0, 20).Select(i => current.Data.GetChannel(1).Values.GetValue(i)).ToArray());
+            settings.WriteToApplicationSettings("ReferenceRecordingSettings", "");
+            ReferenceRecordingSettingsClass read = new ReferenceRecordingSettingsClass();
+            read.ReadFromApplicationSettings("ReferenceRecordingSettings", "");
+            Assert.Equal(reference.FilePath, read.ReferenceRecordingPath);
         }
 
         [Fact]

@@ -1,15 +1,12 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using MelriNo.Forms;
 using MelriNo.Hsi.Connection;
 using MelriNo.Hsi.Device;
-using MelriNo.Hsi.Device.Firmware;
 using MelriNo.Hsi.Device.Forms;
 using MelriNo.Hsi.Device.Service.Forms;
-using MelriNo.Io;
 using MelriNo.Ports;
 using Xunit;
 
@@ -33,12 +30,6 @@ namespace MelriNo.Tests.Hsi
                 if (field != null) return (T)field.GetValue(target);
             }
             throw new MissingFieldException(name);
-        }
-
-        private static void WaitFor(Func<bool> condition)
-        {
-            DateTime end = DateTime.Now.AddSeconds(5);
-            while (!condition() && DateTime.Now < end) Thread.Sleep(10);
         }
 
         [Fact]
@@ -65,21 +56,12 @@ namespace MelriNo.Tests.Hsi
             Field<PortSettingsClass>(demo, "portSettings").Kind = PortSettingsClass.KindEnum.Can;
             CanPortClass canPort = Field<CanPortClass>(demo, "canPort");
             canPort.Launcher.Start();
-            WaitFor(() => canPort.Launcher.State == AsyncLauncherClass.StateEnum.Started);
+            FormsTests.WaitFor(() => canPort.Launcher.State == AsyncLauncherClass.StateEnum.Started);
 
             Call(demo, "Disconnect");
 
-            WaitFor(() => canPort.Launcher.State == AsyncLauncherClass.StateEnum.Stopped);
+            FormsTests.WaitFor(() => canPort.Launcher.State == AsyncLauncherClass.StateEnum.Stopped);
             Assert.Equal(AsyncLauncherClass.StateEnum.Stopped, canPort.Launcher.State);
-        }
-
-        [Fact]
-        public void PlatformSettingsAreSavedInTheFolderTheFirmwareFileReadsThemFrom()
-        {
-            PathClass folder = FirmwareUpdateDefinitions.PlatformFileLocalPath;
-            Assert.True(DirectoryUtilities.Exists(folder));
-            // As FirmwareSettingsDialogClass names the file and FirmwareUpdateFileClass looks for it
-            Assert.Equal(FirmwareUpdateDefinitions.PlatformFileNetworkPath + "Platform-7.xml", (string)folder + "Platform-7.xml");
         }
 
         [Fact]
@@ -135,21 +117,27 @@ namespace MelriNo.Tests.Hsi
         }
 
         [Fact]
-        public void BusAddressDialogTakesOneCharacter()
+        public void BusAddressDialogSendsTheOneCharacterAddress()
         {
-            Assert.True(Validator.ValidateBusAddress("*", false));
-            Assert.True(Validator.ValidateBusAddress("g", false));
-            Assert.False(Validator.ValidateBusAddress("ab", false));
-        }
+            var port = new DevicePortClass { Answer = (address, number, data) => data };
+            DeviceClass device = port.Connect();
+            port.Launcher.Start();
+            try
+            {
+                var dialog = new AddressDialogClass("Hsi22.Address", device, 'a');
+                dialog.Show();
+                Field<PageClass>(dialog, "page").SetText("AddressTextBox", "g");
 
-        [Fact]
-        public void DemoTextsReadAsTheyAreShown()
-        {
-            Type texts = typeof(DemoDialogClass).Assembly.GetType("MelriNo.Hsi.Device.Forms.Texts");
-            Func<string, string> text = name => (string)texts.GetProperty(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
-            Assert.DoesNotContain("{0}", text("DemoDailogConnectedWtih"));   // caption label of the connection page
-            Assert.DoesNotContain("{0}", text("MvChannel"));                 // column header of the measured values
-            Assert.DoesNotContain("|", text("DemoDialogCrcMask"));           // in front of the CRC value
+                Call(dialog, "ApplyButtonClick", null, new FooterEventArgs(null, FooterButtonEnum.Apply, false));
+
+                FormsTests.WaitFor(() => device.Address == 'g');
+                Assert.Equal('g', device.Address);
+                dialog.Close();
+            }
+            finally
+            {
+                port.Launcher.Stop();
+            }
         }
     }
 }

@@ -61,7 +61,7 @@ namespace MelriNo.Hsi.Device.Forms
                 if (!JobResult)
                 {
                     BaseDialog.Show();
-                    if (!suppressTransmissionErrors)
+                    if (!suppressTransmissionErrors && !BaseDialog.MessageHeader.CloseRequest)
                     {
                         StandardWindows.ShowResultMessage(Texts.DeviceDialogTransmissionError, JobResult);
                     }

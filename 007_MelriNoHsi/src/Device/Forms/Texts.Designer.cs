@@ -490,7 +490,7 @@ namespace MelriNo.Hsi.Device.Forms {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Channel.
+        ///   Looks up a localized string similar to Ch. {0}.
         /// </summary>
         internal static string MvChannel {
             get {
