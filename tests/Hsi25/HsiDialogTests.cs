@@ -48,11 +48,11 @@ namespace MelriNo.Tests.Hsi
                 using (Bitmap image = new Bitmap(box.Width, box.Height))
                 {
                     box.DrawToBitmap(image, new Rectangle(Point.Empty, box.Size));
-                    bool[] ink = Enumerable.Range(0, image.Height).Select(y => Enumerable.Range(0, image.Width).Any(x => image.GetPixel(x, y).GetBrightness() < 0.5f)).ToArray();
-                    int[] lines = Enumerable.Range(0, ink.Length).Where(y => ink[y] && (y == 0 || !ink[y - 1])).ToArray();
+                    string[] rows = Enumerable.Range(0, image.Height).Select(y => new string(Enumerable.Range(0, image.Width).Select(x => image.GetPixel(x, y).GetBrightness() < 0.5f ? '#' : ' ').ToArray())).ToArray();
+                    int[] lines = Enumerable.Range(0, rows.Length).Where(y => rows[y].Contains('#') && (y == 0 || !rows[y - 1].Contains('#'))).ToArray();
                     Assert.Equal(8 + 2, lines.Length);   // general (4), channel count, packet size, features, "Channels", one line a channel
                     // Both channels report alike, so only their numbered captions ("Ch. 1", "Ch. 2") tell the two lines apart.
-                    Func<int, string> line = top => string.Concat(Enumerable.Range(top, lines[9] - lines[8]).SelectMany(y => Enumerable.Range(0, image.Width).Select(x => image.GetPixel(x, y).GetBrightness() < 0.5f ? '#' : ' ')));
+                    Func<int, string> line = top => string.Concat(rows.Skip(top).Take(lines[9] - lines[8]));
                     Assert.NotEqual(line(lines[8]), line(lines[9]));
                 }
             }
