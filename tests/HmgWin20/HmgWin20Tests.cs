@@ -94,6 +94,7 @@ namespace MelriNo.Tests.HmgWin20
 
             double[] expected = Enumerable.Range(0, 20).Select(i => i < 5 ? 10.0 : i < 10 ? 20.0 : i == 10 ? 30.0 : 0.0).ToArray();
             Assert.Equal(expected, Enumerable.Range(0, 20).Select(i => current.Data.GetChannel(1).Values.GetValue(i)).ToArray());
+            UpdateTests.Settings.Use(new IniClass());   // an empty settings file
             settings.WriteToApplicationSettings("ReferenceRecordingSettings", "");
             ReferenceRecordingSettingsClass read = new ReferenceRecordingSettingsClass();
             read.ReadFromApplicationSettings("ReferenceRecordingSettings", "");
