@@ -18,6 +18,7 @@ namespace MelriNo.Forms
         private volatile ResultClass jobResult;
         private JobClass scheduledJob;
         private bool busy;
+        private bool closeAfterJob;
         private ProgressSequenceEnum pendingSequence;
         private Timer startTimer;
 
@@ -139,7 +140,16 @@ namespace MelriNo.Forms
                 if (BaseDialog.MessageHeader.CloseRequest)
                 {
                     BaseDialog.MessageHeader.CloseRequest = false;
-                    Close();
+                    // A job the handlers scheduled on the close's abort runs before the dialog closes.
+                    closeAfterJob = busy;
+                    if (closeAfterJob)
+                    {
+                        BaseDialog.MessageHeader.StartProgress(pendingSequence);
+                    }
+                    else
+                    {
+                        Close();
+                    }
                 }
                 else
                 {
@@ -168,7 +178,12 @@ namespace MelriNo.Forms
             if (e.Finished && job == scheduledJob)
             {
                 busy = false;
-                if (jobResult != null && (bool)jobResult)
+                if (closeAfterJob)
+                {
+                    BaseDialog.MessageHeader.CloseRequest = true;
+                    startTimer.Enabled = true;
+                }
+                else if (jobResult != null && (bool)jobResult)
                 {
                     OnLauncherReady();
                 }

@@ -646,11 +646,14 @@ namespace MelriNo.Forms
 			InternalButtonCloseReason = false;
 
 			// A close by CloseModal is allowed at once, as .NET does for it (CloseReason.None);
-			// Mono raises it as UserClosing. A footer button close still runs the Closing handlers.
+			// Mono raises it as UserClosing. A footer button close is checked as any footer close.
 			if (modalCloseRequested)
 			{
 				modalCloseRequested = false;
-				return internalClose ? OnClosing() : true;
+				if (!internalClose)
+				{
+					return true;
+				}
 			}
 
 			if (!internalClose)

@@ -91,7 +91,8 @@ namespace MelriNo.Tests.CanTools
             Assert.Equal(0, list.SearchEntryById(0x701, 3, false));
             Assert.Equal(-2, list.SearchEntryById(0x701, 5, true));
             Assert.Equal(2, list.SearchEntryById(0x38FEF100));
-            Assert.Equal(3, list.SearchEntryByTime(0.25f, SortModeEnum.Ascending));
+            // 0.3f is a little over 0.3: the message at 300 ms is still found
+            Assert.Equal(3, list.SearchEntryByTime(0.3f, SortModeEnum.Ascending));
             Assert.Equal(2, list.SearchEntryByTime(0.25f, SortModeEnum.Descending));
         }
 

@@ -71,12 +71,15 @@ namespace MelriNo.Tests.Device21
             }
         }
 
-        [Fact]
-        public void CancelDuringOnlineRecordingEndsAsStopWithoutError()
+        /// <summary>The header's X and the dialog's Close button both end the recording as Stop; Close then closes the dialog.</summary>
+        [Theory]
+        [InlineData("X")]
+        [InlineData("Close")]
+        public void CancelDuringOnlineRecordingEndsAsStopWithoutError(string button)
         {
             var peer = DeviceJobsTests.RecordingPeer.Connect();
             var documents = new FormsDocumentManagerClass((path, mode) => null, true);
-            var dialog = new MeasurementValuesDialogClass("Device21", "Device21.MeasurementValues", peer.Device, null, documents, null);
+            var dialog = new MeasurementValuesDialogClass("Device21", "Device21.MeasurementValues" + button, peer.Device, null, documents, null);
             // Closes an error box, should one come up, and notes it.
             bool errorShown = false;
             Timer closer = new Timer { Interval = 100 };
@@ -98,14 +101,16 @@ namespace MelriNo.Tests.Device21
                 Form form = Application.OpenForms.Cast<Form>().Last(f => f.Text == "Device21");
                 // The header's cancel button is enabled once the recording's progress shows.
                 FormsTests.WaitFor(() => FormsTests.Buttons(form).Any(b => b.Text == "X" && b.Enabled));
-                FormsTests.Buttons(form).First(b => b.Text == "X" && b.Enabled).PerformClick();
+                FormsTests.Buttons(form).First(b => b.Text == button && b.Enabled).PerformClick();
                 FormsTests.WaitFor(() => documents.OpenDocuments.Count == 1 || errorShown);
+                FormsTests.WaitFor(() => form.Visible == (button == "X"));
 
                 Assert.False(errorShown);
                 var recording = Assert.IsAssignableFrom<OnlineRecordingClass>(Assert.Single(documents.OpenDocuments));
                 Assert.Equal(RecordingStateEnum.Finished, recording.State);
                 Assert.Contains(peer.RequestFrames, f => BitConverter.ToInt32(f, 8) == (int)ContentTypeEnum.OnlineRecording
                     && f.Length >= 28 && BitConverter.ToInt32(f, 20) == (int)RecordingCommandEnum.Stop);
+                Assert.Equal(button == "X", form.Visible);
             }
             finally
             {

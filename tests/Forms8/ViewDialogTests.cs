@@ -173,6 +173,8 @@ namespace MelriNo.Tests.Forms8
             int rows = 0, columns = 0;
             RunModal(new TableViewDialogClass("TableViewDialog", view).ShowModal, form =>
             {
+                // The table sets its scroll bars (default maximum 100) when it first paints.
+                FormsTests.WaitFor(() => Find<VScrollBar>(form, "TableVScrollBar").Maximum != 100);
                 rows = Find<VScrollBar>(form, "TableVScrollBar").Maximum + 1;
                 columns = Find<HScrollBar>(form, "TableHScrollBar").Maximum + 1;
                 ClickOk(form);

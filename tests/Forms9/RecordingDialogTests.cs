@@ -83,6 +83,17 @@ namespace MelriNo.Tests.Forms9
             new ExportDialogClass(Manager(), settings).ApplySettings();
             Assert.True(new ExportJobClass(settings).Execute());
             Assert.Equal(11, File.ReadAllLines(Path.Combine(dir, "folder", "example.txt")).Length);
+
+            // Cancel while the export runs: the close waits for the export's end; the dialog closes
+            // with the written file instead of ending HmgWin afterwards
+            settings.Mode = ModeEnum.CurrentRecording;
+            ExportDialogClass dialog = new ExportDialogClass(Manager(Load("long.herf4", 2, 50000)), settings);
+            Forms8.ViewDialogTests.RunModal(dialog.ShowModal, form =>
+            {
+                Forms8.ViewDialogTests.ClickOk(form);
+                ((System.Windows.Forms.Button)form.CancelButton).PerformClick();
+            });
+            Assert.Equal(50001, File.ReadAllLines(Path.Combine(dir, "folder", "long.txt")).Length);
         }
 
         [Fact]

@@ -32,10 +32,7 @@ namespace MelriNo.Tests.HmgWin13
             context.SetNewArgs(new string[] { path });
             MainForm form = Application.OpenForms.OfType<MainForm>().Last();
             ListBox list = Get<ListBox>(form, "openRecordingListBox");
-            for (int i = 0; i < 100 && list.Items.Count == 0; i++)
-            {
-                Application.DoEvents();
-            }
+            FormsTests.WaitFor(() => list.Items.Count > 0);
             return form;
         }
 

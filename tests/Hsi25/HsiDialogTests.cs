@@ -75,11 +75,7 @@ namespace MelriNo.Tests.Hsi
                 Assert.True(new ReceiveIdJobClass(device).Execute());
                 Form form = Application.OpenForms.Cast<Form>().Last();
                 ListBox frames = Find<ListBox>(form, "TraceListBox");
-                for (int i = 0; i < 100 && frames.Items.Count < 3; i++)
-                {
-                    Application.DoEvents();
-                    System.Threading.Thread.Sleep(10);
-                }
+                FormsTests.WaitFor(() => frames.Items.Count >= 3);
                 frames.SelectedIndex = 2;   // after "TraceEnabled" and the request: the reply
                 ListBox decode = Find<ListBox>(form, "DecodeListBox");
                 decode.SelectedIndex = 4;

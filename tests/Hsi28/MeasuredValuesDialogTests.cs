@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using MelriNo.Hsi.Connection;
 using MelriNo.Hsi.Device;
@@ -14,8 +15,8 @@ namespace MelriNo.Tests.Hsi
     /// </summary>
     public class MeasuredValuesDialogTests
     {
-        [Fact]
-        public void ClosingWhilePollingEndsTheRunningReadAndStartsNoOther()
+        /// <summary>A device on a port that answers the information requests, not the measured values.</summary>
+        private static DevicePortClass SilentPort(DeviceClass device)
         {
             var port = new DevicePortClass();
             port.Answer = (a, n, d) =>
@@ -23,9 +24,17 @@ namespace MelriNo.Tests.Hsi
                 if (d.Length == 0) return null;   // the measured values are not answered
                 return BitConverter.ToUInt16(d, 0) == 16 ? new byte[] { 64, 0, 0, 0, 3, 0, 0, 0, 3, 0, 0, 0, 3, 0, 0, 0 } : new byte[] { 2 }.Concat(new byte[15]).ToArray();
             };
-            DeviceClass device = port.Connect();
+            port.Connect(device);
             Assert.True(new ReceiveInformationJobClass(device).Execute());
             ((BpConnectionClass)device.Connection).DefaultResponseTimeout = TimeSpan.FromMinutes(1);
+            return port;
+        }
+
+        [Fact]
+        public void ClosingWhilePollingEndsTheRunningReadAndStartsNoOther()
+        {
+            var device = new DeviceClass { Address = 'a', Id = new IdClass() };
+            DevicePortClass port = SilentPort(device);
             int requests = port.Requests.Count;
             port.Launcher.Start();
             try
@@ -45,6 +54,39 @@ namespace MelriNo.Tests.Hsi
             {
                 port.Launcher.Stop();
             }
+        }
+    
+        /// <summary>
+        /// Issue 31: the demo's Disconnect, or its main window's close, while the measured values
+        /// dialog polls leaves the connection to the dialog, which closes once its read has ended;
+        /// the main window's close then disconnects and ends the demo.
+        /// </summary>
+        [Fact]
+        public void DemoDisconnectWhilePollingWaitsForTheMeasuredValuesDialog()
+        {
+            var demo = new DemoDialogClass();
+            demo.Device.Address = 'a';
+            demo.Device.Id = new IdClass();
+            DevicePortClass port = SilentPort(demo.Device);
+            typeof(DemoDialogClass).GetField("port", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(demo, port);
+            port.Launcher.Start();
+            Form main = demo.Show();
+            int requests = port.Requests.Count;
+            typeof(DemoDialogClass).GetMethod("MeasuredValuesClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(demo, new object[] { null, null });
+            Form values = Application.OpenForms.Cast<Form>().Last();
+            FormsTests.WaitFor(() => port.Requests.Count > requests);
+
+            typeof(DemoDialogClass).GetMethod("Disconnect", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(demo, null);
+
+            Assert.NotNull(demo.Device.Connection);
+            main.Close();   // refused as well while the dialog has not closed
+            Assert.False(main.IsDisposed);
+            FormsTests.WaitFor(() => values.IsDisposed);
+            Assert.True(values.IsDisposed);
+            main.Close();
+            FormsTests.WaitFor(() => main.IsDisposed);
+            Assert.True(main.IsDisposed);
+            Assert.Null(demo.Device.Connection);
         }
     }
 }

@@ -448,7 +448,7 @@ namespace MelriNo.HmgWin.CanTools
         /// <returns>The index, -1 if there is none.</returns>
         public int SearchEntryByTime(float time, SortModeEnum sortMode)
         {
-            double millis = time * 1000.0;
+            double millis = Math.Round(time * 1000.0);
             if (sortMode == SortModeEnum.Descending)
             {
                 return Messages.FindLastIndex(m => m.TimeStamp <= millis);

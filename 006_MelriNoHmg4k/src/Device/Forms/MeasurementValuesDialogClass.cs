@@ -218,9 +218,11 @@ namespace MelriNo.Hmg4k.Device.Forms
                 OnError();
                 return;
             }
-            // A cancelled recording is stopped as by Stop: the next poll sends the stop command.
+            // A cancelled recording is stopped as by Stop: the stop poll runs at once, before a
+            // close that waits for it.
             recordingJob = new OnlineRecordingJobClass(device, onlineRecording, RecordingCommandEnum.Stop);
             recordingSteps.Enqueue(recordingJob);
+            ScheduleNext();
             ShowValues();
         }
         #endregion

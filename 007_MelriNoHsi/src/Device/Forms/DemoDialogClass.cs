@@ -638,6 +638,12 @@ namespace MelriNo.Hsi.Device.Forms
                     canPort.Close();
                 }
             }
+            else
+            {
+                // A device dialog still runs a job and closes once it has ended; the connection
+                // stays until a later Disconnect.
+                return;
+            }
 
             // Clear device connection state and name
             connectionPage.SetText("ConnectedDeviceText", "");
