@@ -160,7 +160,8 @@ namespace MelriNo.Forms
 
         /// <summary>
         /// A close refused while the message header is active has left it the close request, which
-        /// reaches the job as an abort; the dialog closes once the header has finished.
+        /// reaches the job as an abort; the dialog closes once the header has finished, after a job
+        /// the handlers scheduled on that abort.
         /// </summary>
         private void FormClosing(object sender, FormClosingEventArgs e)
         {
