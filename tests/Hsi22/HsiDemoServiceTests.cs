@@ -17,7 +17,7 @@ namespace MelriNo.Tests.Hsi
     /// </summary>
     public class HsiDemoServiceTests
     {
-        private static object Call(object target, string method, params object[] arguments)
+        internal static object Call(object target, string method, params object[] arguments)
         {
             return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, arguments);
         }

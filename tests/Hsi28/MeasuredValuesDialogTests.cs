@@ -55,7 +55,7 @@ namespace MelriNo.Tests.Hsi
                 port.Launcher.Stop();
             }
         }
-    
+
         /// <summary>
         /// Issue 31: the demo's Disconnect, or its main window's close, while the measured values
         /// dialog polls leaves the connection to the dialog, which closes once its read has ended;
@@ -72,11 +72,11 @@ namespace MelriNo.Tests.Hsi
             port.Launcher.Start();
             Form main = demo.Show();
             int requests = port.Requests.Count;
-            typeof(DemoDialogClass).GetMethod("MeasuredValuesClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(demo, new object[] { null, null });
+            HsiDemoServiceTests.Call(demo, "MeasuredValuesClick", null, null);
             Form values = Application.OpenForms.Cast<Form>().Last();
             FormsTests.WaitFor(() => port.Requests.Count > requests);
 
-            typeof(DemoDialogClass).GetMethod("Disconnect", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(demo, null);
+            HsiDemoServiceTests.Call(demo, "Disconnect");
 
             Assert.NotNull(demo.Device.Connection);
             main.Close();   // refused as well while the dialog has not closed
