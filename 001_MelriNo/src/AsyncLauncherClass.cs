@@ -57,10 +57,10 @@ namespace MelriNo
                 this.requestedState = StateEnum.Started;
                 this.newStateRequested = true;
 
-                // Calling Stop then Start right away can still see Paused or Started here, because
+                // Calling Stop then Start right away can still find the worker thread here, because
                 // the worker has not yet applied the Stop. The running thread then picks up
                 // Started, and no second thread is made.
-                if (this.state == StateEnum.Stopped)
+                if (this.thread == null)
                 {
                     this.thread = new Thread(this.Run);
                     this.thread.Start();
@@ -213,6 +213,10 @@ namespace MelriNo
                     // When the state is Stopped, the loop ends after this pass and no entry is
                     // taken.
                     stop = this.state == StateEnum.Stopped;
+                    if (stop)
+                    {
+                        this.thread = null;
+                    }
 
                     notify = this.state == AsyncLauncherClass.StateEnum.Started
                              && this.list.Count > 0;
@@ -225,9 +229,15 @@ namespace MelriNo
 
                 if (notify)
                 {
-                    // An exception from the runner is not caught here, so it ends the worker
-                    // thread and "state" keeps its last value.
-                    entry.Runner(entry.Task);
+                    // An exception from the runner is caught here, so the worker thread keeps
+                    // running the remaining tasks.
+                    try
+                    {
+                        entry.Runner(entry.Task);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
             while (!stop);
