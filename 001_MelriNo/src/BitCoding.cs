@@ -408,7 +408,10 @@ namespace MelriNo
             // for count 3, ...11111000 inverts to 0b111.
             UInt64 bitCountMask = UInt64.MaxValue;
 
-            bitCountMask <<= count;			// Mask erstellen zum verundeb
+            if (count < MaxOffset64Bit)
+                bitCountMask <<= count;			// Mask erstellen zum verundeb
+            else
+                bitCountMask = 0;
 
             bitCountMask = ~bitCountMask;	// Mask erstellen zum verunden
 
