@@ -684,14 +684,14 @@ namespace MelriNo
                 try
                 {
                     // A decimal that is out of range for ulong throws OverflowException on the
-                    // cast. With saturation this gives 0, not the maximum.
+                    // cast. With saturation this gives the maximum.
                     result = (ulong)value;
                 }
                 catch
                 {
                     if (withSaturation)
                     {
-                        result = 0uL;
+                        result = UInt64.MaxValue;
                     }
                     else
                     {
