@@ -381,7 +381,7 @@ namespace MelriNo
                     formatString = "F" + places.ToString();
                     break;
                 case FloatFormatEnum.MaxDecimals:
-                    exponent = (int)Math.Log10(value);
+                    exponent = value == 0 ? 0 : (int)Math.Log10(Math.Abs(value));
                     formatString = "G" + (places + exponent).ToString();
                     break;
                 case FloatFormatEnum.Significants:
@@ -657,6 +657,8 @@ namespace MelriNo
                     c = String.Format(n + "{0:0" + cFormat + "} m", value / 60);
                     break;
                 case TimeSpanFormatEnum.MinutesSeconds:
+                    value = Math.Round(value, Math.Min(fixDecimals, 15), MidpointRounding.AwayFromZero);
+                    m = (int)value / 60;
                     c = String.Format(n + "{0} m {1:00" + cFormat + "} s", m, value - m * 60);
                     break;
                 case TimeSpanFormatEnum.Hours:
