@@ -365,7 +365,7 @@ namespace MelriNo.Graphic
                     if (last)
                     {
                         // The dot needs no additional space, so use its defined size
-                        Fill(right + st * sp, bottom, st, st);
+                        Fill(right + (st + sp), bottom, st, st);
                         // If the leftmost cell is a dot with nothing left to attach to, it is
                         // drawn directly.
                         if (digit == digitCount - 1)
@@ -523,7 +523,7 @@ namespace MelriNo.Graphic
 
             // minValue and maxValue are fractions like value but are not clamped, so markers can
             // land outside the bar.
-            float mx = (float)(rectangle.Left + size + (rectangle.Width - size) / 100f * (minValue * 100));
+            float mx = (float)(rectangle.Left + size + ((rectangle.Width - (2 * size + 2)) / 100f * (minValue * 100)));
             float ma = (float)(rectangle.Left + size + ((rectangle.Width - (2 * size + 2)) / 100f * (maxValue * 100)));
             float mw = ma - mx;
             float my = (rectangle.Top + size);
