@@ -290,8 +290,8 @@ namespace MelriNo.Io
 
             ReadInternalBuffer(8);
             // Fully big-endian: buffer[0] is the most significant byte of the result.
-            uint word_h = (uint)(buffer[7] | (buffer[6] << 8) | (buffer[5] << 16) | (buffer[4] << 24));
-            uint word_l = (uint)(buffer[3] | (buffer[2] << 8) | (buffer[1] << 16) | (buffer[0] << 24));
+            uint word_h = (uint)(buffer[3] | (buffer[2] << 8) | (buffer[1] << 16) | (buffer[0] << 24));
+            uint word_l = (uint)(buffer[7] | (buffer[6] << 8) | (buffer[5] << 16) | (buffer[4] << 24));
     
             ulong result = (((ulong)(word_h)) << 32) | word_l;
             return result;
