@@ -396,9 +396,12 @@ namespace MelriNo.Io
             {
                 relative.Append(pathParts[i] + "\\");
             }
-            // If this path equals the directory, the loops add nothing and the last, empty segment
-            // produces an empty relative path.
-            relative.Append(pathParts[pathParts.Length - 1]);
+            // If every segment of this path matches the directory, the last segment is not
+            // appended, so a path equal to the directory gives an empty relative path.
+            if (matching < pathParts.Length - 1)
+            {
+                relative.Append(pathParts[pathParts.Length - 1]);
+            }
 
             PathClass result = relative.ToString();
 
