@@ -1064,6 +1064,7 @@ namespace MelriNo.Io
                     // Stored in the field before writeMethod runs, because every Write method
                     // reaches the writer through this field.
                     this.baseWriter = baseWriter_;
+                    this.paddingLevel = 0;
                     writeMethod(this);
                     // Flush is needed so buffered output reaches the stream before the result is
                     // returned.
