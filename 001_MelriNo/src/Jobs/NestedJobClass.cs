@@ -16,10 +16,11 @@ namespace MelriNo.Jobs
             get
             {
                 float progressValue = base.ProgressValue;
+                JobClass job = embeddedJob;
 
-                if (embeddedJob != null)
+                if (job != null)
                 {
-                    progressValue = embeddedJob.ProgressValue;
+                    progressValue = job.ProgressValue;
                 }
 
                 return progressValue;
@@ -61,6 +62,12 @@ namespace MelriNo.Jobs
         public sealed override void RequestAbort()
         {
             requestAbort = true;
+
+            JobClass job = embeddedJob;
+            if (job != null)
+            {
+                job.RequestAbort();
+            }
         }
 
         protected override void InternalExecute()
