@@ -113,6 +113,11 @@ namespace MelriNo {
         /// </returns>
         public static bool TryParseBoolean(this string s, out bool value) {
             bool res = true;
+            if (s == null)
+            {
+                value = false;
+                return (false);
+            }
             s = s.Trim().ToLowerInvariant();
             if (s == "0")
             {
@@ -165,7 +170,7 @@ namespace MelriNo {
         /// </returns>
         public static bool TryParseBoolean(this string s, out bool value, string format) {
             bool res = TryParseBoolean(s, out value);
-            if (res == false)
+            if (res == false && s != null)
             {
                 s = s.Trim().ToLowerInvariant();
                 format = format.Trim().ToLowerInvariant();
