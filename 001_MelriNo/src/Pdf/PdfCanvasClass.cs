@@ -59,6 +59,7 @@ namespace MelriNo.Pdf
         public void SetFont(Font font)
         {
             this.font = font;
+            pdfFont = new PdfTrueTypeFont(font, true);
         }
 
         public override void SetDefaultFontSize()
@@ -197,7 +198,7 @@ namespace MelriNo.Pdf
 
         public override void DrawClippedText(RectangleStruct border, float left, float top, float width, float height, string text)
         {
-            RectangleF clip = new RectangleF(border.Left, border.Top, border.Width, border.Height);
+            RectangleF clip = new RectangleF(border.Left + xOffset, border.Top + yOffset, border.Width, border.Height);
             PdfGraphicsState state = graphics.Save();
             graphics.SetClip(clip);
             DrawText(left, top, width, height, text);
