@@ -153,7 +153,7 @@ namespace MelriNo.Ports
             dlc = 0;
             id = 0;
 
-            uint maskedId = 0;
+            uint maskedId = ~expectedId;
             
             // The deadline covers the whole search, not each single read, so a steady stream of
             // other IDs still ends in a timeout.
@@ -174,7 +174,7 @@ namespace MelriNo.Ports
             }
                 
             // Also reached when the loop never ran or ended by the deadline; maskedId then still
-            // holds the last non-matching value, or 0.
+            // holds the last non-matching value, or its non-matching start value.
             if (maskedId != expectedId)
             {
                 throw new TimeoutException();
@@ -191,7 +191,7 @@ namespace MelriNo.Ports
         /// <exception cref="TimeoutException">Wenn innerhalb ReadWriteTimeout keine gültige Nachricht empfangen wurde</exception>
         public void ReceiveData(uint expectedId, out ulong data, out int dlc)
         {
-            uint id = 0;
+            uint id = ~expectedId;
             data = 0;
             dlc = 0;
 
@@ -209,8 +209,8 @@ namespace MelriNo.Ports
                 }
             }
 
-            // If expectedId is 0 and the loop never ran, id stays 0 and this check passes without
-            // any frame having been read.
+            // If the loop never ran, id keeps its non-matching start value and this check throws,
+            // since no frame has been read.
             if (id != expectedId)
             {
                 throw new TimeoutException();
