@@ -97,6 +97,7 @@ namespace MelriNo.Ports
 
         public override void Dispose()
         {
+            basePort.Dispose();
         }
 
         public override void DiscardAll()
