@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.IO.Ports;
 
 namespace MelriNo.Ports
@@ -33,8 +35,20 @@ namespace MelriNo.Ports
             
             // Two seconds leaves room for the slow 1200 baud link plus the preamble on each frame.
             this.ReadWriteTimeout = 2000;
-            basePort.Open();
-            return true;
+            ResultClass res = true;
+            try
+            {
+                basePort.Open();
+            }
+            catch (IOException ex)
+            {
+                res.AssignException(Texts.PortNotExistError, ex);
+            }
+            catch (Exception ex)
+            {
+                res.AssignException(Texts.PortError, ex);
+            }
+            return res;
         } 
         #endregion
 
