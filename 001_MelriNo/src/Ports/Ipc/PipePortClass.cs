@@ -1,5 +1,6 @@
 using MelriNo.Io;
 using System;
+using System.Collections;
 using System.Runtime.Remoting;         
 using System.Runtime.Remoting.Channels;          
 using System.Runtime.Remoting.Channels.Ipc;
@@ -36,7 +37,10 @@ public class PipePortClass : IDisposable
 
 		this.applicationName = applicationName;
 		this.pipeName = pipeName;
-		channel = new IpcChannel(applicationName + applicationName);
+		IDictionary channelProperties = new Hashtable();
+		channelProperties["name"] = applicationName + pipeName;
+		channelProperties["portName"] = applicationName + pipeName;
+		channel = new IpcChannel(channelProperties, null, null);
 		ChannelServices.RegisterChannel(channel, true);
 		string connectionUrl = string.Format("ipc://{0}/{1}", "§HeIpcServer", "§HeIpcObject");
 #pragma warning disable SYSLIB0011 // Тип или член устарел
@@ -84,7 +88,7 @@ public class PipePortClass : IDisposable
 	{
 		if (disposed)
 		{
-			throw new ObjectDisposedException(this.GetType().FullName);
+			return;
 		}
 		CleanUpUnmanagedResources();
 		GC.SuppressFinalize(this);
