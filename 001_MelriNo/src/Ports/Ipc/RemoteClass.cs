@@ -9,6 +9,7 @@ public sealed class RemoteClass : MarshalByRefObject, IRemote
     public event ConnectionEventHandler? Registered;
     public event ConnectionEventHandler? Unregistered;
     private Dictionary<string, Dictionary<string, CircularBufferClass>> pipes;
+    private readonly object sync = new object();
     public RemoteClass()
     {
         pipes = new Dictionary<string, Dictionary<string, CircularBufferClass>>();
@@ -16,32 +17,41 @@ public sealed class RemoteClass : MarshalByRefObject, IRemote
     public IList<string> GetPipeNames()
     {
         List<string> names = new();
-        if (pipes.Count > 0)
+        lock (sync)
         {
-            names.AddRange(pipes.Keys);
+            if (pipes.Count > 0)
+            {
+                names.AddRange(pipes.Keys);
+            }
         }
         return names;
     }
     public IList<string> GetApplicationNames(string pipeName)
     {
         List<string> names = new();
-        if (pipes.Count > 0)
+        lock (sync)
         {
-            if (pipes.ContainsKey(pipeName))
+            if (pipes.Count > 0)
             {
-                names.AddRange(pipes[pipeName].Keys);
+                if (pipes.ContainsKey(pipeName))
+                {
+                    names.AddRange(pipes[pipeName].Keys);
+                }
             }
         }
         return names;
     }
     public void Register(string applicationName, string pipeName, int capacity)
     {
-        if (!pipes.ContainsKey(pipeName))
+        lock (sync)
         {
-            pipes[pipeName] = new Dictionary<string, CircularBufferClass>();
-        }
+            if (!pipes.ContainsKey(pipeName))
+            {
+                pipes[pipeName] = new Dictionary<string, CircularBufferClass>();
+            }
 
-        pipes[pipeName].Add(applicationName, new CircularBufferClass(capacity));
+            pipes[pipeName].Add(applicationName, new CircularBufferClass(capacity));
+        }
 
         OnRegistered(new ConnectionEventArgs(pipeName, applicationName));
     }
@@ -52,16 +62,24 @@ public sealed class RemoteClass : MarshalByRefObject, IRemote
     }
     public void Unregister(string applicationName, string pipeName)
     {
-        if (pipes.ContainsKey(pipeName))
+        bool removed = false;
+        lock (sync)
         {
-            if (pipes[pipeName].Remove(applicationName))
+            if (pipes.ContainsKey(pipeName))
             {
-                if (pipes[pipeName].Count == 0)
+                if (pipes[pipeName].Remove(applicationName))
                 {
-                    pipes.Remove(pipeName);
+                    if (pipes[pipeName].Count == 0)
+                    {
+                        pipes.Remove(pipeName);
+                    }
+                    removed = true;
                 }
-                OnUnregistered(new ConnectionEventArgs(pipeName, applicationName));
             }
+        }
+        if (removed)
+        {
+            OnUnregistered(new ConnectionEventArgs(pipeName, applicationName));
         }
     }
     private void OnUnregistered(ConnectionEventArgs e)
@@ -73,15 +91,18 @@ public sealed class RemoteClass : MarshalByRefObject, IRemote
     /// </summary>
     public void Write(string applicationName, string pipeName, [In] byte[] data, int count)
     {
-        if (pipes.ContainsKey(pipeName))
+        lock (sync)
         {
-            if (pipes[pipeName].ContainsKey(applicationName))
+            if (pipes.ContainsKey(pipeName))
             {
-                foreach (string key in pipes[pipeName].Keys)
+                if (pipes[pipeName].ContainsKey(applicationName))
                 {
-                    if (applicationName != key)
+                    foreach (string key in pipes[pipeName].Keys)
                     {
-                        pipes[pipeName][key].Write(data, count);
+                        if (applicationName != key)
+                        {
+                            pipes[pipeName][key].Write(data, count);
+                        }
                     }
                 }
             }
@@ -92,12 +113,17 @@ public sealed class RemoteClass : MarshalByRefObject, IRemote
     /// </summary>
     public void Read(string applicationName, string pipeName, [In][Out] byte[] data, int count)
     {
-        if (pipes.ContainsKey(pipeName))
+        CircularBufferClass? buffer = null;
+        lock (sync)
         {
-            if (pipes[pipeName].ContainsKey(applicationName))
+            if (pipes.ContainsKey(pipeName))
             {
-                pipes[pipeName][applicationName].Read(data, count);
+                if (pipes[pipeName].ContainsKey(applicationName))
+                {
+                    buffer = pipes[pipeName][applicationName];
+                }
             }
         }
+        buffer?.Read(data, count);
     }
 }
