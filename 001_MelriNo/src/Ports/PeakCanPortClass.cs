@@ -86,7 +86,7 @@ namespace MelriNo.Ports
             Io.ApplicationSettings.Ini.WriteString(prefix + "PeakHardwareName", HardwareName);
             Io.ApplicationSettings.Ini.WriteUInt32(prefix + "PeakDeviceUsbHandle", UsbHandle);
             Io.ApplicationSettings.Ini.WriteUInt32(prefix + "PeakDeviceControllerNumber", ControllerNumber);
-            Io.ApplicationSettings.Ini.ReadBoolean(prefix + "PeakDeviceMultiControllerDevice", MultiControllerDevice);
+            Io.ApplicationSettings.Ini.WriteBoolean(prefix + "PeakDeviceMultiControllerDevice", MultiControllerDevice);
         }
     }
     #endregion
@@ -318,8 +318,8 @@ namespace MelriNo.Ports
                 if (state == StateEnum.NoError)
                 {
                     // The flag bits are cleared before the ids go to the driver.
-                    fromId &= 0x07FFFFFF;
-                    toId &= 0x07FFFFFF;
+                    fromId &= 0x1FFFFFFF;
+                    toId &= 0x1FFFFFFF;
                     state = FilterMessages(this.usbPortHandle, fromId, toId, mode);
                 }
                 if (state == StateEnum.NoError)
