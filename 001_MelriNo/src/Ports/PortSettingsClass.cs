@@ -70,6 +70,8 @@ public class PortSettingsClass
         Ini.WriteInt32(prefix + "PreambleByteCount", PreambleByteCount);
         PcanDevice.WriteToApplicationSettings(prefix);
         Ini.WriteInt32(prefix + "PcanBaudRate", PcanBaudRate);
+        Ini.WriteString(prefix + "IpAddress", IpAddress?.ToString());
+        Ini.WriteInt32(prefix + "PortNumber", PortNumber);
     }
 
     public void ReadFromApplicationSettings(string sectionName, string prefix)
@@ -84,6 +86,8 @@ public class PortSettingsClass
         PreambleByteCount = Ini.ReadInt32(prefix + "PreambleByteCount", 5);
         PcanDevice = PeakDeviceStruct.ReadFromApplicationSettings(prefix);
         PcanBaudRate = Ini.ReadInt32(prefix + "PcanBaudRate", 500);
+        IpAddress = IPAddress.TryParse(Ini.ReadString(prefix + "IpAddress", "127.0.0.1"), out IPAddress? ip) ? ip : IpAddress;
+        PortNumber = Ini.ReadInt32(prefix + "PortNumber", PortNumber);
     }
     #endregion
     private const string fortmatBitS = "{0} bit/s";
