@@ -150,6 +150,7 @@ public class SerialSomeIpPort : SerialPortClass
             someIpHeader.MessageType = 0;
             someIpHeader.ReturnCode = 0;
 
+            udpClient.Close();
             udpClient = new UdpClient();
             udpClient.Connect(ipAddress, port);
             rxTask = new Thread(ReceiveUdpTask);
@@ -186,12 +187,24 @@ public class SerialSomeIpPort : SerialPortClass
                 continue;
             }
 
-            if (udpClient.Available <= 0)
+            byte[] data;
+            try
+            {
+                if (udpClient.Available <= 0)
+                {
+                    continue;
+                }
+
+                data = udpClient.Receive(ref remoteIpEndpoint);
+            }
+            catch (ObjectDisposedException)
+            {
+                break;
+            }
+            catch (SocketException)
             {
                 continue;
             }
-
-            byte[] data = udpClient.Receive(ref remoteIpEndpoint);
             try
             {
                 epxectedSomeIpHeader.Set(data);
