@@ -44,12 +44,12 @@ namespace MelriNo
         /// </summary>
         public static string DecodeHtml(this string value)
         {
-            string result = value.Replace("&amp;", "&");
-            result = result.Replace("&lt;", "<");
+            string result = value.Replace("&lt;", "<");
             result = result.Replace("&gt;", ">");
             result = result.Replace("&quot;", "\"");
             result = result.Replace("&apos;", "'");
             result = result.Replace("&nbsp;", " ");
+            result = result.Replace("&amp;", "&");
             return result;
         }
 
