@@ -251,6 +251,8 @@ namespace MelriNo.Firmware
             BootloaderPlatformId = (UInt16)platformSettings.BootloaderPlatformId;
             ApplicationPlatformId = firmwareSettings.ApplicationPlatformId;
 
+            languages.Clear();
+            segments.Clear();
             for(int index = 0; index < firmwareSettings.LanguageCount; index++)
             {
                 AddLanguage(firmwareSettings.GetLanguage(index));
