@@ -638,6 +638,8 @@ namespace MelriNo.HmgWin.CanTools.Forms
 		/// <param name="disposing">True, wenn verwaltete Ressourcen gelöscht werden sollen; andernfalls False.</param>
 		protected override void Dispose( bool disposing )
 		{
+			Application.Idle -= new EventHandler( ApplicationIdle );
+
 			// Designer components are released only when disposing from code, not from the
 			// finalizer.
 			if ( disposing && ( components != null ) )
