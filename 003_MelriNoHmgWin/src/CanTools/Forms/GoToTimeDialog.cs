@@ -37,9 +37,9 @@ namespace MelriNo.HmgWin.CanTools.Forms {
           formsCanTrace.Refresh ();
         }
       }
-      // The dialog closes on any button, even when validation failed, so a bad entry is dropped
-      // and the trace does not move.
-      e.CloseDialog = true;
+      // The dialog stays open on OK when validation failed, so the error is shown
+      // and the entry can be corrected.
+      e.CloseDialog = e.Button != FooterButtonEnum.Ok || !BaseDialog.PageBox.HasError ();
     }
 
     public MessageResultEnum ShowModal ()
