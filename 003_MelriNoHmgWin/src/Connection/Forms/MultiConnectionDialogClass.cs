@@ -306,8 +306,8 @@ namespace MelriNo.HmgWin.Connection.Forms
         /// </summary>
         private void SearchDevices()
         {
-            // settings is reused while probing, so PortName and BaudRate end up on the last probed
-            // device.
+            // settings is reused while probing; PortName and BaudRate are put back unless a device
+            // is connected.
             List<FoundDeviceClass> foundDevices = new List<FoundDeviceClass>();
             //Save current Port Parameters
             settings.Kind = PortSettingsClass.KindEnum.Serial;
@@ -345,8 +345,8 @@ namespace MelriNo.HmgWin.Connection.Forms
             if (foundDevices.Count > 0)
             {
                 FoundDeviceDialogClass dialog = new FoundDeviceDialogClass("FoundDeviceDialog", foundDevices);
-                // Connects only after Ok with a device selected; otherwise the settings keep the
-                // last probed values.
+                // Connects only after Ok with a device selected; otherwise the saved settings are
+                // restored.
                 if ((dialog.ShowModal() == MessageResultEnum.Ok) && (dialog.SelectedFoundDevice != null))
                 {
                     settings.BaudRate = dialog.SelectedFoundDevice.BaudRate;
@@ -359,6 +359,8 @@ namespace MelriNo.HmgWin.Connection.Forms
             {
                 StandardWindows.ShowResultMessage(new ResultClass(Texts.McdNoDeviceFound));
             }
+            settings.PortName = oldPortName;
+            settings.BaudRate = oldBaudrate;
         }
 
         /// <summary>
