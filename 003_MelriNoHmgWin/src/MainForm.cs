@@ -1045,10 +1045,12 @@ namespace MelriNo.HmgWin
         /// <param name="e"></param>
         private void CloseAllRecordingToolStripMenuItemClick(object sender, EventArgs e)
         {
-            documentManager.CloseAllDocuments();
-            // currentRecording is cleared right after the call so the next UpdateControls disables
-            // the document commands.
-            currentRecording = null;
+            // currentRecording is cleared only when every document was closed, so the next
+            // UpdateControls disables the document commands.
+            if (documentManager.CloseAllDocuments())
+            {
+                currentRecording = null;
+            }
         }
 
         /// <summary>
@@ -1608,7 +1610,9 @@ namespace MelriNo.HmgWin
         private ContextMenuStrip CreateContextMenu()
         {            
             // Every context menu is built with the system control colour as its background.
-            return new ContextMenuStrip() { BackColor = SystemColors.Control };
+            ContextMenuStrip menu = new ContextMenuStrip() { BackColor = SystemColors.Control };
+            menu.Closed += (s, args) => BeginInvoke(new MethodInvoker(menu.Dispose));
+            return menu;
         }
 
         /// <summary>
@@ -3680,6 +3684,7 @@ namespace MelriNo.HmgWin
                     Rectangle r = new Rectangle(System.Drawing.Point.Empty, e.Item.Size);
                     SolidBrush brush = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(196, 225, 255));                
                     e.Graphics.FillRectangle(brush, r);
+                    brush.Dispose();
                     
                     //... Add border
                     Pen p = new Pen(System.Drawing.Color.FromArgb(51, 153, 255));
@@ -3687,6 +3692,7 @@ namespace MelriNo.HmgWin
                     // one to keep the border inside the button.
                     r.Width -= 1;                r.Height -= 1;
                     e.Graphics.DrawRectangle(p, r);            
+                    p.Dispose();
                 }
                 else
                 {
