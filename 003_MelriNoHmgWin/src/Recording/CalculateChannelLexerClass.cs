@@ -148,13 +148,13 @@ namespace MelriNo.HmgWin.Recording
         private bool ReadLiteral(ref string str, out float value)
         {
             value = 0.0f;
-            if (str.StartsWith("pi"))
+            if (str.StartsWith("pi") && !this.IsVariableChar(this.GetNextChar(str.Substring(2))))
             {
                 str = str.Substring(2);
                 value = (float)System.Math.PI;
                 return true;
             }
-            if (str.StartsWith("e"))
+            if (str.StartsWith("e") && !this.IsVariableChar(this.GetNextChar(str.Substring(1))))
             {
                 str = str.Substring(1);
                 value = (float)System.Math.E;
@@ -454,7 +454,7 @@ namespace MelriNo.HmgWin.Recording
             }
             else if ((11 <= var.Port) && (var.Port < 12))
             {
-                if ((0 <= var.Channel) || (var.Channel < 4))
+                if ((0 <= var.Channel) && (var.Channel < 4))
                 {
                     return true;
                 }
