@@ -111,14 +111,15 @@ namespace MelriNo.HmgWin.Recording.Forms
                             graphic.Refresh();
                         }
 
-                        // validate lower range, upper range, decimals, id
-                        sender.SetEnabled(FooterButtonEnum.Button3, ValidateData());
-
                         // The formula must be set before ValidateData runs, since validation calls
                         // CheckFormula on the same calcChannel.
                         calcChannel.Initialize(page.GetText("FormulaTextBox"));
 
-                        if (ValidateData())
+                        // validate lower range, upper range, decimals, id
+                        bool dataValid = ValidateData();
+                        sender.SetEnabled(FooterButtonEnum.Button3, dataValid);
+
+                        if (dataValid)
                         {
                             recordingView.Recording.AddChannel(GetId(), GetName(), GetColor(), GetRange(), GetUnit(), GetDecimals());
                             // The new channel is the last one; its data is filled from the formula
