@@ -99,11 +99,10 @@ namespace MelriNo.HmgWin.Recording.Forms
                 this.BuildNewRecording();
 
                 this.scrollBar.SmallChange = 1;
-                this.scrollBar.LargeChange = 10;
                 // The offset may shift either recording against the other while keeping at least
                 // two records overlapping; with 500 overlay records the range is -498 to 498.
                 this.scrollBar.Minimum = 2 - this.newRecording.OverlayRecordCount;
-                this.scrollBar.Maximum = this.newRecording.OverlayRecordCount - 2;
+                this.SetLargeChange(10);
                 // Mono keeps the value its layout moved into the first range (-8 for -1 to 1 with
                 // a large change of 10); the overlay starts without offset, as on .NET.
                 this.scrollBar.Value = 0;
@@ -220,23 +219,29 @@ namespace MelriNo.HmgWin.Recording.Forms
             if (sender.GetChecked("Step1"))
             {
                 this.scrollBar.SmallChange = 1;
-                this.scrollBar.LargeChange = 10;
+                this.SetLargeChange(10);
             }
             else if (sender.GetChecked("Step10"))
             {
                 this.scrollBar.SmallChange = 10;
-                this.scrollBar.LargeChange = 100;
+                this.SetLargeChange(100);
             }
             else if (sender.GetChecked("Step100"))
             {
                 this.scrollBar.SmallChange = 100;
-                this.scrollBar.LargeChange = 1000;
+                this.SetLargeChange(1000);
             }
             else if (sender.GetChecked("Step1000"))
             {
                 this.scrollBar.SmallChange = 1000;
-                this.scrollBar.LargeChange = 10000;
+                this.SetLargeChange(10000);
             }
+        }
+
+        private void SetLargeChange(int largeChange)
+        {
+            this.scrollBar.Maximum = this.newRecording.OverlayRecordCount - 2 + largeChange - 1;
+            this.scrollBar.LargeChange = largeChange;
         }
 
         private void OffsetScrollBarValueChanged(PageClass sender, PageEventArgs e)
@@ -349,7 +354,7 @@ namespace MelriNo.HmgWin.Recording.Forms
             {
                 RecordingClass recording = new RecordingClass();
                 recording.FilePath = this.newRecording.GetFilePath();
-                // The read starts from the stream's current position, which follows the export.
+                // ImportBinary rewinds the stream, so the read starts at the beginning of the export.
                 bool result = recording.ImportBinary(memoryStream);
 
                 RecordingMetaDataClass metaData = recording.MetaData;
