@@ -313,6 +313,7 @@ namespace MelriNo.Hsi.Connection
         {
             PrepareTransfer();
             BufferWriterClass writer = receiveBuffer.Writer;
+            transmitError = ErrorEnum.None;
 
                 receiveError = ErrorEnum.None;
                 int dataSize = 0;
@@ -627,6 +628,7 @@ namespace MelriNo.Hsi.Connection
 
         public void TransmitEscSequence()
         {
+            transmitError = ErrorEnum.None;
             for (int i = 0; i < buffer.Length; i++)
             {
                 buffer[i] = 0x1b;
@@ -664,6 +666,7 @@ namespace MelriNo.Hsi.Connection
         public void Transmit0xF0Sequence(int count, int delay)
         {
             if (count < 1 || count > 256) throw new ArgumentOutOfRangeException("count");
+            transmitError = ErrorEnum.None;
             try
             {
                 for (int i = 0; i < count; i++)
