@@ -242,6 +242,7 @@ namespace MelriNo.Hsi.Connection
 								size++;
 							}
 							else {
+								count = i;
 								break;
 							}
 						}
@@ -331,8 +332,10 @@ namespace MelriNo.Hsi.Connection
 				int size = 6;
 				while (size == 6) {
 					received = ReceiveData(out size);
-					if (!received)
+					if (!received) {
+						size = 6;
 						continue;
+					}
 					// restore the response timeout after the first data message
 					if (firstData) {
 						firstData = false;
@@ -413,14 +416,14 @@ namespace MelriNo.Hsi.Connection
 			// receive message
 			canPort.ReceiveData(out UInt32 canId, out UInt64 data, out Int32 count);
 			// check length
-			if (count != MessageLength) {
+			if (this.canId.DeviceCanId == canId && count != MessageLength) {
 				tracer.Trace("ReceiveError Wrong Datasize", new byte[0], 0);
 				throw new HcsiPException(Texts.ReceivedWrongDataSize, HcsiPTransferErrorEnum.InvalidDataSize);
 			}
 
 			message = new TransferMessageStruct
 			{
-				Data = new byte[count - 2],
+				Data = new byte[MaxTransferDataSize],
 			};
 
 			// check CanBusID
@@ -717,7 +720,7 @@ namespace MelriNo.Hsi.Connection
 
 			convertData[0] = (byte)bcs;
 
-			for (int i = 1; i < MessageLength - 1; ++i) {
+			for (int i = 1; i < MessageLength; ++i) {
 				convertData[i] = 0;
 				if (transmitBuffer.Reader.UnreadBytes > 0)
 					convertData[i] = transmitBuffer.Reader.ReadByte();
