@@ -107,10 +107,14 @@ namespace MelriNo.Hsi.Connection
                     if (prefix == "0x") continue;
 
                     byte number;
-                    result = prefix.TryParseByte(out number, true);
-                    if (result)
+                    ResultClass pairResult = prefix.TryParseByte(out number, true);
+                    if (pairResult)
                     {
                         DataList.Add(number);
+                    }
+                    else
+                    {
+                        result = pairResult;
                     }
                 }
             }
@@ -140,11 +144,17 @@ namespace MelriNo.Hsi.Connection
                     data = data.Substring(index + 1, data.Length - index - 1);
                 }
 
+                if (entry.Length == 0) continue;
+
                 byte number;
-                result = entry.TryParseByte(out number);
-                if (result)
+                ResultClass entryResult = entry.TryParseByte(out number);
+                if (entryResult)
                 {
                     DataList.Add(number);
+                }
+                else
+                {
+                    result = entryResult;
                 }
             }
             return result;
