@@ -137,6 +137,7 @@ namespace MelriNo.Hsi.Device.Firmware
             this.messageKind = MessageKindEnum.None;
             this.messageTitle = "";
             this.messageText = "";
+            this.crc = null;
             this.binaryDataList.Clear();
         }
 
@@ -192,7 +193,7 @@ namespace MelriNo.Hsi.Device.Firmware
         {
             if ((index >= 0) && (index < this.binaryDataList.Count))
             {
-                return this.platformSettings.GetWithCrcCheck(index);
+                return (this.platformSettings != null) && this.platformSettings.GetWithCrcCheck(index);
             }
             throw new IndexOutOfRangeException(string.Format("The index {0} is out of range.", index));
         }
@@ -201,7 +202,7 @@ namespace MelriNo.Hsi.Device.Firmware
         {
             if ((index >= 0) && (index < this.binaryDataList.Count))
             {
-                return this.crc[index];
+                return ((this.crc != null) && (index < this.crc.Length)) ? this.crc[index] : (ushort)0;
             }
             throw new IndexOutOfRangeException(string.Format("The index {0} is out of range.", index));
         }
@@ -280,6 +281,10 @@ namespace MelriNo.Hsi.Device.Firmware
             // Find XML-content start
             string completeContent = reader.ReadToEnd();
             int xmlStartPos = completeContent.IndexOf("<", 0);
+            if (xmlStartPos < 0)
+            {
+                return new ResultClass(Texts.FirmwareUpdateFileInvalidFormat);
+            }
 
             memoryStream.Seek(xmlStartPos, SeekOrigin.Begin);
 
@@ -383,7 +388,7 @@ namespace MelriNo.Hsi.Device.Firmware
         public ResultClass SaveToFile()
         {
             ResultClass result = true;
-            if ((this.firmwareSettings == null) || (this.platformSettings == null))
+            if ((this.firmwareSettings == null) || (this.platformSettings == null) || (this.binaryDataList.Count < this.platformSettings.HexFileCount))
             {
                 result.ErrorMessage = Texts.FirmwareUpdateFileNotLoaded;
                 return result;
