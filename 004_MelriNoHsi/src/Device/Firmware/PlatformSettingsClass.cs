@@ -402,12 +402,16 @@ namespace MelriNo.Hsi.Device.Firmware
             EmptyState = DefaultEmptyState;
             ValidationTag = DefaultValidationTag;
             // Reallocation happens only if the count was not already 1, which is why the loop
-            // below resets the start address and size explicitly.
+            // below resets every per-image value explicitly.
             HexFileCount = 1;
             for (int i = 0; i < hexFileCount; ++i)
             {
                 startAddresses[i] = 0;
                 sizes[i] = 0;
+                withCrcCheck[i] = false;
+                crcAddresses[i] = 0;
+                crcStartAddresses[i] = 0;
+                crcEndAddresses[i] = 0;
             }
         }
     }
