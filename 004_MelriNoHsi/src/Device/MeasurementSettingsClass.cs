@@ -14,8 +14,8 @@ namespace MelriNo.Hsi.Device
 		{
 			ShowBars = false;
 			ShowMinMaxValues = false;
-			// The constructor default is M but a missing entry on read gives L, so a fresh object
-			// and one read from an empty section differ.
+			// The constructor default is M, the same value a missing entry on read gives, so a fresh
+			// object and one read from an empty section agree.
 			PanelIllustration = PanelIllustrationEnum.M;
 		}
 
@@ -56,7 +56,7 @@ namespace MelriNo.Hsi.Device
 		{
 			// See remark in method comments.
 			Ini.SelectSection(sectionName);
-			PanelIllustration = Ini.ReadEnum<PanelIllustrationEnum>(prefix + "PanelIllustration", PanelIllustrationEnum.L);
+			PanelIllustration = Ini.ReadEnum<PanelIllustrationEnum>(prefix + "PanelIllustration", PanelIllustrationEnum.M);
 			ShowMinMaxValues = Ini.ReadBoolean(prefix + "ShowMinMaxValues", false);
 			ShowBars = Ini.ReadBoolean(prefix + "ShowBars", false);
 		}
