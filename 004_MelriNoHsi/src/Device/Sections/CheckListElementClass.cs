@@ -114,7 +114,15 @@ namespace MelriNo.Hsi.Device.Sections
         /// <inheritdoc/>
         public override ResultClass ValidateData(string data)
         {
-            // Every string is accepted here, even though SetData parses it as a byte.
+            // Only strings that SetData can parse as a byte are accepted.
+            try
+            {
+                data.ParseByte();
+            }
+            catch (Exception)
+            {
+                return false;
+            }
             return true;
         }
 
@@ -212,9 +220,9 @@ namespace MelriNo.Hsi.Device.Sections
                 throw new ArgumentOutOfRangeException(listItemName);
             }
 
-            // Data becomes the item index here, not the one-bit-per-item flag that
-            // ReadDataFromBuffer and WriteDataToBuffer use.
-            this.data = (byte)this.fromVisibleIndex[itemIndex];
+            // Data becomes the one-bit-per-item flag that ReadDataFromBuffer and
+            // WriteDataToBuffer use.
+            this.data = (byte)(1 << this.fromVisibleIndex[itemIndex]);
         }
 
         /// <summary>
@@ -224,9 +232,14 @@ namespace MelriNo.Hsi.Device.Sections
         /// <returns>Name of the currently selected item.</returns>
         public string GetValue()
         {
-            // Data is used as an item index into toVisibleIndex; a value at or above Count throws
-            // IndexOutOfRangeException.
-            return this.visibleItems[this.toVisibleIndex[this.data]].Name;
+            // The single set flag in data gives the item index into toVisibleIndex; a value that is
+            // not a single flag below Count throws IndexOutOfRangeException.
+            int itemIndex = 0;
+            while (itemIndex < this.toVisibleIndex.Length && this.data != (1 << itemIndex))
+            {
+                itemIndex++;
+            }
+            return this.visibleItems[this.toVisibleIndex[itemIndex]].Name;
         }
 
         /// <inheritdoc/>
