@@ -15,7 +15,7 @@ namespace MelriNo.Hsi.Device.Sections
   {    
     private SectionManagerClass manager;
     private GroupClass group;
-    private string content;
+    private string content = "";
     private byte[] byteContent;
 
     private class UnexpectedGroupException : Exception
@@ -365,7 +365,14 @@ namespace MelriNo.Hsi.Device.Sections
       // Each byte maps to one char (Latin-1 style), so string indexes equal byte indexes for
       // ComputeCrc.
       this.byteContent = new Byte[(Int32)stream.Length];
-      stream.Read(this.byteContent, 0, (Int32)stream.Length);
+      stream.Position = 0;
+      Int32 offset = 0;
+      while (offset < this.byteContent.Length)
+      {
+        Int32 read = stream.Read(this.byteContent, offset, this.byteContent.Length - offset);
+        if (read <= 0) break;
+        offset += read;
+      }
 
 
       Int32 count = this.byteContent.Length;
