@@ -230,7 +230,7 @@ namespace MelriNo.Hsi.Device.Sections
             {
                 int bitValue = 1;
                 int option = optionReader.ReadByte();
-                for (int l = 0; l < 8; l++)
+                for (int l = 0; l < 8 && j < countElements; l++)
                 {
                     // Bit l of option byte k applies to element k*8+l.
                     result.elementList[j].Hidden = (option & bitValue) != 0;
@@ -248,7 +248,7 @@ namespace MelriNo.Hsi.Device.Sections
             {
                 int bitValue = 1;
                 int option = optionReader.ReadByte();
-                for (int l = 0; l < 8; l++)
+                for (int l = 0; l < 8 && j < countElements; l++)
                 {
                     result.elementList[j].ReadOnly = (option & bitValue) != 0;
                     j++;
