@@ -244,6 +244,7 @@ namespace MelriNo.Hsi.Device.Sections
                 Device.TextManager.ReadFromXml(reader);
                 reader.ReadStartElement("ConfigSectionList");
                 this.ClearSections();
+                this.ClearTables();
                 while (true)
                 {
                     tag = reader.ReadElement();
@@ -685,6 +686,10 @@ namespace MelriNo.Hsi.Device.Sections
             fileName = fileName.ToLower();
             string baseName = "configgroup-";
             int pos = fileName.IndexOf(baseName);
+            if (pos < 0)
+            {
+                return result;
+            }
             fileName = fileName.Remove(fileName.Length - 4, 4);
             fileName = fileName.Remove(0, pos + baseName.Length);
             string[] ids = fileName.Split(new char[] { '-' }, StringSplitOptions.RemoveEmptyEntries);
