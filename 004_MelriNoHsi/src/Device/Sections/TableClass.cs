@@ -114,7 +114,12 @@ namespace MelriNo.Hsi.Device.Sections
 
             // Read Parameters
             // Number
-            retVal.Number = (byte)reader.ReadIntAttribute("Number", -1);
+            var number = reader.ReadIntAttribute("Number", -1);
+            if (number < 0 || number > Byte.MaxValue)
+            {
+                throw new FormatException("Table-Number missing or out of range");
+            }
+            retVal.Number = (byte)number;
 
             // TableID
             var id = reader.ReadIntAttribute("Id", 0);
