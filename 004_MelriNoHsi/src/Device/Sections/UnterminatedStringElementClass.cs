@@ -11,20 +11,20 @@ namespace MelriNo.Hsi.Device.Sections
         /// <inheritdoc/>
         public override ResultClass ValidateData(string data)
         {
-            // One byte of Length is left out, so the text may hold at most Length-1 characters.
-            return Validator.ValidateInputLength(data, 0, Length - 1);
+            // No byte of Length is left out, so the text may hold at most Length characters.
+            return Validator.ValidateInputLength(data, 0, Length);
         }
 
         internal override void ReadDataFromBuffer(BufferReaderClass reader)
         {
-            // Reads exactly Length-1 bytes with no terminator; GetDataSize from the base class has
+            // Reads exactly Length bytes with no terminator; GetDataSize from the base class has
             // to count the same bytes.
-            this.data = reader.ReadString(StringStreamingEnum.StringFixed, Length - 1);
+            this.data = reader.ReadString(StringStreamingEnum.StringFixed, Length);
         }
 
         internal override void WriteDataToBuffer(BufferWriterClass writer)
         {
-            writer.WriteString(this.data, StringStreamingEnum.StringFixed, Length - 1);
+            writer.WriteString(this.data, StringStreamingEnum.StringFixed, Length);
         }
     }
 }
