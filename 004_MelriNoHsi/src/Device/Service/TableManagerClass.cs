@@ -348,6 +348,7 @@ namespace MelriNo.Hsi.Device.Service
                         // The table may refuse a row count with InvalidOperationException; that is
                         // reported as a file that does not fit.
                         tables[currentSelectedTableIndex].SetRowCount(rowCount);
+                        dataAvailable = false;
                     }
                     catch (InvalidOperationException)
                     {
