@@ -74,8 +74,8 @@ namespace MelriNo.Hsi.Device.TestBench
 
             // 'Number'-Attribut
             bitNumber = reader.ReadIntAttribute("Number", 8);
-            // Only positions 0 to 7 fit a byte; a negative number also passes this check.
-            if (bitNumber < 8)
+            // Only positions 0 to 7 fit a byte.
+            if (bitNumber >= 0 && bitNumber < 8)
             {
                 // 'Name'- and 'Caption'-Attribute
                 element.Name = reader.ReadStringAttribute("Name", string.Empty);
