@@ -162,7 +162,7 @@ namespace MelriNo.Hsi.Device.TestBench
         protected override void SetData(string value)
         {
             this.value = ParseExtensions.ParseByte(value);
-            // SetData keeps the bits in sync, whereas SetValue below changes only the byte.
+            // SetData keeps the bits in sync, as does SetValue below.
             SetBits();
         }
         /// <summary>
@@ -171,9 +171,9 @@ namespace MelriNo.Hsi.Device.TestBench
         /// <param name="value">The value of the byte.</param>
         public void SetValue(byte value)
         {
-            // Does not call SetBits, so bit objects keep their previous values until the next read
-            // or SetData.
+            // Calls SetBits so the bit objects match the new byte value.
             this.value = value;
+            SetBits();
         }
         /// <summary>
         /// Returns the value of the byte.
