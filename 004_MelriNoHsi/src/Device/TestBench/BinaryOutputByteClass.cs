@@ -171,7 +171,7 @@ namespace MelriNo.Hsi.Device.TestBench
         protected override string GetData()
         {
             // Die Anzahl 1sen im Wert ist die Anzahl der gesetzten Bits.
-            return value.ToString();
+            return GetValue().ToString();
         }
         /// <summary>
         /// Sets the value of the byte by a string.
@@ -238,8 +238,14 @@ namespace MelriNo.Hsi.Device.TestBench
         /// <returns>The byte value.</returns>
         public byte GetValue()
         {
-            // Returns the last byte set, which can differ from the bit states after SetBitValue.
-            return value;
+            // Built from the current bit states, the same way the byte is written to the device.
+            byte result = 0;
+            foreach (BinaryOutputBitClass bit in bitList)
+            {
+                if (bit.GetValue())
+                    result |= (byte)(1 << bit.BitNumber);
+            }
+            return result;
         }
         /// <summary>
         /// Provides a read-only List.
