@@ -323,7 +323,7 @@ namespace MelriNo.Hsi.Device.TestBench {
             // sort list
             List<int> keys = new List<int>(actChannelDic.Keys);
             keys.Sort();
-            int resultCount = (EntryCount / 4) * 3;
+            int resultCount = (EntryCount * 3) / 4;
             int result = 0;
             foreach (int item in keys) {
                 int entry = actChannelDic[item];
