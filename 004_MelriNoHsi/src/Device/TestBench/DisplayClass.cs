@@ -62,6 +62,8 @@ namespace MelriNo.Hsi.Device.TestBench
             // An empty InitValue counts as missing in the strict format.
             if(newDisplay.DefaultValue == string.Empty)
                 throw new FormatException("Init-Value is empty.");
+            // The display starts out showing its default text.
+            newDisplay.value = newDisplay.DefaultValue;
 
             // 'Name'- and 'Caption'-Attribute
             newDisplay.Name = reader.ReadStringAttribute("Name", string.Empty);
