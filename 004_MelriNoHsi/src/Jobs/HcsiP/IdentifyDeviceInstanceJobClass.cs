@@ -72,8 +72,8 @@ namespace MelriNo.Hsi.Jobs.HcsiP
                     // at 0 and a single round.
                     if (index == 0)
                     {
-                        if (!devices.ContainsKey(deviceInstanceId))
-                            devices[deviceInstanceId] = new UInt32[count + 1];
+                        if (!devices.ContainsKey(deviceTestId))
+                            devices[deviceTestId] = new UInt32[count + 1];
 
                         max = Math.Max(max, count);
                     }
