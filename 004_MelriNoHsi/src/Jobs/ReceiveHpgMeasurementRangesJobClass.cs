@@ -43,9 +43,12 @@ namespace MelriNo.Hsi.Jobs
             this.device.HpgManager.MeasurementRanges = new MeasurementRangeClass[this.count];
             for (int i = 0; i < this.count; i++)
             {
-                // The ResultClass returned is ignored, so a failed section leaves a null in the
-                // array while the loop goes on.
-                this.ReceiveSection(connection, i);
+                // A failed section stops the job with its error.
+                ResultClass sectionResult = this.ReceiveSection(connection, i);
+                if (!sectionResult)
+                {
+                    throw new UserException(sectionResult);
+                }
             }
 
             this.progressValue = 1.0f;
