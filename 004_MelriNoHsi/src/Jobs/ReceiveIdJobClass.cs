@@ -52,7 +52,7 @@ namespace MelriNo.Hsi.Jobs
 
             var id = new IdClass();
             // HcsiP replies carry 17 characters, one more than the Bp reply.
-            var value = connection. Reader.ReadString(StringStreamingEnum.BigEndianTwosComplement, 17);
+            var value = connection. Reader.ReadString(StringStreamingEnum.BasicLatin, 17);
 
 
             ResultClass result = id.Parse(value);
