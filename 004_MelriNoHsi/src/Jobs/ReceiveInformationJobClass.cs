@@ -202,9 +202,9 @@ namespace MelriNo.Hsi.Jobs
                     {
                     device.Features = device.Features | FeaturesEnum.Progress;
                     }
-                else if (s.StartsWith("ctb="))
+                else if (s.Trim().StartsWith("ctb="))
                     {
-                    string textId = s.Substring(4);
+                    string textId = s.Trim().Substring(4);
                     ushort id;
                     if (textId.TryParseUInt16(out id))
                         {
