@@ -44,11 +44,11 @@ namespace MelriNo.Hsi.Jobs
             state.DeviceMode = (DeviceModeEnum)connection.Reader.ReadByte();
             state.StateCode = connection.Reader.ReadUInt16();
 
-            // All the remaining bytes are treated as the text, so the check for a state key that
-            // follows finds fewer than four bytes whenever text is present.
+            // The text is read as a delimited string, so a state key that follows it remains for
+            // the check below.
             if (connection.Reader.UnreadBytes > 0)
                 {
-                string textIdentifier = connection.Reader.ReadString((StringStreamingEnum)1, connection.Reader.UnreadBytes);
+                string textIdentifier = connection.Reader.ReadString((StringStreamingEnum)1);
                 state.HasText = true;
 
                 ushort textId;
