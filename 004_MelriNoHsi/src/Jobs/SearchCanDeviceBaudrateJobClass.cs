@@ -165,7 +165,7 @@ namespace MelriNo.Hsi.Jobs
                             out responseData,
                             out dataLength
                         );
-                        deviceFound = responseData == 0;
+                        deviceFound = (responseData & 0xFFFF) == (273 & 0xFF);
                         if (deviceFound)
                         {
                             // test canopen id 1
