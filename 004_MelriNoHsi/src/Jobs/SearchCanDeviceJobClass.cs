@@ -157,7 +157,7 @@ namespace MelriNo.Hsi.Jobs
 						// configure canopen id from node
 						canPort.TransmitData(2021, 273UL, 8);
 						canPort.ReceiveData(2020, out responseData, out len);
-						found = (responseData == 0x00);
+						found = ((responseData & 0xFFFF) == (273 & 0xFF));
 						if (found)
 						{
 							Id = 0x01;
@@ -199,6 +199,7 @@ namespace MelriNo.Hsi.Jobs
 					}
 					else
 					{
+						found = false;
 						canPort.TransmitData(transmitId, 0x00495348005FEE23, 8);
 						canPort.ReceiveData(receiveId, out responseData, out len);
 						ok = (responseData == 0x5FEE60);
