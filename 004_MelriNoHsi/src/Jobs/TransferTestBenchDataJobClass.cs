@@ -32,25 +32,45 @@ namespace MelriNo.Hsi.Jobs
             progressValue = 0.0f;
 
             ReceiveTestBenchInputDataJobClass recvInputDataJob = new ReceiveTestBenchInputDataJobClass(device);
-            // On this path the result of each sub-job is not checked, so later steps still run
+            // On this path each failed sub-job stops the sequence, so later steps never run
             // after an earlier one fails.
-            recvInputDataJob.Execute();
+            ResultClass result = recvInputDataJob.Execute();
+            if (!result)
+                {
+                throw new UserException(result);
+                }
 
             progressValue = 0.2f;
             ReceiveTestBenchInputPanelDataJobClass recvInputPanelJob = new ReceiveTestBenchInputPanelDataJobClass(device);
-            recvInputPanelJob.Execute();
+            result = recvInputPanelJob.Execute();
+            if (!result)
+                {
+                throw new UserException(result);
+                }
             progressValue = 0.4f;
 
             TransmitTestBenchOutputDataJobClass txOutputDataJob = new TransmitTestBenchOutputDataJobClass(device);
-            txOutputDataJob.Execute();
+            result = txOutputDataJob.Execute();
+            if (!result)
+                {
+                throw new UserException(result);
+                }
             progressValue = 0.6f;
 
             TransmitTestBenchOutputPanelDataJobClass txOutputPanelJob = new TransmitTestBenchOutputPanelDataJobClass(device);
-            txOutputPanelJob.Execute();
+            result = txOutputPanelJob.Execute();
+            if (!result)
+                {
+                throw new UserException(result);
+                }
             progressValue = 0.8f;
 
             TransmitTestBenchOptionsJobClass txOptionsJob = new TransmitTestBenchOptionsJobClass(device);
-            txOptionsJob.Execute();
+            result = txOptionsJob.Execute();
+            if (!result)
+                {
+                throw new UserException(result);
+                }
             progressValue = 1.0f;
 
             progressText = HsiLibrary.Texts.TransferedTestBenchData;
