@@ -185,14 +185,15 @@ namespace MelriNo.Hsi.Production
             var readIdResult = readIdJob.Execute();
             if (!readIdResult)
             {
-                // The cleanup goes through Disconnect, but connectedProtocol still holds the
-                // previous protocol at this point. An IO-Link disconnect job therefore runs only
-                // if the last successful connection was IO-Link.
+                // The cleanup goes through Disconnect, so connectedProtocol is set to the current
+                // protocol first. An IO-Link disconnect job therefore runs only for an IO-Link
+                // connect.
+                this.connectedProtocol = this.Protocol;
                 Disconnect();
                 throw new UserException(readIdResult);
             }
 
-            // This is recorded only after success, so Disconnect knows whether to run the IO-Link
+            // This is recorded on success, so Disconnect knows whether to run the IO-Link
             // disconnect job.
             this.connectedProtocol = this.Protocol;
             return result;
