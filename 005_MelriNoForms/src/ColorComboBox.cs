@@ -187,12 +187,12 @@ namespace MelriNo.Forms
 			if (e.Index != -1)
 			{
 				//Add focus info
-				if(e.State==DrawItemState.ComboBoxEdit) //In text box item
+				if((e.State & DrawItemState.ComboBoxEdit)==DrawItemState.ComboBoxEdit) //In text box item
 				{
 					DrawHighlight(false,e.Graphics,e.Bounds);
 					ColorItem(e.Graphics,e.Bounds,e.Index,_knowncolors,false);
 				}
-				else if(e.State==DrawItemState.Focus) //In drop down focused item
+				else if((e.State & DrawItemState.Selected)==DrawItemState.Selected) //In drop down focused item
 				{
 					DrawHighlight(true,e.Graphics,e.Bounds);
 					ColorItem(e.Graphics,e.Bounds,e.Index,_knowncolors,true);
@@ -209,7 +209,7 @@ namespace MelriNo.Forms
 		{
 			if(!isSelected) //Draw normal background
 			{
-				itemGraphics.FillRectangle(new SolidBrush(SystemColors.Window),itemRectangle);
+				itemGraphics.FillRectangle(SystemBrushes.Window,itemRectangle);
 			}
 			else //Draw inverted (selected) background
 			{
@@ -229,6 +229,7 @@ namespace MelriNo.Forms
 			SolidBrush itemForeBrush = new SolidBrush(Color.FromKnownColor(KnownColor.MenuText));
 			if(hasFocus)
 			{
+				itemForeBrush.Dispose();
 				itemForeBrush = new SolidBrush(Color.FromKnownColor(KnownColor.HighlightText));
 			}
 
