@@ -52,10 +52,10 @@ namespace MelriNo.Forms
 			{
 				if (asBevel)
 				{
-					g.DrawLine(new Pen(SystemColors.ControlDark), 0, 0, Width, 0);
+					g.DrawLine(SystemPens.ControlDark, 0, 0, Width, 0);
 					if (Height > 1)
 					{
-						g.DrawLine(new Pen(SystemColors.ControlLightLight), 0, 1, Width, 1);
+						g.DrawLine(SystemPens.ControlLightLight, 0, 1, Width, 1);
 					}
 				}
 				else
