@@ -441,9 +441,9 @@ namespace MelriNo.Forms
 			// message result.
 			bool closeDialog = buttonType == FooterButtonEnum.Close || buttonType.GetMessageResult() != 0;
 
-            // Cancel never raises ButtonClick, so subscribers cannot keep a Cancel press from
-            // closing the dialog.
-            if (buttonClick != null && buttonType != FooterButtonEnum.Cancel)
+            // Every button raises ButtonClick, so subscribers can keep any press from closing
+            // the dialog.
+            if (buttonClick != null)
 			{
 				FooterEventArgs args = new FooterEventArgs(this.dialog, buttonType, closeDialog); 
 				buttonClick(this, args);
