@@ -34,8 +34,10 @@ namespace MelriNo.Forms
                 else {
                     color = base.BackColor;
                 }
-                graphics.FillRectangle(new SolidBrush(color), 1, top + 1, height - 2, height - 2);
-                graphics.DrawRectangle(new Pen(SystemColors.ControlDark), 0, top, height - 1, height - 1);
+                using (SolidBrush brush = new SolidBrush(color)) {
+                    graphics.FillRectangle(brush, 1, top + 1, height - 2, height - 2);
+                }
+                graphics.DrawRectangle(SystemPens.ControlDark, 0, top, height - 1, height - 1);
             }
         }
 
