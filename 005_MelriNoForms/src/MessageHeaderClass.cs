@@ -254,6 +254,7 @@ namespace MelriNo.Forms
 			this.progressDelay=TimeSpan.FromMilliseconds(progressDelay);
 
 			progressStart=DateTime.Now;
+			visibleStart=progressStart;
 			progressFinished=false;
 			active=true;
 			bar.Progress=0;
@@ -347,12 +348,12 @@ namespace MelriNo.Forms
 			else
 			{
 				// Once finished, a shown panel or icon stays up for its minimum time, measured
-				// from progressStart, so it does not just flash.
+				// from visibleStart, so it does not just flash.
 				currentPollIntervall=maxPollIntervall;
 				if( Panel.Visible)
 				{
 					// progress visible
-					if( timeSpan >= progressMinTime)
+					if( timerTime - visibleStart >= progressMinTime)
 					{
 						header.TemporaryIcon=null;
 						panel.Visible=false;
@@ -364,7 +365,7 @@ namespace MelriNo.Forms
 					if( iconIsVisible)
 					{
 						// only icon visible
-						if( timeSpan >= iconMinTime)
+						if( timerTime - visibleStart >= iconMinTime)
 						{
 							header.TemporaryIcon=null;
 							active=false;
@@ -389,7 +390,7 @@ namespace MelriNo.Forms
 		}
 		
 		/// <summary>
-		/// Minimum times, measured from the start of the sequence, before a shown icon or panel is
+		/// Minimum times, measured from when it was shown, before a shown icon or panel is
 		/// removed after finishing.
 		/// </summary>
 		static readonly TimeSpan iconMinTime=TimeSpan.FromMilliseconds(300); // 300 msecs
