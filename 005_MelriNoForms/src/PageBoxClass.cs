@@ -221,8 +221,8 @@ namespace MelriNo.Forms
       // Panel muss gepasst werden
       this.controlPanel.VerticalScroll.Value = 0;
       this.controlPanel.HorizontalScroll.Value = 0;
-      // The replacement is made visible even when it is not the current page.
-      page.Panel.Visible = true;
+      // After Fix the replacement is made visible only when it replaces the current page.
+      page.Panel.Visible = !isFixed || oldPage == this.currentPage;
       page.Panel.Size = this.controlPanel.ClientSize;
       // The old panel is detached before the new one is attached. It is not disposed here.
       oldPage.Panel.Parent = null;
@@ -429,9 +429,8 @@ namespace MelriNo.Forms
       if (page == null) {
         throw new ArgumentException ("Page not exists");
       }
-      // currentPage is set before the selection, so a PageDeselecting handler sees the new page. A
-      // cancel then keeps that page selected.
-      currentPage = page;
+      // currentPage is updated by the selection change, so a PageDeselecting handler sees the old
+      // page.
       pageListBox.SelectedItem = page;
     }
 
