@@ -1203,8 +1203,9 @@ namespace MelriNo.Forms
         {
             var list = new ListView();
             AddControl(list, name, "");
-            // The useMultiselect argument does not reach the ListView; only the size is set here.
+            // The useMultiselect argument is passed on to the ListView together with the size.
             list.Size = new Size(widthInChars * charWidth, (lineCount + 1) * charWidth * 2);
+            list.MultiSelect = useMultiselect;
             
             return list;
         }
@@ -2049,8 +2050,9 @@ namespace MelriNo.Forms
             if (lastControl == null) throw new InvalidOperationException("No Control inserted");
 
             // The shared dispatcher is subscribed to this control, and the page handler is stored
-            // next to the control. A second call for the same control subscribes again and stores
-            // a second entry.
+            // next to the control. A second call for the same control keeps a single subscription
+            // and stores a second entry.
+            lastControl.Click -= OnClick;
             lastControl.Click += OnClick;
             // The entry lists are created lazily, so pages without handlers of a kind never
             // allocate a list for it.
@@ -2104,6 +2106,16 @@ namespace MelriNo.Forms
             }
         }
 
+        private void OnItemCheck(object sender, ItemCheckEventArgs e)
+        {
+            // ItemCheck is raised before the new state is stored, so the dispatch is deferred.
+            var control = (Control)sender;
+            if (control.IsHandleCreated)
+                control.BeginInvoke(new EventHandler(OnCheckedChanged), sender, EventArgs.Empty);
+            else
+                OnCheckedChanged(sender, e);
+        }
+
         public void AddCheckedChangedEvent(PageEventHandler handler)
         {
             if (lastControl == null) throw new InvalidOperationException("No Control inserted");
@@ -2120,9 +2132,9 @@ namespace MelriNo.Forms
             }
             else if (checkedListbox != null)
             {
-                // A checked list box is wired through SelectedValueChanged, so the handler fires
-                // when the selection changes.
-                checkedListbox.SelectedValueChanged += OnCheckedChanged;
+                // A checked list box is wired through ItemCheck, so the handler fires when the
+                // check state of an item changes.
+                checkedListbox.ItemCheck += OnItemCheck;
 
             }
             else if (radioButton != null)
