@@ -48,10 +48,14 @@ namespace MelriNo.Forms {
                     cx = this.Width - 2;
                 }
 
-                g.DrawRectangle(new Pen(SystemColors.ControlDark), 0, top, this.Width - 1, h - 1);
-                g.FillRectangle(new SolidBrush(this.ForeColor), 1, top + 1, cx, h - 2);
-                if (cx < (this.Width - 2)) {
-                    g.FillRectangle(new SolidBrush(this.BackColor), cx + 1, top + 1, this.Width - cx - 2, h - 2);
+                using (Pen framePen = new Pen(SystemColors.ControlDark))
+                using (SolidBrush foreBrush = new SolidBrush(this.ForeColor))
+                using (SolidBrush backBrush = new SolidBrush(this.BackColor)) {
+                    g.DrawRectangle(framePen, 0, top, this.Width - 1, h - 1);
+                    g.FillRectangle(foreBrush, 1, top + 1, cx, h - 2);
+                    if (cx < (this.Width - 2)) {
+                        g.FillRectangle(backBrush, cx + 1, top + 1, this.Width - cx - 2, h - 2);
+                    }
                 }
             } else {
                 // Without a frame the fill spans the full control area, again clamped at full
@@ -61,9 +65,12 @@ namespace MelriNo.Forms {
                     cx = this.Width;
                 }
 
-                g.FillRectangle(new SolidBrush(this.ForeColor), 0, 0, cx, this.Height);
-                if (cx < this.Width) {
-                    g.FillRectangle(new SolidBrush(this.BackColor), cx, 0, this.Width - cx, this.Height);
+                using (SolidBrush foreBrush = new SolidBrush(this.ForeColor))
+                using (SolidBrush backBrush = new SolidBrush(this.BackColor)) {
+                    g.FillRectangle(foreBrush, 0, 0, cx, this.Height);
+                    if (cx < this.Width) {
+                        g.FillRectangle(backBrush, cx, 0, this.Width - cx, this.Height);
+                    }
                 }
             }
         }
