@@ -93,7 +93,7 @@ namespace MelriNo.Forms {
             // Snaps the value down to a multiple of the step: value 37 with step 10 becomes 30. A
             // step of zero skips this.
             int mod = numericUpDown.Increment == 0 ? 0 : (value % (int)numericUpDown.Increment);
-            if (mod != 0) {
+            if (mod != 0 && value - mod >= numericUpDown.Minimum) {
                 numericUpDown.Value = value - mod;
                 }
             if (autoTransmit) {
