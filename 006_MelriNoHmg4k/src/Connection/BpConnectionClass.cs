@@ -267,6 +267,9 @@ namespace MelriNo.Hmg4k.Connection {
 
 						if (lw == Sof) {
 							sofFound = true;
+						} else {
+							sofStartFound = false;
+							stream.Position = 0;
 						}
 					} else {
 						sofStartFound = false;
