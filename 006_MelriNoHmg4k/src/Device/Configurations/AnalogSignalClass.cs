@@ -17,7 +17,10 @@ namespace MelriNo.Hmg4k.Device.Configurations {
             : this(signalType, 0, 0, 0) {}
 
         public override int GetHashCode() {
-            return SignalType ^ UnitQuantity ^ LowerValue ^ UpperValue;
+            if (SignalType > StPt1000) {
+                return SignalType ^ UnitQuantity ^ LowerValue ^ UpperValue;
+            }
+            return SignalType;
         }
 
         public AnalogSignalClass(int signalType, int unitQuantity, int lowerValue, int upperValue) {
