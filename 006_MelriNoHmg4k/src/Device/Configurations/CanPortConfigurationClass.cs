@@ -19,7 +19,7 @@ namespace MelriNo.Hmg4k.Device.Configurations {
             PmListen = 2;
         public const int
             BaudrateCount = 9;
-        public const int Size = 8;
+        public const int Size = 16;
 
         /// <summary>
         /// Reads in exactly the order WriteToBuffer writes; reordering either one shifts every
