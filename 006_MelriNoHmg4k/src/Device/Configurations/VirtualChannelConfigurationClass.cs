@@ -166,7 +166,7 @@ namespace MelriNo.Hmg4k.Device.Configurations
 
 				if (string.IsNullOrEmpty(Formula) == true)
 				{
-					str = Texts.VcNoFormula;
+					str += Texts.VcNoFormula;
 				}
 				else
 				{
