@@ -569,7 +569,7 @@ namespace MelriNo.Hmg4k.Device.OnlineRecording {
 					channelCaption += ((recordingEvent.EncodedChannelIndex % 32) + 1).ToString();
 				}
 				String lowerWindow = recordingEvent.LowerWindowBorder.Format(decimals);
-				String upperWindow = recordingEvent.UpperWindowBorder.Format(hasChannelInfo);
+				String upperWindow = recordingEvent.UpperWindowBorder.Format(decimals);
 				upperWindow = upperWindow + " " + unit;
 				text = string.Format(text, channelCaption, lowerWindow, upperWindow);
 				sb.Append(text);
@@ -768,7 +768,7 @@ namespace MelriNo.Hmg4k.Device.OnlineRecording {
 					if (this.MetaData.Time.HasTimeStamps == false) {
 						if (device.RecordingConfiguration.ZoomRange > 0 && ZoomActive) {
 							double ms = TimeListClass.GetTicks(device.RecordingConfiguration.ZoomRange) / 10000L;
-							double upper = this.Data.Time.GetValue(recordCount);
+							double upper = this.Data.Time.GetValue(Math.Max(recordCount - 1, 0));
 							double lower = upper - ms;
 							if (lower < this.ViewManager.SelectedView.Time.FullRange.LowerValue) {
 								lower = this.ViewManager.SelectedView.Time.FullRange.LowerValue;
