@@ -52,7 +52,7 @@ namespace MelriNo.Hmg4k.Jobs
                 connection.Transfer(4);
 
                 RecordingStateEnum recordingState = onlineRecording.UpdateData(connection.Reader);
-                if (currentCommand == RecordingCommandEnum.ManualTrigger)
+                if (currentCommand == RecordingCommandEnum.ManualTrigger && Command == RecordingCommandEnum.ManualTrigger)
                 {
                     Command = RecordingCommandEnum.Data;
                 }
