@@ -58,6 +58,10 @@ namespace MelriNo.Hsi.Connection.Forms
 
         private void SearchDeviceListBoxClickEvent(PageClass sender, PageEventArgs e)
         {
+            if (page.GetSelectedIndex("SearchDeviceListBox") == -1)
+            {
+                return;
+            }
             SetSelectedDtid();
             BaseDialog.CloseModal(MessageResultEnum.Ok);
         }
