@@ -84,7 +84,6 @@ namespace MelriNo.Hsi.Connection.Forms
                         uint devicetestId =
                             setDeviceTestIdPage.GetText("DeviceTestIdTextBox")
                             .ParseUInt32(true);
-                        usedIds.Add(devicetestId);
                         Schedule(new SetDeviceTestIdJobClass(device,
                                                              devicetestId,
                                                              instanceNumber),
@@ -171,7 +170,6 @@ namespace MelriNo.Hsi.Connection.Forms
                     setDeviceTestIdPage.SetText("TestNumberTextBox", "");
                     int showInstance = instanceNumber + 1;
                     string infoText = Texts.SetDeviceTestIdInfo.Replace("{0}", showInstance.ToString());
-                    setDeviceTestIdPage.InsertLabel("", infoText);
                     setDeviceTestIdPage.SetText("InfoTextLable", infoText);
                     break;
                 }
@@ -202,6 +200,7 @@ namespace MelriNo.Hsi.Connection.Forms
             }
             if (CurrentJob is SetDeviceTestIdJobClass)
             {
+                usedIds.Add(setDeviceTestIdPage.GetText("DeviceTestIdTextBox").ParseUInt32(true));
                 getNewDeviceList = true;
             }
 
