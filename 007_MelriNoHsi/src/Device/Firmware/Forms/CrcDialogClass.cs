@@ -71,9 +71,12 @@ namespace MelriNo.Hsi.Device.Firmware.Forms
                 UInt16 fileCrc = this.binaryData.GetCrc16(address);
                 page.SetText("CrcTextBox", fileCrc.Format(true));
             }
-            catch
+            catch (Exception ex)
             {
-                ;
+                page.SetText("CrcTextBox", "");
+                ResultClass result = (ResultClass)true;
+                result.ErrorMessage = ex.Message;
+                StandardWindows.ShowResultMessage(result);
             }
         }
 
@@ -108,9 +111,11 @@ namespace MelriNo.Hsi.Device.Firmware.Forms
                 }
                 StandardWindows.ShowResultMessage(result);
             }
-            catch
+            catch (Exception ex)
             {
-                ;
+                ResultClass result = (ResultClass)true;
+                result.ErrorMessage = ex.Message;
+                StandardWindows.ShowResultMessage(result);
             }
         }
 
