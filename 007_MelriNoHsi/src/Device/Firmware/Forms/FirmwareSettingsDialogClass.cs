@@ -308,25 +308,6 @@ namespace MelriNo.Hsi.Device.Firmware.Forms
                         pageClass.SetError(AddOnTextBox, Texts.FsdInvalidAddOn, result.ErrorMessage);
                     }
                 }
-                else if (pageClass.Name == "MessagePage")
-                {
-                    firmwareSettings.MessageKind = (MessageKindEnum)pageClass.GetSelectedIndex(MessageKindLabelComboBox);
-                    firmwareSettings.MessageTitle = pageClass.GetText(MessageTitleTextBox);
-                    firmwareSettings.MessageText = pageClass.GetText(MessageTextTextBox);
-                }
-                else if (pageClass.Name == "HexFilePage")
-                {
-                    firmwareSettings.HexFileCount = Convert.ToInt32(pageClass.GetText(HexFileCountComboBox));
-
-                    for (int i = 1; i <= firmwareSettings.HexFileCount; i++)
-                    {
-                        firmwareSettings.SetHexFile(i - 1, pageClass.GetText(string.Format("{0}{1:d}", HexFileNameTextBox, i)));
-                    }
-                }
-                else if (pageClass.Name == "OutputPage")
-                {
-                    firmwareSettings.OutputPath = pageClass.GetText(FwfOutputFolderTextBox);
-                }
             }
         }
 
