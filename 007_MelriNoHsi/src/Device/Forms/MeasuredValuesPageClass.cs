@@ -200,7 +200,7 @@ namespace MelriNo.Hsi.Device.Forms
             if (currentDisplayKind == 1)
             {
                 RectangleStruct rectangle1 = new RectangleStruct(0, 0, canvas.Width, canvas.Height);
-                if (panelToDraw >= 0)
+                if (panelToDraw >= 0 && elementCount > panelToDraw)
                 { DrawPanel(canvas, panelToDraw, rectangle1); }
             }
             // 2 Panel pro Seite
@@ -405,6 +405,8 @@ namespace MelriNo.Hsi.Device.Forms
                 if (metaData.HasMinimum || metaData.HasMaximum)
                 {
                     maxLength = System.Math.Max(measuredValues.GetFormattedMinimum(index).Length, maxLength);
+                    maxLength = System.Math.Max(measuredValues.GetFormattedMaximum(index).Length, maxLength);
+                    maxLength = System.Math.Max(measuredValues.GetFormattedValue(index).Length, maxLength);
                     
                     canvas.Draw7Segment(contentRectangle, maxLength,
                         measuredValues.GetFormattedValue(index), measuredValues.GetFormattedMinimum(index), measuredValues.GetFormattedMaximum(index));
@@ -463,13 +465,9 @@ namespace MelriNo.Hsi.Device.Forms
                 {
                     for (int i = 0; i < measuredValues.Count; i++)
                     {
-                        if (measuredValues.HasMinimums()
-                            && measuredValues.HasMaximums())
-                        {
-                            // Die Balken werden nach der Tabelle 'DrawColum'-Methode gezeichnet. Begonnen wird mit dem ersten Wert, es folgen 5 Pixel Abstand, und jede folgende Spalte...
-                            DrawBar(rectangle, i, canvas);
-                            rectangle.Top += 25;
-                        }
+                        // Die Balken werden nach der Tabelle 'DrawColum'-Methode gezeichnet. Begonnen wird mit dem ersten Wert, es folgen 5 Pixel Abstand, und jede folgende Spalte...
+                        DrawBar(rectangle, i, canvas);
+                        rectangle.Top += 25;
                     }
                 }
 
@@ -575,6 +573,10 @@ namespace MelriNo.Hsi.Device.Forms
                         canvas.DrawText(pos.X, pos.Y, values[i]);
                         pos.Y += 25;
                     }
+                    else
+                    {
+                        pos.Y += 25;
+                    }
 
                 }
 
@@ -605,9 +607,9 @@ namespace MelriNo.Hsi.Device.Forms
 
             double barLength = endValue - startValue;	// die X-Länge des Balkens ist die Differenz der oberen und unteren Messwerte.
             double offset = 0;
-            if (startValue < 0)
+            if (startValue != 0)
             {
-                offset = startValue * -1;	// der negative Unterschwellwert wird als positver Offset gerechnet.
+                offset = startValue * -1;	// der Unterschwellwert wird mit umgekehrtem Vorzeichen als Offset gerechnet.
             }
             double value = (measuredValues.GetValue(index) + offset) / (barLength / 100) / 100;		// Wert -> Offset 
             double min = (measuredValues.GetMinimum(index) + offset) / (barLength / 100) / 100;
