@@ -405,7 +405,12 @@ namespace MelriNo.Hsi.Device.Sections.Forms
 
                 foreach (string value in items)
                 {
-                    list.Add(Convert.ToUInt16(value));
+                    ushort id;
+
+                    if (ushort.TryParse(value, out id))
+                    {
+                        list.Add(id);
+                    }
                 }
             }
 
