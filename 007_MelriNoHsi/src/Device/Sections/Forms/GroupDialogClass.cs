@@ -234,6 +234,9 @@ namespace MelriNo.Hsi.Device.Sections.Forms {
         if (device.Connection != null) {
           Schedule(jobQueue[0].Job, jobQueue[0].ProgressSequence);
           jobQueue.RemoveAt(0);
+        } else {
+          jobQueue.Clear();
+          transmitterIsReady = true;
         }
       } else {
         transmitterIsReady = true;
