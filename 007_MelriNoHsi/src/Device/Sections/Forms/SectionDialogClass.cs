@@ -38,8 +38,10 @@ namespace MelriNo.Hsi.Device.Sections.Forms {
       if (this.Device.Connection != null) {
         Schedule(new ReceiveSectionJobClass(this.Device, id), ProgressSequenceEnum.ShowPropertySheetDialog);
       } else {
+        int previousSectionId = currentSectionId;
         currentSectionId = id;
         if (GetCurrentSection() == null) {
+          currentSectionId = previousSectionId;
           StandardWindows.ShowMessage(MessageIconEnum.Error, Texts.CanNotOpenDialog, Texts.OpenErrorMessage);
         } else {
           CreatePage();
