@@ -77,7 +77,7 @@ namespace MelriNo.Hsi.Device.Sections.Forms {
       if (CurrentJob is ReceiveTextJobClass) {
         for (int index = 0; index < groups.Count; index++) {
           string name = index.ToString();
-          BaseDialog.PageBox[0].SetText(name, groups[index].Text);
+          BaseDialog.PageBox[0].SetText(name, groups[index].Id + " - " + groups[index].Text);
         }
       } else if (CurrentJob is ReceiveSectionJobClass) {
         GroupClass group = CurrentJob.Tag as GroupClass;
@@ -94,7 +94,7 @@ namespace MelriNo.Hsi.Device.Sections.Forms {
           MessageResultEnum result = StandardWindows.ShowMessage(MessageIconEnum.Warning, Texts.TestState, Texts.SetTestState, MessageButtonsEnum.YesNoCancel);
           if (result == MessageResultEnum.Yes) {
             QueueSchedule(new TransmitTestStateJobClass(device, true), ProgressSequenceEnum.None);
-          } else {
+          } else if (result == MessageResultEnum.No) {
             OpenDialog();
           }
         }
