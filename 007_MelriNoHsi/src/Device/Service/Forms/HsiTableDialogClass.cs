@@ -131,11 +131,14 @@ namespace MelriNo.Hsi.Device.Service.Forms
         private bool ValidateData()
         {
             bool dataOk = true;
+            for (int row = 0; row < tableManager.RowCount; row++)
+            {
+                dataGridView.Rows[row].ErrorText = "";
+            }
             for (int col = 0; col < tableManager.ColCount; col++)
             {
                 for (int row = 0; row < tableManager.RowCount; row++)
                 {
-                    dataGridView.Rows[row].ErrorText = "";
                     string stringValue = dataGridView.Rows[row].Cells[col].Value as string;
                     ResultClass result = tableManager.ValidateValue(stringValue, col);
                     if (!result)
