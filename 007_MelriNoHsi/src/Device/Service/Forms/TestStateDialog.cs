@@ -174,6 +174,7 @@ namespace MelriNo.Hsi.Device.Service.Forms
                 page.ClearError("ConfirmNewPasswordTextBox");
                 string newPw = page.GetText("NewPasswordTextBox");
                 string confirmNewPw = page.GetText("ConfirmNewPasswordTextBox");
+                newPw = newPw.ToLower();
                 confirmNewPw = confirmNewPw.ToLower();
 
                 result = IsCorrectPassword(newPw);
