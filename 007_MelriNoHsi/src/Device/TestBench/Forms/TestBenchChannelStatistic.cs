@@ -73,6 +73,7 @@ namespace MelriNo.Hsi.Device.TestBench.Forms
 
       BaseDialog.Footer.ButtonClick += new FooterEventHandler(FooterButtonClickEvent);
       statistic.StatisticChanged += new EventHandler(StatisticChangeEvent);
+      BaseDialog.Form.FormClosed += new FormClosedEventHandler(FormClosedEvent);
       sPicture.MouseClick += new MouseEventHandler(OnMouseClick);
     }
     #region methods
@@ -255,6 +256,11 @@ namespace MelriNo.Hsi.Device.TestBench.Forms
     void StatisticChangeEvent(object sender, EventArgs e)
     {
       RefreshPage();
+    }
+
+    void FormClosedEvent(object sender, FormClosedEventArgs e)
+    {
+      statistic.StatisticChanged -= new EventHandler(StatisticChangeEvent);
     }
 
     void RefreshPage()
