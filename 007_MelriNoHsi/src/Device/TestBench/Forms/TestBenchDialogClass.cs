@@ -313,7 +313,7 @@ namespace MelriNo.Hsi.Device.TestBench.Forms
         private void ButtonClickEvent(PageClass sender, PageEventArgs e)
         {
             selectedButton = e.Name.Replace("Button", "").ParseInt32();
-            if (!DialogManager.IsOpen(e.Name + "Dialog"))
+            if (!DialogManager.IsOpen(Name + ".UpDownDialog" + selectedButton))
             {
                 IList<OutputValueClass> channelOutputs = testBenchManager.GetOutputChannels();
                 int value;
@@ -324,7 +324,8 @@ namespace MelriNo.Hsi.Device.TestBench.Forms
                 int min = ((InputValueClass)channelOutputs[selectedButton]).Range.LowerValue.ToInt32(0, false);
                 int max = ((InputValueClass)channelOutputs[selectedButton]).Range.UpperValue.ToInt32(0, false);
                 UpDownDialogClass dlg = new UpDownDialogClass(Name + ".UpDownDialog" + selectedButton, channelOutputs[selectedButton].Caption, value, min, max);
-                dlg.upDownValueChange += UpDownValueChangeEvent;
+                int index = selectedButton;
+                dlg.upDownValueChange += (s, a) => { selectedButton = index; UpDownValueChangeEvent(s, a); };
                 dlg.Show();
             }
         }
