@@ -33,6 +33,9 @@ namespace MelriNo.Hsi.Forms
         { 
             BaseDialog.Header.Caption = ""; 
             device = value;
+            connection = null;
+            count = 0;
+            page.RemoveAllListItems("TraceListBox");
             if (null != device)
             {
                 connection = device.Connection;
@@ -51,6 +54,8 @@ namespace MelriNo.Hsi.Forms
         {
             BaseDialog.Header.Caption = "";
             connection = value;
+            count = 0;
+            page.RemoveAllListItems("TraceListBox");
             if (null != connection)
             {
                 if (null != connection.Port) BaseDialog.Header.Caption = "Trace: " + connection.Port.ToString();
@@ -154,6 +159,8 @@ namespace MelriNo.Hsi.Forms
             page.RemoveAllListItems("DetailListBox");
             int index = page.GetSelectedIndex("DecodeListBox");
             TraceItem traceItem = page.GetSelectedItem<TraceItem>("TraceListBox");
+            if (index < 0 || null == traceItem)
+                return;
             bool swapp = page.GetChecked("SwappCheckBox");
 
             byte[] b = new byte[8];
@@ -226,7 +233,7 @@ namespace MelriNo.Hsi.Forms
             {
                 if (0 != traceItem.Data.Length)
                 {
-                    if (traceItem.Data[0] == 0x02 && traceItem.Data[traceItem.Data.Length - 1] == 0x03)
+                    if (traceItem.Data.Length > 3 && traceItem.Data[0] == 0x02 && traceItem.Data[traceItem.Data.Length - 1] == 0x03)
                     {
                         StringBuilder sb = new StringBuilder();
 
@@ -279,6 +286,7 @@ namespace MelriNo.Hsi.Forms
         {
             if (null != connection)
                 connection.Tracer.Enabled = false;
+            Application.Idle -= new EventHandler(OnIdle);
         }
 
         void SaveButtonClick(FooterClass sender, FooterEventArgs e)
