@@ -39,9 +39,9 @@ namespace MelriNo.Recording.Data {
       double span = range.Span;
       double lower = (double) range.LowerValue;
       for (int i = 0; i < count; i++) {
-        // Uses the raw index, not index - recordNumberAtZero, so this matches GetValue only when
-        // recordNumberAtZero is 0.
-        result[i] = (i + index - lower) / span;
+        // Uses index - recordNumberAtZero, so this matches GetValue for any
+        // recordNumberAtZero.
+        result[i] = (i + index - this.recordNumberAtZero - lower) / span;
       }
       return result;
     }
