@@ -121,10 +121,6 @@ namespace MelriNo.Recording.Data  {
             this.channels[i].Adjust(ovl0, count);
           }
         }
-        // Time is adjusted a second time here; the cast assumes isochronous time and throws
-        // NullReferenceException for other time types.
-        IsochronousDataClass tm = this.time as IsochronousDataClass;
-        tm.Adjust(base0, count);
       }
     }
 
