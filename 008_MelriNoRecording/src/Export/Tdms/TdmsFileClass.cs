@@ -50,13 +50,14 @@ namespace MelriNo.Recording.Export.Tdms
 
                 case TdmsDataType.String:
                     String sValue = (String)property.Value;
-                    UInt32 sValueLength = (UInt32)sValue.Length;
+                    Byte[] sValueBytes = System.Text.Encoding.UTF8.GetBytes(sValue);
+                    UInt32 sValueLength = (UInt32)sValueBytes.Length;
 
                     writer.Write(sValueLength);
 
                     if (sValueLength > 0)
                     {
-                        writer.Write(sValue.ToCharArray());
+                        writer.Write(sValueBytes);
                     }
                     break;
 
@@ -79,7 +80,7 @@ namespace MelriNo.Recording.Export.Tdms
 
             UInt64 millisec = (UInt64)distanceSince1904.Milliseconds;
             UInt64 microsec = (UInt64)Math.Floor((distanceSince1904.Ticks % TimeSpan.TicksPerMillisecond) / 10d);
-            UInt64 nanosec = (UInt64)Math.Floor((distanceSince1904.Ticks % TimeSpan.TicksPerMillisecond) / 100d);
+            UInt64 nanosec = (UInt64)((distanceSince1904.Ticks % 10) * 100);
 
             if (timeStamp.IsDaylightSavingTime())
             {
@@ -96,6 +97,8 @@ namespace MelriNo.Recording.Export.Tdms
 
             BinaryWriter writer = new BinaryWriter(fs);
 
+            try
+            {
             String fileName = Path.GetFileNameWithoutExtension(exportSettings.Path);
             String title = Texts.TdmsTitle;
             String description = recordingView.Recording.MetaData.Common.Info;
@@ -112,7 +115,7 @@ namespace MelriNo.Recording.Export.Tdms
 
             String groupName = recordingView.Recording.FilePath.FileNameWithoutExtension;
             String groupDescription = "";
-            String groupPath = "/'" + groupName + "'";
+            String groupPath = "/'" + groupName.Replace("'", "''") + "'";
 
             WriteChannelGroup(writer, groupName, groupPath, groupDescription);
 
@@ -147,13 +150,16 @@ namespace MelriNo.Recording.Export.Tdms
                 if (recordingView.GetChannel(i).IsVisible)
                 {
                     String channelName = recordingView.MetaData.GetChannel(i).Caption;
-                    String channelPath = groupPath + "/'" + channelName + "'";
+                    String channelPath = groupPath + "/'" + channelName.Replace("'", "''") + "'";
 
                     WriteDoubleChannel(recordingView, i, writer, channelPath, timeUnit);
                 }
             }
-
-            writer.Close();
+            }
+            finally
+            {
+                writer.Close();
+            }
         }
 
         private Double FormatDoubleTimeValue(RecordingViewClass recordingView, Double value)
@@ -249,7 +255,7 @@ namespace MelriNo.Recording.Export.Tdms
 
             properties = new List<TdmsPropertyStruct>();
 
-            Double lastValue = timeData.GetValue(recordingView.Common.CurrentRecordCount - 1);
+            Double lastValue = timeData.GetValue(recordingView.Common.CurrentFirstRecord + recordingView.Common.CurrentRecordCount - 1);
 
             if (channelDataType == TdmsDataType.DateTime)
             {
@@ -351,7 +357,7 @@ namespace MelriNo.Recording.Export.Tdms
                 properties.Add(new TdmsPropertyStruct("wf_start_time", TdmsDataType.DateTime, recordingView.MetaData.Common.StartTime));
                 properties.Add(new TdmsPropertyStruct("wf_start_offset", TdmsDataType.Double, 0.0));
                 properties.Add(new TdmsPropertyStruct("wf_increment", TdmsDataType.Double, recordingView.Time.MetaData.SecondsPerSample));
-                properties.Add(new TdmsPropertyStruct("wf_samples", TdmsDataType.Int32, channelData.Values.Count));
+                properties.Add(new TdmsPropertyStruct("wf_samples", TdmsDataType.Int32, recordingView.Common.CurrentRecordCount));
             }
 
             rawDataIndex.Length = TdmsFileClass.MetaDataRawDataNewObjectTag;
@@ -536,8 +542,9 @@ namespace MelriNo.Recording.Export.Tdms
 
             // ***************************************
             // Hier wird der Kanalpfad geschrieben
-            metaWriter.Write(path.Length);
-            metaWriter.Write(path.ToCharArray());
+            Byte[] pathBytes = System.Text.Encoding.UTF8.GetBytes(path);
+            metaWriter.Write(pathBytes.Length);
+            metaWriter.Write(pathBytes);
 
             // ***************************************
             // Write Raw Data index structure
