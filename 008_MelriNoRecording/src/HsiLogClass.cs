@@ -373,12 +373,9 @@ namespace MelriNo.Recording
 
             for (int idxChannel = 0; idxChannel < header.ChannelCount; idxChannel++)
             {
-                // After the reduction, header index i describes the data of channel i, but the
-                // metadata is taken from entry i + 1. The view metadata still uses entry i.
-                if (header.HasTimeStamps == 2) // hsi may not support time stamps
-                    WriteChannelMetaData(idxChannel + 1, writer);
-                else
-                    WriteChannelMetaData(idxChannel, writer);
+                // After the reduction, header index i describes the data of channel i, and the
+                // metadata is taken from entry i, as the view metadata is.
+                WriteChannelMetaData(idxChannel, writer);
             }
 
             writer.WriteEndElement(true);
@@ -456,7 +453,7 @@ namespace MelriNo.Recording
                     ticksPerSample = header.Samplerate; //samplerate in us => 1 us = 10 ticks
                     dateTimeAtZero = StartTime;
                     if (dateTimeAtZero.Ticks != 0)
-                        dateTimeAtZero.AddSeconds(header.PreTriggerCount * ticksPerSample);
+                        dateTimeAtZero = dateTimeAtZero.AddMilliseconds(header.PreTriggerCount * ticksPerSample / 10.0);
                     // Pre-trigger samples lie before zero, so time zero falls at this record
                     // number.
                     recordNumberAtZero = (int)header.PreTriggerCount;
