@@ -114,6 +114,9 @@ namespace MelriNo.Recording.Presentation
                 pixelColumns[i].Exists = false;
             }
 
+            drawFirstPoint = true;
+            drawLastPoint = true;
+
             // Before the first Prepare there is no window, so all columns stay empty.
             if (firstRecord==-1) return;
 
@@ -188,7 +191,7 @@ namespace MelriNo.Recording.Presentation
             // columns join into one line. Example: previous 0.2 to 0.3, current 0.5 to 0.6 gives a
             // current column of 0.3 to 0.6. An empty column breaks the chain, so no bridge is
             // drawn across a gap.
-            for (int i = 1; i < width; i++)
+            for (int i = 0; i < width; i++)
             {
                 if (pixelColumns[i].Exists)
                 {
@@ -245,8 +248,8 @@ namespace MelriNo.Recording.Presentation
             {
                 float y1 = (float)channelView.GetNormalizedValue(firstRec - 1);
                 float y2 = (float)channelView.GetNormalizedValue(firstRec);
-                double x1 =          xSeries.GetNormalizedValue(firstRec - 1);
-                double x2 =          xSeries.GetNormalizedValue(firstRec);
+                double x1 =          xSeries.GetNormalizedValue(firstRec - 1 + overlayOffset);
+                double x2 =          xSeries.GetNormalizedValue(firstRec + overlayOffset);
 
                 double m = (y2 - y1) / (x2 - x1);
 
@@ -266,8 +269,8 @@ namespace MelriNo.Recording.Presentation
             {
                 float y1 = (float)channelView.GetNormalizedValue(lastRec);
                 float y2 = (float)channelView.GetNormalizedValue(lastRec + 1);
-                double x1 =          xSeries.GetNormalizedValue(lastRec);
-                double x2 =          xSeries.GetNormalizedValue(lastRec + 1);
+                double x1 =          xSeries.GetNormalizedValue(lastRec + overlayOffset);
+                double x2 =          xSeries.GetNormalizedValue(lastRec + 1 + overlayOffset);
 
                 double m = (y2 - y1) / (x2 - x1);
 
