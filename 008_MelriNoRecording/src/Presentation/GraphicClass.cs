@@ -568,8 +568,8 @@ namespace MelriNo.Recording.Presentation
         /// <summary>
         /// A press inside the graph starts a drag and selects the view. The shift tools open an
         /// edit on the view, which MouseUp closes with EndEdit. Tracker tools press the tracker
-        /// except in XY mode. Any other tool except Zoom places remarks, and only while the
-        /// recording is stopped.
+        /// except in XY mode. Any other tool except Zoom and ZoomY places remarks, and only while
+        /// the recording is stopped.
         /// </summary>
         protected void MouseDown(
             PointStruct p
@@ -608,7 +608,8 @@ namespace MelriNo.Recording.Presentation
                         {
                             if (!recordingView.Common.XyGraphic)
                             {
-                                if (!recordingView.Recording.IsRunning && graphicToolMode != GraphicToolEnum.Zoom)
+                                if (!recordingView.Recording.IsRunning && graphicToolMode != GraphicToolEnum.Zoom
+                                    && graphicToolMode != GraphicToolEnum.ZoomY)
                                 {
                                     remarks.MouseDown(p);
                                 }
@@ -748,6 +749,10 @@ namespace MelriNo.Recording.Presentation
         /// </summary>
         public void SetRecordingView(RecordingViewClass recordingView)
         {
+            if (this.recordingView != null)
+            {
+                this.recordingView.Refresh -= new EventHandler(this.Refresh);
+            }
             this.recordingView = recordingView;
             if (recordingView != null)
             {
