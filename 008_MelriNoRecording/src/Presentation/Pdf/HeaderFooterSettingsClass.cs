@@ -40,6 +40,8 @@ namespace MelriNo.Recording.Presentation.Pdf
 				if (value != userGraphic)
 				{
 					userGraphic = value;
+					if (usergraphicImage != null && usergraphicImage != JalnonixLogo)
+						usergraphicImage.Dispose();
 					usergraphicImage = null;
 				}
 			}
@@ -67,6 +69,7 @@ namespace MelriNo.Recording.Presentation.Pdf
 		public HeaderFooterPartClass DeepCopy()
 		{
 			HeaderFooterPartClass clone = ShallowCopy();
+			clone.usergraphicImage = null;
 			clone.UserGraphic = new PathClass((string)UserGraphic);
 			return clone;
 		}
