@@ -1098,8 +1098,7 @@ namespace MelriNo.Recording.Presentation
 
 				if ( remark.ChannelOption == ChannelOptionEnum.One )
 				{
-					// In point summaries the channel lines are not ended with a line break, so
-					// several channels run together on one line.
+					// In point summaries the single channel line is not ended with a line break.
 					ChannelViewClass channel = recordingView.GetChannel(remark.Channel);
 					if ( channel.IsVisible )
 					{
@@ -1117,7 +1116,7 @@ namespace MelriNo.Recording.Presentation
 						{
 							text.Append(channel.MetaData.ChannelId);
 							text.Append(": 1. ");
-							text.Append(GetChannelValueText(channel, remark.RecordNumber1));
+							text.AppendLine(GetChannelValueText(channel, remark.RecordNumber1));
 						}
 					}
 				}
