@@ -75,9 +75,9 @@ namespace MelriNo.Recording.Presentation
 
 				if(Mode == TrackerModeEnum.Delta)
 				{
-					// This uses the stored point 1 before the branch below may reassign it, so the
-					// value comes from the previous mouse position.
-					double time = recordingView.Time.CustomizeValue((float) ((measurementPoint1.X - displayArea.Left) / displayArea.Width));
+					// When point 1 is being dragged, this uses the current mouse position, which
+					// the branch below stores as point 1.
+					double time = recordingView.Time.CustomizeValue((float) (((dragMeasurementPoint1 ? p.X : measurementPoint1.X) - displayArea.Left) / displayArea.Width));
 					InterpolatedIndex1 = recordingView.Time.GetInterpolatedIndex(time);
 					
 					if(dragMeasurementPoint1)
