@@ -279,8 +279,10 @@ namespace MelriNo.Recording
             XmlWriterClass.SaveToBinaryStream(md5Stream, WriteForMd5);
             md5Stream.Position = 0;
             byte[] newMd5;
-            var md5 = MD5.Create();
-            newMd5 = md5.ComputeHash(md5Stream);
+            using (var md5 = MD5.Create())
+            {
+                newMd5 = md5.ComputeHash(md5Stream);
+            }
             return newMd5;
         }
 
