@@ -361,7 +361,7 @@ namespace MelriNo.Recording
             }
 
             reader.ReadUInt32(); // RecordingTag end
-            return true;
+            return tagExists;
         }
     }
 }
