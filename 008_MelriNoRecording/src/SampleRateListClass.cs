@@ -42,7 +42,7 @@ namespace MelriNo.Recording
             TicksPerHour * 8/*8h*/,
             TicksPerHour * 12/*12h*/,
             TicksPerDay/*1 day*/,
-            TicksPerDay * 3/*3 days*/,
+            TicksPerDay * 2/*2 days*/,
             TicksPerDay * 3/*3 days*/,
             TicksPerDay * 7/*7 days*/,
             TicksPerDay * 14/*14 days*/,
