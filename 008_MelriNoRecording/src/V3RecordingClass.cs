@@ -170,6 +170,11 @@ namespace MelriNo.Recording
             headerStrBuilder.Append(headerStreamReader.ReadToEnd());
 
             int tagBegin = Array.IndexOf(data, (byte)'<');
+            if (tagBegin < 0)
+            {
+                result.ErrorMessage = Texts.UnknownDataformat;
+                return result;
+            }
             int tagLength = (Array.IndexOf(data, (byte)26, tagBegin) - 1) - tagBegin;
             MemoryStream xmlStream = new MemoryStream(data, tagBegin, tagLength);
             binaryDataLength = data.Length - (tagBegin + tagLength + 2);
@@ -376,7 +381,7 @@ namespace MelriNo.Recording
 
             
             bool someoneVisible = false;
-            for (int i = 0; i < generalParameters.ChannelCount - 1; i++)
+            for (int i = 0; i < generalParameters.ChannelCount; i++)
             {
                 if (sensors[i].Visible && i != outputParameters.XAxisIndex)
                 {
@@ -518,7 +523,7 @@ namespace MelriNo.Recording
                 {
                     ts64 = new Int64[timeStamps.Length];
                     for (int i = 0; i < timeStamps.Length; i++)
-                        ts64[i] = ts32[i] * 1000 + subTimes[i] / 10;
+                        ts64[i] = (Int64)ts32[i] * 1000 + subTimes[i] / 10;
                 }
             }
         }
@@ -654,7 +659,7 @@ namespace MelriNo.Recording
                 if (descriptions.SimpleCurvMode == 0)
                     dateTimeAtZero = descriptions.StartTime;
                 else
-                    dateTimeAtZero = descriptions.StopTime.AddMilliseconds(-generalParameters.RecordCount * ticksPerSample / 10);
+                    dateTimeAtZero = descriptions.StopTime.AddMilliseconds(-(long)generalParameters.RecordCount * ticksPerSample / 10);
                 recordNumberAtZero = 0;
             }
             else if (descriptions.RecordingType == 1)
@@ -697,7 +702,7 @@ namespace MelriNo.Recording
                         ticksPerSample = generalParameters.SampleRate;
                         dateTimeAtZero = descriptions.StartTime;
                         if (dateTimeAtZero.Ticks != 0)
-                            dateTimeAtZero.AddSeconds(generalParameters.PreTriggerCount * ticksPerSample);
+                            dateTimeAtZero = dateTimeAtZero.AddMilliseconds(generalParameters.PreTriggerCount * ticksPerSample / 10.0);
                         recordNumberAtZero = generalParameters.PreTriggerCount;
                     }
                     else
@@ -911,7 +916,7 @@ namespace MelriNo.Recording
 
             if (generalParameters.HasTimeStamps)
             {
-                for (int i = 0; i < timeStamps.Length - 2; i++)
+                for (int i = 0; i < timeStamps.Length - 1; i++)
                 {
                     
                     if (timeStamps[i] > timeStamps[i + 1] + 4 * 24 * 3600) // 4x24 hours
