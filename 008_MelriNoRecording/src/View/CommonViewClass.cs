@@ -108,8 +108,8 @@ namespace MelriNo.Recording.View {
       set {
         if(value != minMaxValues) {
           minMaxValues = value;
-          // Listeners receive the name MinMaxVisible here, not the property name.
-          NotifyPropertyChanged("MinMaxVisible");
+          // Listeners receive the property name MinMaxValues here.
+          NotifyPropertyChanged("MinMaxValues");
         }
       }
     }
