@@ -124,6 +124,7 @@ namespace MelriNo.Recording.View
             view.IsVisible = isVisible;
             view.Color = color;
             view.SetData(this.Recording.Data.GetChannel(MetaData.Common.ChannelCount - 1));
+            view.PropertyChanged += ChildPropertyChanged;
             channels.Add(view);
         }
         /// <summary>
@@ -981,8 +982,8 @@ namespace MelriNo.Recording.View
         private void ShiftSeries(IValueSeries series, int factor)
         {
             // The shift is a multiple of TicksPerSample divided by 10,000, which is one sample
-            // interval in milliseconds.
-            double diff = MetaData.Time.TicksPerSample / 10000 * factor;
+            // interval in seconds.
+            double diff = MetaData.Time.TicksPerSample / 10000.0 * factor;
             double lower = series.CurrentRange.LowerValue - diff;
             double upper = series.CurrentRange.UpperValue - diff;
             series.CurrentRange = new RangeStruct(lower, upper);
@@ -1150,7 +1151,7 @@ namespace MelriNo.Recording.View
             ResultClass result = XmlReaderClass.LoadFromBinaryStream(data, ReadFromXmlForFavorites);
             // The position is reset so the caller can read the stream again.
             data.Position = 0;
-            return new ResultClass(Texts.UnexpectedError, result.ErrorMessage);
+            return result;
         }
 
 
