@@ -580,10 +580,10 @@ namespace MelriNo.Recording.View {
 		public float GetInterpolatedIndex(double value) {
 			float index;
 
-			int lo = this.GetIndex(value, FitModeEnum.BestFit);
-			// Keeps lo+1 inside the records. Because BestFit may return the upper neighbour, frac
-			// can be negative: with samples at 0, 1 and 2, the value 0.8 gives lo 1 and frac -0.2,
-			// so the result is 0.8.
+			int lo = this.GetIndex(value, FitModeEnum.ToLower);
+			// Keeps lo+1 inside the records. The lower bracketing sample is used, so frac runs
+			// from 0 towards 1 between lo and lo+1: with samples at 0, 1 and 2, the value 0.8
+			// gives lo 0 and frac 0.8, so the result is 0.8.
 			if (lo >= this.common.MetaData.RecordCount - 1) {
 				lo = this.common.MetaData.RecordCount - 2;
 			}
