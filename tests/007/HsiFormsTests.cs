@@ -70,6 +70,23 @@ namespace MelriNo.Tests.Hsi
         }
 
         [Fact]
+        public void UnterminatedStringIsReadOverItsWholeLength()
+        {
+            DeviceClass device = new DevicePortClass
+            {
+                Answer = (address, number, data) =>
+                    (MessageNumberEnum)number == MessageNumberEnum.SectionElements ? new byte[] { 0, 0, 22, 6 }
+                    : (MessageNumberEnum)number == MessageNumberEnum.SectionDataToMaster ? System.Text.Encoding.ASCII.GetBytes("HSI-12")
+                    : Answer(address, number, data)
+            }.Connect();
+
+            ResultClass result = new ReceiveSectionJobClass(device, 1).Execute();
+
+            Assert.True(result, result.ErrorMessage);
+            Assert.Equal("HSI-12", device.SectionManager.GetSectionById(1).GetElement(0).Data);
+        }
+
+        [Fact]
         public void GroupSavedToAFileIsLoadedBackAndTransmitted()
         {
             DeviceClass device = new DevicePortClass { Answer = Answer }.Connect();

@@ -44,6 +44,7 @@ namespace MelriNo.Tests.HcsiP
         public void TransferSendsRequestDataOnSyncAndCollectsTheReplyDataFrames()
         {
             var port = new ScriptedCanPortClass();
+            port.Add(0x18FF0001, 0x01, 0x02);                                           // another node's short frame
             port.Add(0x20000000 | Dtid, 0x04, 0x11, 6, 0, 0, 0, 0, 0);                  // sync: 6 bytes
             port.Add(0x20000000 | Dtid, 0x04, 0x10, 0, 0, 8, 0, 200, 0);                // start: 8 bytes
             port.Add(0x20000000 | Dtid, 0x04, 0xC1, 1, 2, 3, 4, 5, 6);                  // 6 bytes
