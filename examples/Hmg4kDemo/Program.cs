@@ -1,7 +1,7 @@
 /*
- * HMG 4000 demo: runs the HMG 4000 library's (006) configuration jobs that HmgWin itself does not
+ * HMG 4000 demo: runs the HMG 4000 library's (MelriNoHmg4k) configuration jobs that HmgWin itself does not
  * start, against an HMG 4000 on a serial port (or the stand-in stubs/Hmg4kDevice), and prints what
- * each read and sent. It connects as HmgWin does (003 MultiConnectionDialogClass and MainForm: the
+ * each read and sent. It connects as HmgWin does (HmgWin MultiConnectionDialogClass and MainForm: the
  * HSI identify on the port, then the HMG 4000 connection on the same port and
  * InitializeMeasurementValuesJobClass). Console only: Hmg4kDemo.exe <port>.
  *   G2: complete sensor configuration, extended analog signal and unit lists, HCSI sensor

@@ -1,6 +1,6 @@
 /*
  * HSI demo, CAN addressing: started with the argument "hcsip", the demo opens the HcsiP dialog
- * (007 HcsiPDialog: search devices, set or reset a device test id) on a PEAK CAN port opened with
+ * (MelriNoHsiForms HcsiPDialog: search devices, set or reset a device test id) on a PEAK CAN port opened with
  * the demo's saved connection settings (an adapter, or the stand-in stubs/PcanBasic that the
  * stand-in sensor stubs/HsiSensor builds).
  */

@@ -1,5 +1,5 @@
 /*
- * HSI demo, production: started with the arguments "production <port>", the demo runs 004's
+ * HSI demo, production: started with the arguments "production <port>", the demo runs MelriNoHsi's
  * production facade against a sensor on that serial port (or the stand-in stubs/HsiSensor) and
  * prints what it reads: DeviceApplicationTestClass (connection and quality check), then
  * DeviceUnderTestClass on an opened ComPortClass (id, state, test state, I2C tunnel, clock,

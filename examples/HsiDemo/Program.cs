@@ -1,5 +1,5 @@
 /*
- * HSI demo: opens the HSI device demo dialog (007 DemoDialogClass). Connect it to an HSI sensor,
+ * HSI demo: opens the HSI device demo dialog (MelriNoHsiForms DemoDialogClass). Connect it to an HSI sensor,
  * or to the stand-in sensor stubs/HsiSensor, through its connection settings. With the argument
  * "hcsip" it opens the CAN addressing dialog instead (HcsiPExample.cs); with "production <port>"
  * it runs the production facade on that serial port and prints what it reads to the console

@@ -1,8 +1,8 @@
 /*
  * Part of the stand-in devices (stubs/Hmg4kDevice, stubs/HsiSensor) - not the program's code.
  *
- * What both stand-ins answer alike: the HSI BP framing (004: 02 len addr msg data sum 03, replies
- * from address '*') and the memory a firmware update (004's Fwu messages) writes and reads back.
+ * What both stand-ins answer alike: the HSI BP framing (MelriNoHsi: 02 len addr msg data sum 03, replies
+ * from address '*') and the memory a firmware update (MelriNoHsi's Fwu messages) writes and reads back.
  */
 using System;
 using System.Collections.Generic;

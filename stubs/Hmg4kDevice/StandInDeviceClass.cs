@@ -187,7 +187,7 @@ namespace Stubs.Hmg4kDevice
             return memory.ToArray();
         }
 
-        #region HSI BP protocol (004)
+        #region HSI BP protocol (MelriNoHsi)
 
         private void HandleBpFrame()
         {
@@ -245,7 +245,7 @@ namespace Stubs.Hmg4kDevice
 
         #endregion
 
-        #region HMG 4000 protocol (006)
+        #region HMG 4000 protocol (MelriNoHmg4k)
 
         private void HandleHmg4kFrame()
         {

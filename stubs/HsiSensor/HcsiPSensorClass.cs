@@ -1,9 +1,9 @@
 /*
  * The stand-in HSI sensor's CAN side (stubs/HsiSensor) - NOT a real sensor.
  *
- * There is no CAN adapter here: 001 PeakCanPortClass calls the stand-in PCANBasic library
+ * There is no CAN adapter here: MelriNo PeakCanPortClass calls the stand-in PCANBasic library
  * (stubs/PcanBasic/pcanbasic.c), which carries the frames as 14-byte TPCANMsg records (id, type,
- * length, 8 data bytes) over a second socat pseudo-terminal pair to this class. It answers 004's
+ * length, 8 data bytes) over a second socat pseudo-terminal pair to this class. It answers MelriNoHsi's
  * HcsiP (HcsiPConnectionClass) as a device with one device test id:
  * - transfers addressed to its device test id or to 0: master start, a sync for the request data,
  *   then a start with the reply size and the data frames; DeviceId and DeviceState are known,

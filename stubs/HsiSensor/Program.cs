@@ -3,8 +3,8 @@
  *
  * A small console program that a user starts beside the HSI demo (examples/HsiDemo). It opens a
  * pseudo-terminal pair with socat and plays an HSI sensor on one end, so that the demo's own
- * ComPortClass talks to the other end unchanged. It answers the BP messages (004 framing
- * 02 len addr msg data sum 03, replies from address '*') that 004's jobs send, from a small sensor
+ * ComPortClass talks to the other end unchanged. It answers the BP messages (MelriNoHsi framing
+ * 02 len addr msg data sum 03, replies from address '*') that MelriNoHsi's jobs send, from a small sensor
  * of its own (see SensorClass.cs): id, information with three channels, state, texts, four
  * parameter sections in two groups, measured values it computes with minimum and maximum, and the
  * test state. What is written to it (section data, test state) is kept while it runs.

@@ -2,7 +2,7 @@
  * The stand-in HSI sensor's service side (see Program.cs and SensorClass.cs): firmware update,
  * test bench, internal values, text commands and passwords, I2C tunnel, device tables,
  * pass-through, bus address, device clock, the recording directory and the quality check, as far
- * as 007's dialogs and 004's production facade send them. Not a real sensor: it keeps what is
+ * as MelriNoHsiForms's dialogs and MelriNoHsi's production facade send them. Not a real sensor: it keeps what is
  * written while it runs and answers from that.
  */
 using System;

@@ -1,7 +1,7 @@
 /*
  * Stand-in for PEAK's native PCANBasic library (stubs/PcanBasic) - NOT the vendor's driver.
  *
- * 001 PeakCanPortClass calls PCANBasic.dll; there is no CAN adapter here. This library offers one
+ * MelriNo PeakCanPortClass calls PCANBasic.dll; there is no CAN adapter here. This library offers one
  * adapter, "PCAN-USB" with device number 255 on channel PCAN_USBBUS1 (0x51), and carries its CAN
  * frames over a pseudo-terminal to the stand-in HSI sensor (stubs/HsiSensor, HcsiPSensorClass.cs).
  * On the line every frame is the 14 bytes of TPCANMsg as PeakCanPortClass lays it out

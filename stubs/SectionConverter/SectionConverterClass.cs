@@ -1,6 +1,6 @@
 /*
  * A plain stand-in for a maker's section converter plugin (a separately shipped, device-generation
- * specific DLL), for the stand-in sensor of stubs/HsiSensor - not a real converter. 007's
+ * specific DLL), for the stand-in sensor of stubs/HsiSensor - not a real converter. MelriNoHsiForms's
  * ConverterDialog finds it through PluginManagerClass as an ISectionConvert in the program's
  * directory. It converts the groups of the sensor's old configuration (stubs/HsiSensor/Xml/
  * ConfigGroup-1-2.xml) into those of its next generation (ConfigGroup-11-12.xml): each element of

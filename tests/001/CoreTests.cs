@@ -11,7 +11,7 @@ namespace MelriNo.Tests
         [Fact]
         public void ElementTagsMatchTheRecordingFormatConstants()
         {
-            // Tag constants of the recording file reader (008 RecordingReadExample.cs).
+            // Tag constants of the recording file reader (MelriNoRecording RecordingReadExample.cs).
             Assert.Equal(0x2C5CB6B2u, Crc32Class.CalculateString16("MetaData"));
             Assert.Equal(0x7B7BF400u, Crc32Class.CalculateString16("Common"));
             Assert.Equal(0xCE37216Cu, Crc32Class.CalculateString16("Channel"));

@@ -1,4 +1,4 @@
-// Tests of the HMG 4000 jobs (006) through their own code against a scripted byte peer.
+// Tests of the HMG 4000 jobs (MelriNoHmg4k) through their own code against a scripted byte peer.
 using System;
 using System.IO;
 

@@ -17,7 +17,7 @@ using Xunit;
 namespace MelriNo.Tests.Forms8
 {
     /// <summary>
-    /// The graph view and the view dialogs of 008 on a recording loaded from a file, under Xvfb.
+    /// The graph view and the view dialogs of MelriNoRecording on a recording loaded from a file, under Xvfb.
     /// </summary>
     public class ViewDialogTests
     {

@@ -24,7 +24,7 @@ namespace MelriNo.Tests.HmgWin13
             return (T)typeof(MainForm).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
         }
 
-        /// <summary>Starts the program with a recording of 008's example writer on the command line.</summary>
+        /// <summary>Starts the program with a recording of MelriNoRecording's example writer on the command line.</summary>
         private static MainForm Start(out string path)
         {
             path = (string)RecordingTests.LoadExample(RecordingTests.NewDirectory(), 2, 100, "start.herf4").FilePath;

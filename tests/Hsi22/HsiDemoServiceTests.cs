@@ -13,7 +13,7 @@ using Xunit;
 namespace MelriNo.Tests.Hsi
 {
     /// <summary>
-    /// Issue 22: the HSI demo (007 DemoDialogClass) and its service dialogs as the demo opens them.
+    /// Issue 22: the HSI demo (MelriNoHsiForms DemoDialogClass) and its service dialogs as the demo opens them.
     /// </summary>
     public class HsiDemoServiceTests
     {

@@ -20,7 +20,7 @@ using static MelriNo.Tests.Forms8.ViewDialogTests;
 namespace MelriNo.Tests.Hsi
 {
     /// <summary>
-    /// 007's sensor information, frame trace and CRC dialogs as the HSI demo dialog opens them, under Xvfb.
+    /// MelriNoHsiForms's sensor information, frame trace and CRC dialogs as the HSI demo dialog opens them, under Xvfb.
     /// </summary>
     public class HsiDialogTests
     {

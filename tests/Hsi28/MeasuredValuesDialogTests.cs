@@ -11,7 +11,7 @@ using Xunit;
 namespace MelriNo.Tests.Hsi
 {
     /// <summary>
-    /// Issues 28 and 31: 007's measured values dialog as the HSI demo opens it, closed while it polls.
+    /// Issues 28 and 31: MelriNoHsiForms's measured values dialog as the HSI demo opens it, closed while it polls.
     /// </summary>
     public class MeasuredValuesDialogTests
     {

@@ -8,7 +8,7 @@ namespace MelriNo.Tests.VirtualChannel
 {
     /// <summary>
     /// The formula engine (MelriNo.Recording.VirtualChannel parser and interpreter) through the lexers the program uses:
-    /// 003 CalculateChannelLexerClass for a calculated channel, 006 LexerClass for a device's virtual channel.
+    /// HmgWin CalculateChannelLexerClass for a calculated channel, MelriNoHmg4k LexerClass for a device's virtual channel.
     /// </summary>
     public class FormulaEngineTests
     {

@@ -1,7 +1,7 @@
 /*
  * What a device reports about one of its measurement channels: id or number, name, path, range,
  * decimals, unit, the raw data type and whether the channel is active and has minimum and maximum
- * values. Used by the HSI jobs (004), their dialogs (007) and the HMG 4000 part (006).
+ * values. Used by the HSI jobs (MelriNoHsi), their dialogs (MelriNoHsiForms) and the HMG 4000 part (MelriNoHmg4k).
  */
 namespace MelriNo
 {
