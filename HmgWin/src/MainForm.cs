@@ -464,11 +464,11 @@ namespace MelriNo.HmgWin
                 // back into a path, so the text must stay the unaltered path.
                 ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem((string)item);
 
-                EventHandler hndlr = new EventHandler((sender, e) => {
+                EventHandler handler = new EventHandler((sender, e) => {
                     PathClass path = (PathClass)(sender as ToolStripMenuItem).Text;                                        
                     documentManager.OpenDocument(path);
                 });
-                toolStripMenuItem.Click += hndlr;
+                toolStripMenuItem.Click += handler;
                 recentFilesToolStripMenuItem.DropDownItems.Add(toolStripMenuItem);
             }
             // With no recent files the submenu entry is disabled instead of opening an empty list.

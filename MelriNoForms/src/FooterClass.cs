@@ -128,7 +128,7 @@ namespace MelriNo.Forms
 
                 int buttonWidth = space * 10;
 
-                int biggestButtonWidth = 0;
+                int maxButtonsPerRow = 0;
                 int rowTop = (space + 1) / 2;
                 int buttonHeight = 0;
 
@@ -137,8 +137,8 @@ namespace MelriNo.Forms
                 int controlsPerRow = controlsPerRowTable[controlsPerRowTableIndex];
 
                 // The first pass finds the widest preferred width, which is then used for every
-                // button, and the largest number of buttons in any row; biggestButtonWidth holds
-                // that count, not a width. Button height is taken from the last button.
+                // button, and the largest number of buttons in any row; maxButtonsPerRow holds
+                // that count. Button height is taken from the last button.
                 foreach (Control control in panel.Controls)
                 {
                     if (control is Button)
@@ -150,9 +150,9 @@ namespace MelriNo.Forms
                         }
                         buttonHeight = control.Height;
                         rowButtonSlots++;
-                        if (biggestButtonWidth < rowButtonSlots)
+                        if (maxButtonsPerRow < rowButtonSlots)
                         {
-                            biggestButtonWidth = rowButtonSlots;
+                            maxButtonsPerRow = rowButtonSlots;
                         }
 
                         if (controlsPerRow == rowButtonSlots)
@@ -170,7 +170,7 @@ namespace MelriNo.Forms
 
                 // Example: 3 buttons in the widest row, width 75 and space 7 give 3*(75+7)+7 =
                 // 253. With height 23 and rowTop 4 each row takes 2+23+8 = 33 pixels.
-                panel.Width = biggestButtonWidth * (buttonWidth + space) + space;
+                panel.Width = maxButtonsPerRow * (buttonWidth + space) + space;
                 panel.Height = (2 + buttonHeight + 2 * rowTop) * controlsPerRowTable.Count;
 
                 int currentWidth = space;

@@ -616,23 +616,23 @@ namespace MelriNo.Forms
         /// <returns>das Picture-Control</returns>
         public PictureBox InsertPictureBox(string name, int width, int height, bool doubleBuffered)
         {
-            PictureBox phb;
+            PictureBox pictureBox;
             if (doubleBuffered)
             {
-                phb = new DoubleBufferedPictureBox();
+                pictureBox = new DoubleBufferedPictureBox();
             }
             else
             {
-                phb = new PictureBox();
+                pictureBox = new PictureBox();
             }
             // PictureBox and Panel have no text parameter of their own; this passes the page's
             // text field.
-            AddControl(phb, name, text);
+            AddControl(pictureBox, name, text);
 
             // The size is set after AddControl, once the control has been placed in the layout.
-            phb.Size = new Size(width, height);
+            pictureBox.Size = new Size(width, height);
             
-            return phb;
+            return pictureBox;
         }
 
         /// <summary>

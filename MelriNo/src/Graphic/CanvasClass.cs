@@ -436,12 +436,11 @@ namespace MelriNo.Graphic
         // Draw a 7-segment display with additional minimum and maximum displays
         public void Draw7Segment(RectangleStruct rectangle, int digitCount, string text, string minText, string maxText)
         {
-            // A third of the size, despite the name.
-            float quarterWidth = rectangle.Width / 3f;
-            float quarterheight = rectangle.Height / 3f;
-            RectangleStruct mainRectangle = new RectangleStruct(rectangle.Left, rectangle.Top, rectangle.Width - quarterWidth, rectangle.Height);
-            RectangleStruct maxRectangle = new RectangleStruct(rectangle.Left + 2f * quarterWidth, rectangle.Top, quarterWidth, (rectangle.Height / 2f) - 1);
-            RectangleStruct minRectangle = new RectangleStruct(rectangle.Left + 2f * quarterWidth, rectangle.Top + rectangle.Height / 2f, quarterWidth, (rectangle.Height / 2f) - 1);
+            float thirdWidth = rectangle.Width / 3f;
+            float thirdHeight = rectangle.Height / 3f;
+            RectangleStruct mainRectangle = new RectangleStruct(rectangle.Left, rectangle.Top, rectangle.Width - thirdWidth, rectangle.Height);
+            RectangleStruct maxRectangle = new RectangleStruct(rectangle.Left + 2f * thirdWidth, rectangle.Top, thirdWidth, (rectangle.Height / 2f) - 1);
+            RectangleStruct minRectangle = new RectangleStruct(rectangle.Left + 2f * thirdWidth, rectangle.Top + rectangle.Height / 2f, thirdWidth, (rectangle.Height / 2f) - 1);
 
             // If the main area is taller than three times a digit cell is wide, the layout
             // changes. The main readout gets the full width and the top two thirds, min goes in
@@ -449,16 +448,16 @@ namespace MelriNo.Graphic
             // takes the left two thirds, max the top-right third and min the bottom-right third.
             if (mainRectangle.Height > 3f * mainRectangle.Width / (float)digitCount)
             {
-                mainRectangle.Height = rectangle.Height - quarterheight;
+                mainRectangle.Height = rectangle.Height - thirdHeight;
                 mainRectangle.Width = rectangle.Width;
                 minRectangle.Left = rectangle.Left;
-                minRectangle.Top = rectangle.Bottom - quarterheight;
+                minRectangle.Top = rectangle.Bottom - thirdHeight;
                 minRectangle.Width = rectangle.Width / 2f;
-                minRectangle.Height = quarterheight;
+                minRectangle.Height = thirdHeight;
                 maxRectangle.Left = rectangle.Left + rectangle.Width / 2f;
-                maxRectangle.Top = rectangle.Bottom - quarterheight;
+                maxRectangle.Top = rectangle.Bottom - thirdHeight;
                 maxRectangle.Width = rectangle.Width / 2f;
-                maxRectangle.Height = quarterheight;
+                maxRectangle.Height = thirdHeight;
             }
 
             // All three readouts use the same digitCount, so the smaller ones get proportionally

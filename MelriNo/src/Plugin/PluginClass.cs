@@ -40,12 +40,12 @@ namespace MelriNo.Plugin
             {
                 throw new System.ArgumentException(Texts.MissingPluginAttribute, "type");
             }
-            PluginAttribute pill = (PluginAttribute)pluginAtts[0];
+            PluginAttribute pluginAttribute = (PluginAttribute)pluginAtts[0];
 
             // The PluginInterfaceAttribute is read from the declared plugin interface, not from
             // the concrete type. It must appear exactly once there, or the same missing-attribute
             // error is raised.
-            object[] pluginInterfaceAtts = pill.PluginType.GetCustomAttributes(typeof(PluginInterfaceAttribute), false);
+            object[] pluginInterfaceAtts = pluginAttribute.PluginType.GetCustomAttributes(typeof(PluginInterfaceAttribute), false);
             if (pluginInterfaceAtts.Length != 1)
             {
                 throw new System.ArgumentException(Texts.MissingPluginAttribute, "type");
@@ -55,14 +55,14 @@ namespace MelriNo.Plugin
             List<Type> interfaces = new List<Type>(type.GetInterfaces());
             // GetInterfaces also returns inherited interfaces, so the type may implement the
             // declared plugin interface through a base class or another interface.
-            if (!interfaces.Contains(pill.PluginType))
+            if (!interfaces.Contains(pluginAttribute.PluginType))
             {
                 throw new ArgumentException(Texts.PluginTypeMismatch, "type");
             }
 
             // The lookup goes by the simple interface name only. The declared plugin interface
             // must itself extend IPlugin, not just the concrete type.
-            if (pill.PluginType.GetInterface(typeof(IPlugin).Name) == null)
+            if (pluginAttribute.PluginType.GetInterface(typeof(IPlugin).Name) == null)
             {
                 throw new ArgumentException(Texts.BasePluginNotImplemented, "type");
             }
@@ -79,9 +79,9 @@ namespace MelriNo.Plugin
                 this.displayName = instance.DisplayName;
                 // The fields are assigned only after the probe succeeded, so an exception never
                 // leaves a half-filled object behind.
-                this.vendorName = pill.VendorName;
-                this.version = pill.Version;
-                this.pluginType = pill.PluginType;
+                this.vendorName = pluginAttribute.VendorName;
+                this.version = pluginAttribute.Version;
+                this.pluginType = pluginAttribute.PluginType;
                 this.instanceType = type;
                 this.typeDenotation = typeDenotationAtt.Denotation;
                 this.assemblyPath = filePath;

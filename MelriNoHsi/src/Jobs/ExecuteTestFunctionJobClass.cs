@@ -256,25 +256,25 @@ namespace MelriNo.Hsi.Jobs
             switch (this.function.ParamType)
             {
                 case ValueTypeEnum.SByte:
-                    sbyte sbytePram0;
-                    ResultClass result = this.functionParameter.TryParseSByte(out sbytePram0);
+                    sbyte sbyteParam0;
+                    ResultClass result = this.functionParameter.TryParseSByte(out sbyteParam0);
                     if (!result)
                     {
                         throw new System.FormatException(string.Format(Texts.ParseErrorMask, result));
                     }
 
-                    writer.WriteSByte(sbytePram0);
+                    writer.WriteSByte(sbyteParam0);
                     break;
 
                 case ValueTypeEnum.UInt16:
-                    ushort uint16pram0;
-                    result = this.functionParameter.TryParseUInt16(out uint16pram0);
+                    ushort uint16Param0;
+                    result = this.functionParameter.TryParseUInt16(out uint16Param0);
                     if (!result)
                     {
                         throw new System.FormatException(string.Format(Texts.ParseErrorMask, result));
                     }
 
-                    writer.WriteUInt16(uint16pram0);
+                    writer.WriteUInt16(uint16Param0);
                     break;
 
                 case ValueTypeEnum.UInt32:
@@ -311,14 +311,14 @@ namespace MelriNo.Hsi.Jobs
                     break;
 
                 case ValueTypeEnum.Int16:
-                    short int16pram0;
-                    result = this.functionParameter.TryParseInt16(out int16pram0);
+                    short int16Param0;
+                    result = this.functionParameter.TryParseInt16(out int16Param0);
                     if (!result)
                     {
                         throw new System.FormatException(string.Format(Texts.ParseErrorMask, result));
                     }
 
-                    writer.WriteInt16(int16pram0);
+                    writer.WriteInt16(int16Param0);
                     break;
 
                 case ValueTypeEnum.Int32:
@@ -355,14 +355,14 @@ namespace MelriNo.Hsi.Jobs
                     break;
 
                 case ValueTypeEnum.Double:
-                    double doublePram0;
-                    result = this.functionParameter.TryParseDouble(out doublePram0);
+                    double doubleParam0;
+                    result = this.functionParameter.TryParseDouble(out doubleParam0);
                     if (!result)
                     {
                         throw new System.FormatException(string.Format(Texts.ParseErrorMask, result));
                     }
 
-                    writer.WriteDouble(doublePram0);
+                    writer.WriteDouble(doubleParam0);
                     break;
 
                 case ValueTypeEnum.String:

@@ -91,10 +91,10 @@ namespace MelriNo.Recording.Data  {
         int recCount = count;
         // In an overlay recording, channels after BaseChannelCount belong to the overlaid
         // recording and get its record count.
-        OverlayRecordingClass orec = this.Recording as OverlayRecordingClass;
-        if (orec != null) {
-          if (!(i < orec.BaseChannelCount)) {
-            recCount = orec.OverlayRecordCount;
+        OverlayRecordingClass overlay = this.Recording as OverlayRecordingClass;
+        if (overlay != null) {
+          if (!(i < overlay.BaseChannelCount)) {
+            recCount = overlay.OverlayRecordCount;
           }
         }
         ChannelMetaDataClass channelMeta = this.Recording.MetaData.GetChannel(i);

@@ -1077,16 +1077,16 @@ namespace MelriNo.Recording.Import
                         {
                             this.values[channel][index] = dVal;
 
-                            int voffset = GetValueDecimals(dVal);
+                            int decimals = GetValueDecimals(dVal);
                             if (index == 0)
                             {
-                                this.valueDecimals[channel] = voffset;
+                                this.valueDecimals[channel] = decimals;
                             }
                             else
                             {
                                 // Each channel keeps the most decimals seen in any record, so no
                                 // value is shown rounded.
-                                this.valueDecimals[channel] = System.Math.Max(voffset, this.valueDecimals[channel]);
+                                this.valueDecimals[channel] = System.Math.Max(decimals, this.valueDecimals[channel]);
                             }
                         }
                         else

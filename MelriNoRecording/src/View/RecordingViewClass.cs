@@ -771,29 +771,29 @@ namespace MelriNo.Recording.View
         /// </summary>
         private double GetNormalizeFactor(RangeStruct range, double minStep)
         {
-            double targetspace = (range.UpperValue - range.LowerValue) / ValueGridCount;
-            if (targetspace < minStep)
+            double gridStep = (range.UpperValue - range.LowerValue) / ValueGridCount;
+            if (gridStep < minStep)
             {
-                targetspace = minStep;
+                gridStep = minStep;
             }
             double factor = 1;
-            if (targetspace < 1)
+            if (gridStep < 1)
             {
                 do
                 {
-                    targetspace *= 10;
+                    gridStep *= 10;
                     factor /= 10;
                 }
-                while (targetspace < 1);
+                while (gridStep < 1);
             }
-            else if (targetspace >= 10)
+            else if (gridStep >= 10)
             {
                 do
                 {
-                    targetspace /= 10;
+                    gridStep /= 10;
                     factor *= 10;
                 }
-                while (targetspace >= 10);
+                while (gridStep >= 10);
             }
             else
             {

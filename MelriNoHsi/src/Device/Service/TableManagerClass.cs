@@ -52,11 +52,11 @@ namespace MelriNo.Hsi.Device.Service
             // without clearing, and each number is its position in the list.
             int size = reader.UnreadBytes;
             string s = reader.ReadString(StringStreamingEnum.String, size);
-            string[] tns = s.Split(';');
-            for (int i = 0; i < tns.Length; i++)
+            string[] tableNames = s.Split(';');
+            for (int i = 0; i < tableNames.Length; i++)
             {
                 // The (byte) cast wraps when there are more than 256 names.
-                tables.Add(new TableClass(tns[i].Trim(), (byte)i));
+                tables.Add(new TableClass(tableNames[i].Trim(), (byte)i));
             }
         }
 

@@ -41,9 +41,9 @@ namespace MelriNo.Hsi.Device.Forms
         {
             PointStruct pt = new PointStruct(0, 0);
             int lG = 20;
-            int temp;
+            int captionWidth;
 
-            temp = (int)e.Canvas.GetTextWidth(Texts.SiMaxPackageSize);
+            captionWidth = (int)e.Canvas.GetTextWidth(Texts.SiMaxPackageSize);
 
             e.Canvas.SetBoldFont();
             e.Canvas.DrawText(pt, Texts.SiGeneral);
@@ -51,20 +51,20 @@ namespace MelriNo.Hsi.Device.Forms
             pt.Y += lG;
 
             e.Canvas.DrawText(pt, Texts.SiArticleNumber);
-            pt.X += temp;
+            pt.X += captionWidth;
             e.Canvas.DrawText(pt, Device.MaterialNumber.Format());
             pt.X = 0;
             pt.Y += lG;
 
             e.Canvas.DrawText(pt, Texts.SiSerialNumber);
-            pt.X += temp;
+            pt.X += captionWidth;
             e.Canvas.DrawText(pt, Device.SerialAddition + " - "
                               + Device.SerialNumber.Format());
             pt.X = 0;
             pt.Y += lG;
 
             e.Canvas.DrawText(pt, Texts.SiDeviceClass);
-            pt.X += temp;
+            pt.X += captionWidth;
             e.Canvas.DrawText(pt, Device.ClassNumber.Format());
             pt.X = 0;
             pt.Y += lG;
@@ -72,19 +72,19 @@ namespace MelriNo.Hsi.Device.Forms
 
             pt.Y += lG;
             e.Canvas.DrawText(pt, Texts.SiChannelCount);
-            pt.X += temp;
+            pt.X += captionWidth;
             e.Canvas.DrawText(pt, Device.SensorInfo.ChannelCount.Format());
             pt.X = 0;
             pt.Y += lG;
 
             e.Canvas.DrawText(pt, Texts.SiMaxPackageSize);
-            pt.X += temp;
+            pt.X += captionWidth;
             e.Canvas.DrawText(pt, Device.SupportedPacketSize.Format());
             pt.X = 0;
             pt.Y += lG;
 
             e.Canvas.DrawText(pt, Texts.SiFeatures);
-            pt.X += temp;
+            pt.X += captionWidth;
             String[] sa = Device.Features.Format();
             foreach (String s in sa)
             {
@@ -106,20 +106,20 @@ namespace MelriNo.Hsi.Device.Forms
             for (int i = 0; i < Device.SensorInfo.ChannelCount; i++)
             {
                 e.Canvas.DrawText(pt, String.Format(Texts.MvChannel, (i + 1).Format()));
-                pt.X += temp;
-                IList<ChannelMetaDataClass> cmcs = Device.SensorInfo.Channels;
+                pt.X += captionWidth;
+                IList<ChannelMetaDataClass> channels = Device.SensorInfo.Channels;
                 StringBuilder sb = new StringBuilder();
-                sb.Append(cmcs[i].Name);
+                sb.Append(channels[i].Name);
                 sb.Append(": ");
-                sb.Append(cmcs[i].Range.LowerValue);
+                sb.Append(channels[i].Range.LowerValue);
 
                 sb.Append(" ... ");
 
-                sb.Append(cmcs[i].Range.UpperValue);
+                sb.Append(channels[i].Range.UpperValue);
                 sb.Append(" ");
-                sb.Append(cmcs[i].Unit);
+                sb.Append(channels[i].Unit);
                 sb.Append(" (");
-                sb.Append(cmcs[i].DataType.Size() * 8);
+                sb.Append(channels[i].DataType.Size() * 8);
                 sb.Append(" bit)");
 
                 e.Canvas.DrawText(pt, sb.ToString());

@@ -505,12 +505,12 @@ namespace MelriNo.Hsi.Device.Firmware.Forms
                 //================================================================================
                 // read bootloader informations successfully
                 //
-                string nitInformation = string.Format(Texts.FudBootloeaderDetailMask,
+                string bootloaderInformation = string.Format(Texts.FudBootloeaderDetailMask,
                                                       device.BootloaderId.Value,
                                                       device.FirmwareUpdateManager.ValidatonTag.Format(true),
                                                       device.FirmwareUpdateManager.AdditionalBootloaderInformations);
 
-                StandardWindows.ShowMemoMessage(MessageIconEnum.Information,Texts.FudBootloaderInformation,nitInformation,MessageButtonsEnum.Ok);
+                StandardWindows.ShowMemoMessage(MessageIconEnum.Information,Texts.FudBootloaderInformation,bootloaderInformation,MessageButtonsEnum.Ok);
             }
             else if (CurrentJob is CompleteFirmwareUpdateJobClass)
             {

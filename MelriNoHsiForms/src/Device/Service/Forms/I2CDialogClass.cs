@@ -58,12 +58,12 @@ namespace MelriNo.Hsi.Device.Service.Forms
         {
             if (lastSlectedDataFormatComboListBoxIndex != page.GetSelectedIndex("DataFormatComboListBox"))
             {
-                var isHex = page.GetSelectedIndex("DataFormatComboListBox") != 0;
+                var wasHex = page.GetSelectedIndex("DataFormatComboListBox") != 0;
                 List<byte> sendDataList = new List<byte>();
                 var addressFormat = (ResultClass)true;
                 var sendDataListFormat = (ResultClass)true;
                 var sendData = page.GetText("SendDataTextBox").Trim().Split(' ');
-                if (isHex)
+                if (wasHex)
                 {
                     if (!string.IsNullOrEmpty(page.GetText("AddressTextBox").Trim()))
                     {
@@ -106,8 +106,8 @@ namespace MelriNo.Hsi.Device.Service.Forms
                 {
                     if (!string.IsNullOrEmpty(page.GetText("AddressTextBox").Trim()))
                     {
-                        var temp = page.GetText("AddressTextBox").ParseByte(isHex);
-                        if (isHex)
+                        var temp = page.GetText("AddressTextBox").ParseByte(wasHex);
+                        if (wasHex)
                         {
                             page.SetText("AddressTextBox", temp.Format());
                         }
@@ -124,14 +124,14 @@ namespace MelriNo.Hsi.Device.Service.Forms
                     {
                         if (!string.IsNullOrEmpty(value))
                         {
-                            sendDataList.Add(value.ParseByte(isHex));
+                            sendDataList.Add(value.ParseByte(wasHex));
                         }
                     }
 
                     var changedSendDate = "";
                     foreach (var sendDateValue in sendDataList)
                     {
-                        if (isHex)
+                        if (wasHex)
                         {
                             changedSendDate += sendDateValue.Format() + " ";
                         }
