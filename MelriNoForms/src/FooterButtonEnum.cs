@@ -21,7 +21,7 @@ namespace MelriNo.Forms
         Next = 11,
         Back = 12,
         Begin = 13,
-        Finnish = 14,
+        Finish = 14,
         Open = 15,
         Save = 16,
         Load = 17,
@@ -33,7 +33,6 @@ namespace MelriNo.Forms
         // Other spellings of standard buttons used by the applications.
         OK = Ok,
         Okay = Ok,
-        Finish = Finnish,
         Previous = Back,
         Send = Transmit,
         // The test bench's one-time synchronize beside Start and Stop.

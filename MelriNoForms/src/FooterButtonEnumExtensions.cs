@@ -60,9 +60,7 @@ namespace MelriNo.Forms {
                     return MelriNo.Forms.Texts.ButtonBack;
                 case FooterButtonEnum.Begin:
                     return MelriNo.Forms.Texts.ButtonBegin;
-                // The enum member is spelled Finnish but maps to the ButtonFinish text; keep both
-                // names as they are when editing.
-                case FooterButtonEnum.Finnish:
+                case FooterButtonEnum.Finish:
                     return MelriNo.Forms.Texts.ButtonFinish;
                 case FooterButtonEnum.Open:
                     return MelriNo.Forms.Texts.ButtonOpen;

@@ -148,13 +148,13 @@ namespace MelriNo.Connection.Forms
                 this.Footer.InsertStandardButton(FooterButtonEnum.Next);
                 this.Footer.SetEnabled(FooterButtonEnum.Back, false);
             }
-            this.Footer.InsertStandardButton(FooterButtonEnum.Finnish);
+            this.Footer.InsertStandardButton(FooterButtonEnum.Finish);
             this.Footer.InsertStandardButton(FooterButtonEnum.Cancel);
             // With several pages, Finish stays disabled until the user has moved past the kind
             // selection with Next.
             if (this.PageBox.PageCount > 1)
             {
-                this.Footer.SetEnabled(FooterButtonEnum.Finnish, false);
+                this.Footer.SetEnabled(FooterButtonEnum.Finish, false);
             }
 
             this.Footer.ButtonClick += new FooterEventHandler(FooterButtonClick);
@@ -634,7 +634,7 @@ namespace MelriNo.Connection.Forms
             if (e.Button == FooterButtonEnum.Next)
             {
                 this.Footer.SetEnabled(FooterButtonEnum.Back, true);
-                this.Footer.SetEnabled(FooterButtonEnum.Finnish, true);
+                this.Footer.SetEnabled(FooterButtonEnum.Finish, true);
 
                 // Next only leaves the common page. Serial-to-CAN shares the CAN page with Pcan,
                 // and this page has no further Next.
@@ -661,7 +661,7 @@ namespace MelriNo.Connection.Forms
                     this.Footer.SetEnabled(FooterButtonEnum.Next, false);
                 }
             }
-            else if (e.Button == FooterButtonEnum.Finnish)
+            else if (e.Button == FooterButtonEnum.Finish)
             {
                 // Validation works on a deep copy, so a rejected Finish leaves the caller's
                 // settings unchanged.
@@ -719,7 +719,7 @@ namespace MelriNo.Connection.Forms
                 this.PageBox.Select("CommonPage");
                 this.Footer.SetEnabled(FooterButtonEnum.Back, false);
                 this.Footer.SetEnabled(FooterButtonEnum.Next, true);
-                this.Footer.SetEnabled(FooterButtonEnum.Finnish, false);
+                this.Footer.SetEnabled(FooterButtonEnum.Finish, false);
             }
         }
 
