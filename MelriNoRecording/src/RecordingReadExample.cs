@@ -81,8 +81,7 @@ namespace MelriNo.Recording
         }
 
         private Boolean ReadBool(BufferReaderClass reader) {
-            Int32 tmp = reader.ReadInt32();
-            return tmp != 0;
+            return reader.ReadInt32() != 0;
         }
 
         private Double ReadValue(BufferReaderClass reader, RecordingReadExample.ChannelMetaData channelMetaData) {

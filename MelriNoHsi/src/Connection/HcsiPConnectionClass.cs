@@ -329,11 +329,11 @@ namespace MelriNo.Hsi.Connection
 
 			// receive data until amount of data is achievided
 			if (flexibleData) {
-				int size = 6;
-				while (size == 6) {
+				int size = MaxTransferDataSize;
+				while (size == MaxTransferDataSize) {
 					received = ReceiveData(out size);
 					if (!received) {
-						size = 6;
+						size = MaxTransferDataSize;
 						continue;
 					}
 					// restore the response timeout after the first data message

@@ -48,7 +48,7 @@ namespace MelriNo.Hsi.Jobs
             // the check below.
             if (connection.Reader.UnreadBytes > 0)
                 {
-                string textIdentifier = connection.Reader.ReadString((StringStreamingEnum)1);
+                string textIdentifier = connection.Reader.ReadString(StringStreamingEnum.Unterminated8);
                 state.HasText = true;
 
                 ushort textId;
@@ -110,7 +110,7 @@ namespace MelriNo.Hsi.Jobs
             state.HasStateKey = true;
             state.DeviceMode = (DeviceModeEnum)connection.Reader.ReadByte();
 
-            state.Text = connection.Reader.ReadString((StringStreamingEnum)1);
+            state.Text = connection.Reader.ReadString(StringStreamingEnum.Unterminated8);
             state.HasText = true;
             state.HasTextId = false;
             state.TextId = 0;

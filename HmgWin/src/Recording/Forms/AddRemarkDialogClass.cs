@@ -209,7 +209,7 @@ namespace MelriNo.HmgWin.Recording.Forms
             // The entered time is mapped back to a record number, so the stored anchor is a sample
             // index, not a time.
             this.remark.RecordNumber1 = this.recordingView.Time.GetIndex(timeSpan, TimeViewClass.FitModeEnum.NearestValue);
-            if (timeIndex == 1)
+            if ((TimeOptionEnum)timeIndex == TimeOptionEnum.TimeSpan)
             {
                 if (this.recordingView.Time.Absolute)
                 {
@@ -264,7 +264,7 @@ namespace MelriNo.HmgWin.Recording.Forms
             // Reset so that Time2 has no error when only one time point is chosen; its field is
             // then disabled.
             result = true;
-            if (timeIndex == 1)
+            if ((TimeOptionEnum)timeIndex == TimeOptionEnum.TimeSpan)
             {
                 if (this.recordingView.Time.Absolute)
                 {

@@ -31,7 +31,7 @@ namespace MelriNo.HmgWin.Recording.Forms
             // Subscribed before any page is added, so the footer's Delete state follows page
             // selection from the first page shown on.
             BaseDialog.PageBox.PageSelected += new PageBoxEventHandler(PageBoxPageSelected);
-            BaseDialog.PageBox.ListVisibility = (PageBoxClass.ListVisibilityEnum)PageBoxClass.ListVisibilityEnum.OnlyIfMoreThanOnePage;
+            BaseDialog.PageBox.ListVisibility = PageBoxClass.ListVisibilityEnum.OnlyIfMoreThanOnePage;
             
             // An empty remark list still needs a page, otherwise the page box would have nothing
             // to show.
@@ -125,7 +125,7 @@ namespace MelriNo.HmgWin.Recording.Forms
                 }
                 else
                 {
-                    BaseDialog.PageBox.ListVisibility = (PageBoxClass.ListVisibilityEnum)PageBoxClass.ListVisibilityEnum.Never;
+                    BaseDialog.PageBox.ListVisibility = PageBoxClass.ListVisibilityEnum.Never;
                     BaseDialog.PageBox.Add(CreateNoRemarkPage());
                     BaseDialog.PageBox.Select("No");
                     UpdateControls();

@@ -142,19 +142,16 @@ namespace MelriNo.Hmg4k.Device.Configurations
 
             // Create the CANBus ports
             this.CanPort = new CanPortConfigurationClass();
-            // The CAN and HCSI arrays are sized with a literal 28, which must stay equal to
-            // CanChannelsPerPort because the read, write and list-building loops iterate up to
-            // that constant.
-            this.CanChannels = new CanChannelConfigurationClass[28];
-            for (var i = 0; i < 28; i++)
+            this.CanChannels = new CanChannelConfigurationClass[CanChannelsPerPort];
+            for (var i = 0; i < CanChannelsPerPort; i++)
             {
                 this.CanChannels[i] = new CanChannelConfigurationClass();
             }
 
             // HCSI slot i parallels CAN slot i; both end up at encoded index 320 + i, and the CAN
             // port mode decides which of the two sets appears in the channel list.
-            this.HcsiChannels = new HcsiChannelConfigurationClass[28];
-            for (var i = 0; i < 28; i++)
+            this.HcsiChannels = new HcsiChannelConfigurationClass[CanChannelsPerPort];
+            for (var i = 0; i < CanChannelsPerPort; i++)
             {
                 this.HcsiChannels[i] = new HcsiChannelConfigurationClass();
             }
