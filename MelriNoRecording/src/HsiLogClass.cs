@@ -450,7 +450,7 @@ namespace MelriNo.Recording
                 {
                     notation = TimeNotationEnum.Isochronous;
                     // Samplerate is stored directly as ticks per sample.
-                    ticksPerSample = header.Samplerate; //samplerate in us => 1 us = 10 ticks
+                    ticksPerSample = header.Samplerate;
                     dateTimeAtZero = StartTime;
                     if (dateTimeAtZero.Ticks != 0)
                         dateTimeAtZero = dateTimeAtZero.AddMilliseconds(header.PreTriggerCount * ticksPerSample / 10.0);

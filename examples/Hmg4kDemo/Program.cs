@@ -4,11 +4,11 @@
  * each read and sent. It connects as HmgWin does (HmgWin MultiConnectionDialogClass and MainForm: the
  * HSI identify on the port, then the HMG 4000 connection on the same port and
  * InitializeMeasurementValuesJobClass). Console only: Hmg4kDemo.exe <port>.
- *   G2: complete sensor configuration, extended analog signal and unit lists, HCSI sensor
+ *   - complete sensor configuration, extended analog signal and unit lists, HCSI sensor
  *       informations, the raw configuration read and copied back;
- *   G3: recording configuration read, sent and read back (also the extended read), auto units,
+ *   - recording configuration read, sent and read back (also the extended read), auto units,
  *       display filter sent and read back;
- *   G4: an online recording stopped and restarted (HmgWin's measured-values dialog always
+ *   - an online recording stopped and restarted (HmgWin's measured-values dialog always
  *       prepares a new recording, so the restart is run here).
  */
 using System;

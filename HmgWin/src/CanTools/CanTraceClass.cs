@@ -18,7 +18,7 @@ namespace MelriNo.HmgWin.CanTools
     /// </summary>
     /// <remarks>
     /// The file is XML text:
-    /// <c>&lt;CanTrace StartMillis StartDays StopMillis StopDays&gt;</c> (times in CANfestival format:
+    /// <c>&lt;CanTrace StartMillis StartDays StopMillis StopDays&gt;</c> (times in CanFestival format:
     /// milliseconds from midnight and days since 1.1.1984), an <c>&lt;IdList IdListLength&gt;</c> of
     /// <c>&lt;Entry&gt;</c> elements (IdListEntryClass attributes) and a <c>&lt;Messages Count&gt;</c> list of
     /// <c>&lt;Message Id Length Data TimeStamp Direction/&gt;</c> elements, time stamps in milliseconds

@@ -48,7 +48,7 @@ namespace MelriNo.HmgWin.CanTools
         }
 
         /// <summary>
-        /// Decodes the millisecond and days in CANFestival time format
+        /// Decodes the millisecond and days in CanFestival time format
         /// to a DateTime Object.
         /// </summary>
         /// <param name="millis">Time in from midnight in Milliseconds.</param>

@@ -189,7 +189,7 @@ namespace MelriNo.Hsi.Device.TestBench {
                 sb.Append (GetMinValue (i).Format () + "\t");       // min
                 sb.Append (GetMaxValue (i).Format () + "\t");   // max
                 sb.Append (GetAverageValue (i).Format (2) + "\t"); // Middle
-                sb.Append (GetMostCommonValue (i).Format () + "\t"); // am häufigsten (Moodle)
+                sb.Append (GetMostCommonValue (i).Format () + "\t"); // am häufigsten (Modus)
                 sb.Append (GetMedian (i).Format () + "\t");
                 sb.Append (GetFirstQuartil (i).Format () + "\t");
                 sb.Append (GetThirdQuartil (i).Format () + "\t");
