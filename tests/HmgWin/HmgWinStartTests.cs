@@ -11,7 +11,7 @@ using MelriNo.Recording;
 using MelriNo.Tests.Recording;
 using Xunit;
 
-namespace MelriNo.Tests.HmgWin13
+namespace MelriNo.Tests.HmgWin
 {
     /// <summary>
     /// The program's start as Main runs it: HmgWinContextClass opens the main window and gets the

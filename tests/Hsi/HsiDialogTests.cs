@@ -12,10 +12,10 @@ using MelriNo.Hsi.Device.Forms;
 using MelriNo.Hsi.Forms;
 using MelriNo.Hsi.Jobs;
 using MelriNo.Io;
-using MelriNo.Tests.HmgWin13;
+using MelriNo.Tests.HmgWin;
 using MelriNo.Tests.Recording;
 using Xunit;
-using static MelriNo.Tests.Forms8.ViewDialogTests;
+using static MelriNo.Tests.RecordingForms.ViewDialogTests;
 
 namespace MelriNo.Tests.Hsi
 {

@@ -13,7 +13,7 @@ using Xunit;
 namespace MelriNo.Tests.Hsi
 {
     /// <summary>
-    /// Issue 22: the HSI demo (MelriNoHsiForms DemoDialogClass) and its service dialogs as the demo opens them.
+    /// The HSI demo (MelriNoHsiForms DemoDialogClass) and its service dialogs as the demo opens them.
     /// </summary>
     public class HsiDemoServiceTests
     {
@@ -67,7 +67,7 @@ namespace MelriNo.Tests.Hsi
         [Fact]
         public void DeviceClockDateOutsideItsRangeIsMarkedAndNotSent()
         {
-            var dialog = new DateTimeDialogClass("Hsi22.Clock", new DeviceClass(), false);
+            var dialog = new DateTimeDialogClass("HsiDemo.Clock", new DeviceClass(), false);
             PageClass page = Field<PageClass>(dialog, "page");
             page.SetText("SendDateTimeTextBox", new DateTime(1999, 1, 1, 12, 0, 0).Format());
 
@@ -86,7 +86,7 @@ namespace MelriNo.Tests.Hsi
             port.Launcher.Start();
             try
             {
-                var dialog = new PassThroughModeDialogClass("Hsi22.PassThrough", device, 2);
+                var dialog = new PassThroughModeDialogClass("HsiDemo.PassThrough", device, 2);
                 Form form = ((DialogClass)typeof(ManagedDialogClass).GetProperty("BaseDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog)).Form;
                 // Shown modally as the demo shows it: Permanent, Activate; the success message is answered and the dialog closes itself
                 DateTime end = DateTime.Now.AddSeconds(10);
@@ -124,7 +124,7 @@ namespace MelriNo.Tests.Hsi
             port.Launcher.Start();
             try
             {
-                var dialog = new AddressDialogClass("Hsi22.Address", device, 'a');
+                var dialog = new AddressDialogClass("HsiDemo.Address", device, 'a');
                 dialog.Show();
                 Field<PageClass>(dialog, "page").SetText("AddressTextBox", "g");
 

@@ -22,7 +22,7 @@ namespace MelriNo.Tests.Recording
     {
         internal static string NewDirectory()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "rec008_" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "recording_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
         }

@@ -11,7 +11,7 @@ using Xunit;
 namespace MelriNo.Tests.Hsi
 {
     /// <summary>
-    /// Issues 28 and 31: MelriNoHsiForms's measured values dialog as the HSI demo opens it, closed while it polls.
+    /// MelriNoHsiForms's measured values dialog as the HSI demo opens it, closed while it polls.
     /// </summary>
     public class MeasuredValuesDialogTests
     {
@@ -39,7 +39,7 @@ namespace MelriNo.Tests.Hsi
             port.Launcher.Start();
             try
             {
-                new MeasuredValuesDialogClass("Hsi28.MeasuredValues", device, true).Show();
+                new MeasuredValuesDialogClass("HsiDemo.MeasuredValues", device, true).Show();
                 Form form = Application.OpenForms.Cast<Form>().Last();
                 FormsTests.WaitFor(() => port.Requests.Count > requests);   // a read waits for its answer
                 requests = port.Requests.Count;
@@ -57,7 +57,7 @@ namespace MelriNo.Tests.Hsi
         }
 
         /// <summary>
-        /// Issue 31: the demo's Disconnect, or its main window's close, while the measured values
+        /// The demo's Disconnect, or its main window's close, while the measured values
         /// dialog polls leaves the connection to the dialog, which closes once its read has ended;
         /// the main window's close then disconnects and ends the demo.
         /// </summary>

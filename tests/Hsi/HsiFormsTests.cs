@@ -14,7 +14,7 @@ using Xunit;
 namespace MelriNo.Tests.Hsi
 {
     /// <summary>
-    /// MelriNoHsiForms's parameter and measured value paths over a scripted byte peer (tests/004 DevicePortClass):
+    /// MelriNoHsiForms's parameter and measured value paths over a scripted byte peer (tests/Hsi DevicePortClass):
     /// one section (id 1: Int16 with one decimal, Bool) in group 7, one Int16 channel with minimum and maximum.
     /// </summary>
     public class HsiFormsTests

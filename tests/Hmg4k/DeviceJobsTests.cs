@@ -1,4 +1,4 @@
-// Tests of HmgWin's device jobs (issue 11) through the dialogs' own code against a scripted byte peer.
+// Tests of HmgWin's device jobs through the dialogs' own code against a scripted byte peer.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -103,7 +103,7 @@ namespace MelriNo.Tests.Hmg4k
             var peer = RecordingPeer.Connect();
             var device = peer.Device;
             var documents = new FormsDocumentManagerClass((path, mode) => null, true);
-            var dialog = new MeasurementValuesDialogClass("HmgWin", "Device11.MeasurementValues", device, null, documents, null);
+            var dialog = new MeasurementValuesDialogClass("HmgWin", "DeviceJobs.MeasurementValues", device, null, documents, null);
             try
             {
                 dialog.Show();
@@ -217,7 +217,7 @@ namespace MelriNo.Tests.Hmg4k
             var device = new Hmg4kDeviceClass { Connection = new MelriNo.Hmg4k.Connection.BpConnectionClass(port) };
             port.Open(PortSettingsClass.CreateComportSettings("COM1", 460800));
             port.Launcher.Start();
-            var dialog = new DeviceUpdateDialogClass("Device11.DeviceUpdate", device);
+            var dialog = new DeviceUpdateDialogClass("DeviceJobs.DeviceUpdate", device);
             string message = null;
             var timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>

@@ -18,7 +18,7 @@ namespace MelriNo.Tests.Hsi
 
         private static string NewDirectory()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "hsi15-" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "hsi-service-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
         }

@@ -1,4 +1,4 @@
-// Connecting (issue 11): HmgWin's ConnectionManagerClass classifies the id that MelriNoHsi's initialize job reads.
+// Connecting: HmgWin's ConnectionManagerClass classifies the id that MelriNoHsi's initialize job reads.
 using System;
 using System.Linq;
 using System.Text;

@@ -22,7 +22,7 @@ using PdfSharp.Pdf.Content.Objects;
 using PdfSharp.Pdf.IO;
 using Xunit;
 
-namespace MelriNo.Tests.Forms9
+namespace MelriNo.Tests.RecordingForms
 {
     /// <summary>
     /// Export, import, attachments, reference recording and PDF through the dialogs MainForm opens.
@@ -34,7 +34,7 @@ namespace MelriNo.Tests.Forms9
         public RecordingDialogTests()
         {
             ini = new IniClass();   // an empty settings file
-            dir = Path.Combine(Path.GetTempPath(), "forms9_" + Guid.NewGuid().ToString("N"));
+            dir = Path.Combine(Path.GetTempPath(), "recordingforms_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
         }
 
@@ -88,9 +88,9 @@ namespace MelriNo.Tests.Forms9
             // with the written file instead of ending HmgWin afterwards
             settings.Mode = ModeEnum.CurrentRecording;
             ExportDialogClass dialog = new ExportDialogClass(Manager(Load("long.herf4", 2, 50000)), settings);
-            Forms8.ViewDialogTests.RunModal(dialog.ShowModal, form =>
+            ViewDialogTests.RunModal(dialog.ShowModal, form =>
             {
-                Forms8.ViewDialogTests.ClickOk(form);
+                ViewDialogTests.ClickOk(form);
                 ((System.Windows.Forms.Button)form.CancelButton).PerformClick();
             });
             Assert.Equal(50001, File.ReadAllLines(Path.Combine(dir, "folder", "long.txt")).Length);

@@ -20,9 +20,9 @@ namespace MelriNo.Tests
         private static string ShownNewVersion(SoftwareUpdateManagerClass manager)
         {
             string shown = null;
-            Forms8.ViewDialogTests.RunModal(new CheckForUpdatesDialogClass("CheckForUpdatesDialog", manager, "04.02").ShowModal, form =>
+            RecordingForms.ViewDialogTests.RunModal(new CheckForUpdatesDialogClass("CheckForUpdatesDialog", manager, "04.02").ShowModal, form =>
             {
-                shown = Forms8.ViewDialogTests.Find<System.Windows.Forms.Label>(form, "NewVersionValueLabel").Text;
+                shown = RecordingForms.ViewDialogTests.Find<System.Windows.Forms.Label>(form, "NewVersionValueLabel").Text;
                 form.Close();
             });
             return shown;

@@ -13,24 +13,23 @@ using MelriNo.Recording.Import;
 using MelriNo.Recording.Import.Forms;
 using MelriNo.Recording.Reference;
 using MelriNo.Recording.Reference.Forms;
-using MelriNo.Tests.Forms9;
-using MelriNo.Tests.HmgWin13;
+using MelriNo.Tests.RecordingForms;
 using MelriNo.Tests.VirtualChannel;
 using Xunit;
 
-namespace MelriNo.Tests.HmgWin20
+namespace MelriNo.Tests.HmgWin
 {
     /// <summary>
-    /// Issue 20: delete channel, formula errors, reference recording, settings with two windows,
-    /// import slips and the About dialog.
+    /// HmgWin's menu functions: delete channel, formula errors, reference recording, settings with
+    /// two windows, import slips and the About dialog.
     /// </summary>
-    public class HmgWin20Tests
+    public class MainMenuTests
     {
         private readonly string dir;
 
-        public HmgWin20Tests()
+        public MainMenuTests()
         {
-            dir = Path.Combine(Path.GetTempPath(), "hmgwin20_" + Guid.NewGuid().ToString("N"));
+            dir = Path.Combine(Path.GetTempPath(), "hmgwin_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
         }
 

@@ -9,9 +9,9 @@ using MelriNo.Recording;
 using MelriNo.Recording.View;
 using MelriNo.Tests.Recording;
 using Xunit;
-using static MelriNo.Tests.Forms8.ViewDialogTests;
+using static MelriNo.Tests.RecordingForms.ViewDialogTests;
 
-namespace MelriNo.Tests.HmgWin25
+namespace MelriNo.Tests.HmgWin
 {
     /// <summary>
     /// HmgWin's filter, overlay and options dialogs as MainForm opens them, under Xvfb.
@@ -52,7 +52,7 @@ namespace MelriNo.Tests.HmgWin25
             string dir = RecordingTests.NewDirectory();
             RecordingClass second = RecordingTests.LoadExample(dir, 1, 80, "second.herf4");
             RecordingClass first = RecordingTests.LoadExample(dir, 2, 100, "first.herf4");
-            var documents = Forms9.RecordingDialogTests.Manager(second, first);
+            var documents = RecordingForms.RecordingDialogTests.Manager(second, first);
             MouseBox graph;
             MelriNo.Recording.Forms.FormsGraphicViewClass graphicView;
             using (ShowGraph(first.ViewManager[0], out graph, out graphicView))

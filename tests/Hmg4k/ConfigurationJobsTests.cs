@@ -1,4 +1,4 @@
-// Issue 23: the HMG 4000 configuration jobs in the order examples/Hmg4kDemo runs them (G2/G3), against a scripted peer.
+// The HMG 4000 configuration jobs in the order examples/Hmg4kDemo runs them, against a scripted peer.
 using System.IO;
 
 using MelriNo.Hmg4k.Connection;

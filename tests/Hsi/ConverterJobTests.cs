@@ -22,7 +22,7 @@ namespace MelriNo.Tests.Hsi
         [Fact]
         public void SavedOldGroupIsConvertedByThePluginFoundInTheDirectory()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "hsi15-" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "hsi-converter-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SectionConverter.dll"), Path.Combine(dir, "SectionConverter.dll"));
             var plugins = new PluginManagerClass { IsAutoSetupEnabled = true };

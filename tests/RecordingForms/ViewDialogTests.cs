@@ -14,7 +14,7 @@ using MelriNo.Recording.View;
 using MelriNo.Tests.Recording;
 using Xunit;
 
-namespace MelriNo.Tests.Forms8
+namespace MelriNo.Tests.RecordingForms
 {
     /// <summary>
     /// The graph view and the view dialogs of MelriNoRecording on a recording loaded from a file, under Xvfb.

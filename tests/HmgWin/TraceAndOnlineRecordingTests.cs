@@ -1,4 +1,4 @@
-// Issue 21: the trace option, cancelling an online recording, CANopen SDO decode, a second opened
+// The trace option, cancelling an online recording, CANopen SDO decode, a second opened
 // CAN trace, and the descending scroll to a found row, through the classes HmgWin uses.
 using System;
 using System.Linq;
@@ -19,15 +19,15 @@ using MelriNo.Hmg4k.Device.Forms;
 using MelriNo.Hmg4k.Device.OnlineRecording;
 using MelriNo.Hmg4k.Jobs;
 using MelriNo.Tests.CanTools;
-using MelriNo.Tests.Forms8;
+using MelriNo.Tests.RecordingForms;
 using MelriNo.Tests.Hmg4k;
 using Xunit;
 
-namespace MelriNo.Tests.Device21
+namespace MelriNo.Tests.HmgWin
 {
-    public class Issue21Tests : ApplicationSettings
+    public class TraceAndOnlineRecordingTests : ApplicationSettings
     {
-        public Issue21Tests()
+        public TraceAndOnlineRecordingTests()
         {
             ini = new IniClass();   // an empty settings file
         }
@@ -57,7 +57,7 @@ namespace MelriNo.Tests.Device21
             }
             try
             {
-                OptionsDialogClass dialog = new OptionsDialogClass("Device21.OptionsDialog", options);
+                OptionsDialogClass dialog = new OptionsDialogClass("Trace.OptionsDialog", options);
                 ViewDialogTests.RunModal(dialog.ShowModal, form =>
                 {
                     ((CheckBox)form.Controls.Find("ShowTraceCheckBox", true).Single()).Checked = true;
@@ -79,7 +79,7 @@ namespace MelriNo.Tests.Device21
         {
             var peer = DeviceJobsTests.RecordingPeer.Connect();
             var documents = new FormsDocumentManagerClass((path, mode) => null, true);
-            var dialog = new MeasurementValuesDialogClass("Device21", "Device21.MeasurementValues" + button, peer.Device, null, documents, null);
+            var dialog = new MeasurementValuesDialogClass("OnlineRecording", "OnlineRecording.MeasurementValues" + button, peer.Device, null, documents, null);
             // Closes an error box, should one come up, and notes it.
             bool errorShown = false;
             Timer closer = new Timer { Interval = 100 };
@@ -98,7 +98,7 @@ namespace MelriNo.Tests.Device21
                 closer.Start();
                 dialog.StartRecording();
                 FormsTests.WaitFor(() => dialog.OnlineRecording?.MetaData?.Common?.RecordCount == 5);
-                Form form = Application.OpenForms.Cast<Form>().Last(f => f.Text == "Device21");
+                Form form = Application.OpenForms.Cast<Form>().Last(f => f.Text == "OnlineRecording");
                 // The header's cancel button is enabled once the recording's progress shows.
                 FormsTests.WaitFor(() => FormsTests.Buttons(form).Any(b => b.Text == "X" && b.Enabled));
                 FormsTests.Buttons(form).First(b => b.Text == button && b.Enabled).PerformClick();
@@ -134,7 +134,7 @@ namespace MelriNo.Tests.Device21
         {
             string first = Trace(5, 0).FilePath;
             string second = Trace(2, 0).FilePath;
-            CanTraceViewForm form = new CanTraceViewForm("Device21.CanTraceView");
+            CanTraceViewForm form = new CanTraceViewForm("Trace.CanTraceView");
             try
             {
                 form.Show();
