@@ -29,57 +29,21 @@ namespace MelriNo.Hsi.Jobs
 
         public override void ExecuteEmbeddedBp(BpConnectionClass connection)
             {
-            progressValue = 0.0f;
-
-            ReceiveTestBenchInputDataJobClass recvInputDataJob = new ReceiveTestBenchInputDataJobClass(device);
-            // On this path each failed sub-job stops the sequence, so later steps never run
-            // after an earlier one fails.
-            ResultClass result = recvInputDataJob.Execute();
-            if (!result)
-                {
-                throw new UserException(result);
-                }
-
-            progressValue = 0.2f;
-            ReceiveTestBenchInputPanelDataJobClass recvInputPanelJob = new ReceiveTestBenchInputPanelDataJobClass(device);
-            result = recvInputPanelJob.Execute();
-            if (!result)
-                {
-                throw new UserException(result);
-                }
-            progressValue = 0.4f;
-
-            TransmitTestBenchOutputDataJobClass txOutputDataJob = new TransmitTestBenchOutputDataJobClass(device);
-            result = txOutputDataJob.Execute();
-            if (!result)
-                {
-                throw new UserException(result);
-                }
-            progressValue = 0.6f;
-
-            TransmitTestBenchOutputPanelDataJobClass txOutputPanelJob = new TransmitTestBenchOutputPanelDataJobClass(device);
-            result = txOutputPanelJob.Execute();
-            if (!result)
-                {
-                throw new UserException(result);
-                }
-            progressValue = 0.8f;
-
-            TransmitTestBenchOptionsJobClass txOptionsJob = new TransmitTestBenchOptionsJobClass(device);
-            result = txOptionsJob.Execute();
-            if (!result)
-                {
-                throw new UserException(result);
-                }
-            progressValue = 1.0f;
-
-            progressText = HsiLibrary.Texts.TransferedTestBenchData;
+            TransferAll();
             }
 
         #endregion
         #region void ExecuteEmbeddedHcsiP(HcsiPConnectionClass connection)
 
         public override void ExecuteEmbeddedHcsiP(HcsiPConnectionClass connection)
+            {
+            TransferAll();
+            }
+
+        /// <summary>
+        /// Runs the receive and transmit sub-jobs in turn, the same on both connections.
+        /// </summary>
+        private void TransferAll()
             {
             progressValue = 0.0f;
 
