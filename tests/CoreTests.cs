@@ -67,6 +67,13 @@ namespace MelriNo.Tests
             stream.Position = 0;
             ResultClass result = XmlReaderClass.LoadFromTextStream(stream, ReadSample);
             Assert.True(result, result.ToString());
+
+            stream = new MemoryStream();
+            Assert.True(XmlWriterClass.SaveToTextStream(stream, writer => writer.WriteStringElement("Text", "a\r\nb")));
+            stream.Position = 0;
+            string text = null;
+            Assert.True(XmlReaderClass.LoadFromTextStream(stream, reader => text = reader.ReadStringElement("Text")));
+            Assert.Equal("a\r\nb", text);
         }
 
         [Fact]
@@ -109,11 +116,52 @@ namespace MelriNo.Tests
                 File.WriteAllText(path, "[Main\nCount = 1\n");
                 ResultClass result = loaded.LoadFromFile();
                 Assert.False(result);
+
+                File.WriteAllText(path, "[Main]\nbroken\nCount = 1\n");
+                result = loaded.LoadFromFile();
+                Assert.False(result);   // a failed line is reported though the lines after it are good
+                Assert.Equal(result.ErrorMessage + Environment.NewLine, result.Details);
+                loaded.SelectSection("Main");
+                Assert.Equal(1, loaded.ReadInt32("Count", 0));
             }
             finally
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void IniDeletesAreChangesAndAWriteCreatesTheSelectedSectionAgain()
+        {
+            IniClass ini = new IniClass();
+            ini.LoadFromStream(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("[Main]\nA = 1\n[Other]\nB = 2\n")));
+            ini.SelectSection("Main");
+            ini.DeleteEntry("A");
+            Assert.True(ini.IsModified());
+            ini.SaveToStream(new MemoryStream());   // a save clears the flag and removes the now empty Main
+            ini.DeleteSection("Other");
+            Assert.True(ini.IsModified());
+            ini.SaveToStream(new MemoryStream());
+            ini.DeleteAll();
+            Assert.True(ini.IsModified());
+
+            Assert.True(ini.WriteString("C", null));
+            ini.SaveToStream(new MemoryStream());
+            Assert.True(ini.EntryExists("C"));
+            Assert.Equal("", ini.ReadString("C", "x"));
+        }
+
+        [Fact]
+        public void FavoriteNumbersStayUniqueWhenAnotherListIsCleared()
+        {
+            FavoritesClass first = new FavoritesClass(), second = new FavoritesClass();
+            first.Clear();   // as when its recording's favourites are read again
+            first.Add("a", new MemoryStream());
+            first.Add("b", new MemoryStream());
+            second.Clear();
+            first.Add("c", new MemoryStream());
+            first.Remove(first.Entries[2].Number);
+            Assert.Equal(new[] { "a", "b" }, new[] { first.Entries[0].Name, first.Entries[1].Name });
         }
 
         [Fact]

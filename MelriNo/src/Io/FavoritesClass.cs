@@ -147,10 +147,8 @@ namespace MelriNo.Io
 		}
 		public void Clear()
 		{
+			// The shared number counter goes on, so entries of other lists keep unique numbers.
 			entries.Clear();
-			
-			// reset static stuff
-			EntryClass.internalNumberCounter = 0;
 		}
 
 		public void WriteToXml(XmlWriterClass writer)
@@ -180,7 +178,7 @@ namespace MelriNo.Io
 				throw new ArgumentNullException("reader");
 			}
 			
-			// Existing entries are dropped and numbering restarts at 0 before reading.
+			// Existing entries are dropped before reading.
 			Clear();
 			
 			reader.ReadStartElement("Favorites", true);

@@ -505,8 +505,8 @@ namespace MelriNo.Io
       /// <summary> This method loads the content of a [*.ini] file from stream</summary>
       public ResultClass LoadFromStream(Stream stream, Encoding encoding)
       {
-         // Stays true when every line is read; otherwise it holds the result of the last line
-         // processed.
+         // Stays true when every line is read; otherwise it holds the result of the last failed
+         // line, with the messages of all failed lines in its details.
          ResultClass result = true;
          StringBuilder detailStr = new StringBuilder();
          //temporary stream reader
@@ -529,11 +529,12 @@ namespace MelriNo.Io
             rowNumber += 1;
 
             //process a single line
-            result = LoadLineString(currLine, rowNumber);
+            ResultClass lineResult = LoadLineString(currLine, rowNumber);
             // Each failed line adds its message to the details; the default limit of 20 ends
             // loading at the twentieth failed line.
-            if (result == false)
+            if (lineResult == false)
             {
+               result = lineResult;
                detailStr.AppendLine(result.ErrorMessage);
                errCount += 1;
 
@@ -554,6 +555,10 @@ namespace MelriNo.Io
             {
                result.ErrorMessage = Texts.IniReaderErrorNoEntrysInFile;
             }
+         }
+         else
+         {
+            result.Details = detailStr.ToString();
          }
 
          //new values must be written explicit
@@ -666,7 +671,9 @@ namespace MelriNo.Io
             if (this.EntryExists(name) == false)
             {
                // Adds an empty value only when the entry is new, so an existing value is kept
-               // until the caller overwrites it.
+               // until the caller overwrites it. The selected section is created again when it
+               // was deleted or removed by a save.
+               SelectSection(selectedSection);
                sections[selectedSection].Add(name, "");
             }
          }
@@ -681,9 +688,10 @@ namespace MelriNo.Io
 
          if (result)
          {
-            // Any value is accepted, but a line break written as ¶ or a value with leading or
-            // trailing spaces does not read back unchanged after saving and loading.
-            sections[selectedSection][name] = value;
+            // Any value is accepted (null is kept as an empty value), but a line break written as ¶
+            // or a value with leading or trailing spaces does not read back unchanged after saving
+            // and loading.
+            sections[selectedSection][name] = value ?? string.Empty;
             //new values must be written explicit
             this.isModified = true;
          }
@@ -868,14 +876,22 @@ namespace MelriNo.Io
       public void DeleteSection(string name)
       {
          // Deleting the selected section leaves selectedSection pointing at a missing section;
-         // EntryExists then returns false instead of throwing.
-         if (SectionExists(name)) sections.Remove(name);
+         // EntryExists then returns false instead of throwing, and the next write creates it again.
+         if (SectionExists(name))
+         {
+            sections.Remove(name);
+            this.isModified = true;
+         }
       }
 
       /// <summary> This method deletes an entry</summary>
       public void DeleteEntry(string name)
       {
-         if (EntryExists(name)) sections[selectedSection].Remove(name);
+         if (EntryExists(name))
+         {
+            sections[selectedSection].Remove(name);
+            this.isModified = true;
+         }
       }
 
       #endregion
@@ -942,9 +958,9 @@ namespace MelriNo.Io
       /// <summary> This method deletes all sections</summary>
       public void DeleteAll()
       {
-         // The selected section name is kept, so later calls act on a section that no longer
-         // exists.
+         // The selected section name is kept; the next write creates that section again.
          sections.Clear();
+         this.isModified = true;
       }
 
       #region Internals

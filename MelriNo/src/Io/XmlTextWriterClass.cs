@@ -217,9 +217,8 @@ namespace MelriNo.Io
             {
                 throw new ArgumentNullException("value");
             }
-            // Every CR LF pair becomes a single CR before writing, e.g. "a\r\nb" is written as
-            // "a\rb". A lone "\n" is left as it is.
-            value = value.Replace("\r\n", "\r"); // dirty hack needed to avoid that \r\n is replaced with a double \r
+            // Line breaks are kept as they are: the writer's entitized new lines write the CR of a
+            // CR LF pair as "&#xD;", so "a\r\nb" reads back unchanged.
             baseWriter.WriteValue(value);
             baseWriter.WriteEndElement();
         }
