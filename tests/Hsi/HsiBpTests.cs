@@ -39,6 +39,16 @@ namespace MelriNo.Tests.Hsi
             port = new DevicePortClass { Answer = (a, n, d) => null };
             result = new ReceiveIdJobClass(port.Connect()).Execute();
             Assert.False(result);
+
+            var can = new MelriNo.Tests.HcsiP.ScriptedCanPortClass();
+            can.Add(0x27FFFFFF, 0x02, 0x04);   // a reply over CAN that breaks off after its size byte
+            var serialCan = new MelriNo.Ports.SerialCanPortClass(can);
+            serialCan.Open(new MelriNo.Ports.PortSettingsClass());
+            serialCan.ReadWriteTimeout = 100;
+            var device = new DeviceClass { Address = 'a', Id = new IdClass(), Connection = new BpConnectionClass(serialCan) };
+            var job = System.Threading.Tasks.Task.Run(() => new ReceiveIdJobClass(device).Execute());
+            Assert.True(job.Wait(10000), "the missing rest of the reply ends in a timeout");
+            Assert.False(job.Result);
         }
 
         [Fact]

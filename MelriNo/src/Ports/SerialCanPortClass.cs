@@ -98,6 +98,9 @@ namespace MelriNo.Ports
                     }
                 }
             }
+            // ReadMessage swallows the timeout for UnreadBytes; here no byte means no frame came
+            // in time, so ReceiveData gets the timeout instead of asking again forever.
+            if (readCount == 0 && count > 0) throw new TimeoutException();
             return readCount;
         }
         public override void DiscardAll()
