@@ -50,9 +50,20 @@ namespace MelriNo.Tests.Hsi
             settings.OutputPath = Path.Combine(dir, "out.hefwf");
             var made = new FirmwareUpdateFileClass();
             Ok(made.LoadFromConfiguration(settings, Path.Combine(dir, "Platform.xml")));
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");   // saved where dates read day first
             Ok(made.SaveToFile());
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");   // loaded where they read month first
             var file = new FirmwareUpdateFileClass();
-            Ok(file.LoadFromFile(Path.Combine(dir, "HSI_V01_R02.hefwf")));
+            try
+            {
+                Ok(file.LoadFromFile(Path.Combine(dir, "HSI_V01_R02.hefwf")));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+            Assert.Equal(made.Date.ToString("s"), file.Date.ToString("s"));
 
             var flash = new byte[32];
             var messages = new List<MessageNumberEnum>();
@@ -81,6 +92,21 @@ namespace MelriNo.Tests.Hsi
             Assert.Equal(MessageNumberEnum.FwuActivate, messages.Last());
             Assert.NotEmpty(port.Stray);   // the 0xF0 sequence before the bootloader is addressed
             Assert.All(port.Stray, b => Assert.Equal(0xF0, b));
+        }
+
+        [Fact]
+        public void ManualEntryWithABadNumberIsRefusedAndSavedEntriesLoadAgain()
+        {
+            var entries = new ManualEntryHandlerClass();
+            Assert.False(entries.AddListItem('a', "x1", "01 02", true, ""));
+            Assert.False(entries.AddListItem('a', "300", "01 02", true, ""));
+            Assert.True(entries.AddListItem('a', "12", "01 02", true, ""));
+            var stream = new MemoryStream();
+            Ok(XmlWriterClass.SaveToBinaryStream(stream, entries.WriteToXml));
+            stream.Position = 0;
+            var loaded = new ManualEntryHandlerClass();
+            Ok(XmlReaderClass.LoadFromBinaryStream(stream, loaded.ReadFromXml));
+            Assert.Equal(12, loaded.CommandListEntries.Single().Number);
         }
 
         [Fact]

@@ -71,6 +71,7 @@ namespace MelriNo.Hsi.Connection
             byte number;
             result = NumberAsString.TryParseByte(out number);
             if (result) Number = number;
+            else return result;
 
             if (AsHex)
             {
@@ -166,6 +167,7 @@ namespace MelriNo.Hsi.Connection
             reader.ReadStartElement("ManualData"); 
             Address = (char)reader.ReadByteElement("Address");
             Number = reader.ReadByteElement("Number");
+            NumberAsString = Number.ToString();
             DataString = reader.ReadStringElement("DataString");
             AsHex = reader.ReadBooleanElement("AsHex");
             Description = reader.ReadStringElement("Description");
@@ -197,6 +199,7 @@ namespace MelriNo.Hsi.Connection
         {
             Address = (char)ApplicationSettings.Ini.ReadByte(prefix + "Address", 0);
             Number = ApplicationSettings.Ini.ReadByte(prefix + "Number", 0);
+            NumberAsString = Number.ToString();
             DataString = ApplicationSettings.Ini.ReadString(prefix + "DataString", "");
             AsHex = ApplicationSettings.Ini.ReadBoolean(prefix + "AsHex", true);
             Description = ApplicationSettings.Ini.ReadString(prefix + "Description", "");

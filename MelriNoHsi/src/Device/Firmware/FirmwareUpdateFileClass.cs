@@ -427,7 +427,7 @@ namespace MelriNo.Hsi.Device.Firmware
             string input = this.deviceId;
             digest.UpdateString8(input);
             writer.WriteStringAttribute("Firmware", input);
-            input = this.date.ToString();
+            input = this.date.Format("s");
             digest.UpdateString8(input);
             writer.WriteStringAttribute("Date", input);
             input = this.procedureId.ToString();
