@@ -184,10 +184,11 @@ namespace MelriNo.Tests.Recording
                     reader.BaseStream.Position = start + 28 + next;
                 }
             }
-            // The channel's object path is written with its length in UTF-8 bytes.
+            // The channel's object path is written with its length in UTF-8 bytes, and its raw data
+            // index with its length of 20 bytes.
             byte[] path = Encoding.UTF8.GetBytes("/'example'/'" + recording.MetaData.GetChannel(0).Caption + "'");
             string latin1 = Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(settings.Path));
-            Assert.Contains(Encoding.GetEncoding(28591).GetString(BitConverter.GetBytes(path.Length).Concat(path).ToArray()), latin1);
+            Assert.Contains(Encoding.GetEncoding(28591).GetString(BitConverter.GetBytes(path.Length).Concat(path).Concat(BitConverter.GetBytes(20)).ToArray()), latin1);
             Assert.Equal(2, rawData.Count);   // the time channel, then the values channel
             Assert.Equal(0.05, rawData[0][5], 6);
             Assert.Equal(Math.Round(ExampleValue(0, 7, 10), 1), rawData[1][7], 6);

@@ -16,6 +16,8 @@ namespace MelriNo.Recording.Export.Tdms
         public const UInt32 MetaDataTag = 2;
         public const UInt32 MetaDataNewObjectTag = MetaDataTag | 1 << 2;
         public const UInt32 MetaDataRawDataNewObjectTag = MetaDataNewObjectTag | 1 << 3;
+        // Bytes of a raw data index: this length, data type, dimension and number of values.
+        public const UInt32 RawDataIndexLength = 20;
 
         #region WriteFile
 
@@ -218,7 +220,7 @@ namespace MelriNo.Recording.Export.Tdms
             properties.Add(new TdmsPropertyStruct("description", TdmsDataType.String, ""));
             properties.Add(new TdmsPropertyStruct("unit_string", TdmsDataType.String, ""));
 
-            rawDataIndex.Length = TdmsFileClass.MetaDataRawDataNewObjectTag;
+            rawDataIndex.Length = TdmsFileClass.RawDataIndexLength;
             rawDataIndex.DataType = channelDataType;
             rawDataIndex.NumberOfValues = 0;
 
@@ -289,7 +291,7 @@ namespace MelriNo.Recording.Export.Tdms
 
             properties = new List<TdmsPropertyStruct>();
 
-            rawDataIndex.Length = TdmsFileClass.MetaDataRawDataNewObjectTag;
+            rawDataIndex.Length = TdmsFileClass.RawDataIndexLength;
             rawDataIndex.DataType = channelDataType;
             rawDataIndex.NumberOfValues = (UInt64)recordingView.Common.CurrentRecordCount;
 
@@ -360,7 +362,7 @@ namespace MelriNo.Recording.Export.Tdms
                 properties.Add(new TdmsPropertyStruct("wf_samples", TdmsDataType.Int32, recordingView.Common.CurrentRecordCount));
             }
 
-            rawDataIndex.Length = TdmsFileClass.MetaDataRawDataNewObjectTag;
+            rawDataIndex.Length = TdmsFileClass.RawDataIndexLength;
             rawDataIndex.DataType = TdmsDataType.Double;
             rawDataIndex.NumberOfValues = 0;
 
@@ -409,7 +411,7 @@ namespace MelriNo.Recording.Export.Tdms
 
             properties = new List<TdmsPropertyStruct>();
 
-            rawDataIndex.Length = TdmsFileClass.MetaDataRawDataNewObjectTag;
+            rawDataIndex.Length = TdmsFileClass.RawDataIndexLength;
             rawDataIndex.DataType = TdmsDataType.Double;
             rawDataIndex.NumberOfValues = (UInt64)recordingView.Common.CurrentRecordCount;
 
