@@ -127,6 +127,30 @@ namespace MelriNo.Tests.RecordingForms
         }
 
         [Fact]
+        public void LeftScaleKeepsItsBottomLabelInsideTheScale()
+        {
+            RecordingViewClass view = Load(RecordingTests.NewDirectory()).ViewManager[0];
+            using (Bitmap image = new Bitmap(100, 450))
+            {
+                using (Graphics graphics = Graphics.FromImage(image))
+                {
+                    graphics.Clear(Color.White);
+                    LeftYAxisClass axis = new LeftYAxisClass();
+                    axis.Configure(view);
+                    axis.SetDisplayArea(new MelriNo.Graphic.RectangleStruct(0, 0, 100, 400));
+                    axis.Draw(new MelriNo.Graphic.Forms.FormsCanvasClass(graphics, new Font(FontFamily.GenericSansSerif, 8f), image.Size), new TrackerClass());
+                }
+                for (int y = 400; y < image.Height; y++)
+                {
+                    for (int x = 0; x < image.Width; x++)
+                    {
+                        Assert.True(image.GetPixel(x, y).ToArgb() == Color.White.ToArgb(), "drawn below the scale at " + x + ", " + y);
+                    }
+                }
+            }
+        }
+
+        [Fact]
         public void ScaleDialogSettingsReachTheView()
         {
             RecordingViewClass view = Load(RecordingTests.NewDirectory()).ViewManager[0];

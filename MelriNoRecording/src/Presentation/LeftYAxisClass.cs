@@ -24,12 +24,12 @@ namespace MelriNo.Recording.Presentation {
       // 0.25, 0.5, 0.75 and 1.
       int labelCount = DrawUtilities.CalculateLabelCount(border.Height, lineHeight);
       if (labelCount > 0) {
-        canvas.TextAlignment = AlignmentEnum.MiddleRight;
+        canvas.TextAlignment = AlignmentEnum.BottomRight;
         // The bottom label (value 0) is always drawn when any label fits; the top label (value 1)
         // only when at least two fit.
         string text = series.NormalizedValueToString(0.0);
         canvas.DrawText(border.Right, border.Bottom, text);
-        canvas.TextAlignment = AlignmentEnum.BottomRight;
+        canvas.TextAlignment = AlignmentEnum.MiddleRight;
         for (int i = 1; i < labelCount - 1; i++) {
           // The interior loop skips the two ends, which are drawn separately with alignments that
           // keep their text inside the border.

@@ -22,10 +22,10 @@ namespace MelriNo.Recording.Presentation {
       int labelCount = DrawUtilities.CalculateLabelCount(border.Height, lineHeight);
       float labelX = border.Right - lineHeight - 2;
       if (labelCount > 0) {
-        canvas.TextAlignment = AlignmentEnum.MiddleRight;
+        canvas.TextAlignment = AlignmentEnum.BottomRight;
         string text = series.NormalizedValueToString(0.0);
         canvas.DrawText(labelX, border.Bottom, text);
-        canvas.TextAlignment = AlignmentEnum.BottomRight;
+        canvas.TextAlignment = AlignmentEnum.MiddleRight;
         for (int i = 1; i < labelCount - 1; i++) {
           // Interior labels are evenly spaced over the normalized range; the ends at 0 and 1 are
           // drawn separately with their own alignment.
