@@ -32,14 +32,26 @@ namespace MelriNo.Tests.VirtualChannel
         }
 
         [Fact]
+        public void MoreThanTenLiteralsAreNotTakenForChannels()
+        {
+            RecordingClass recording = RecordingTests.LoadExample(RecordingTests.NewDirectory(), 1, 5);
+            var calculate = new CalculateChannelClass(recording);
+            calculate.Initialize("S1 + 1 + 1 + 1 + 1 + 1 + 1 + 1 + 1 + 1 + 1 + 100");
+            recording.AddChannel("C1", "Calc", 0, new RangeStruct(-1000, 1000), "bar", 3);
+            var data = recording.Data.GetChannel(1);
+            Assert.True(calculate.Calculate(data, new RangeStruct(-1000, 1000)));
+            Assert.Equal(recording.Data.GetChannel(0).Values.GetValue(0) + 110, data.Values.GetValue(0), 2);
+        }
+
+        [Fact]
         public void DeviceLexerKeepsPortAndChannelOfEachVariable()
         {
             var lexer = new MelriNo.Hmg4k.Device.Configurations.VirtualChannel.LexerClass();
             Assert.True(lexer.Lex("a1 + c12"));
-            Assert.Equal(0, lexer.GetVariable(50).Port);
-            Assert.Equal(0, lexer.GetVariable(50).Channel);
-            Assert.Equal(2, lexer.GetVariable(51).Port);
-            Assert.Equal(11, lexer.GetVariable(51).Channel);
+            Assert.Equal(0, lexer.GetVariable(60).Port);
+            Assert.Equal(0, lexer.GetVariable(60).Channel);
+            Assert.Equal(2, lexer.GetVariable(61).Port);
+            Assert.Equal(11, lexer.GetVariable(61).Channel);
         }
     }
 }

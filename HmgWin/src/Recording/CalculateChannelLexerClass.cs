@@ -120,7 +120,7 @@ namespace MelriNo.HmgWin.Recording
         /// </summary>
         public override MelriNo.Recording.VirtualChannel.VariableStruct GetVariable(short token)
         {
-            return this.variable[token - 50];
+            return this.variable[token - 60];
         }
 
         /// <summary>
@@ -407,7 +407,7 @@ namespace MelriNo.HmgWin.Recording
             }
             this.variable[this.variableCount] = variable;
             this.variableCount++;
-            return this.AddToken((sbyte)(50 + (this.variableCount - 1)));
+            return this.AddToken((sbyte)(60 + (this.variableCount - 1)));
         }
 
         /// <summary>

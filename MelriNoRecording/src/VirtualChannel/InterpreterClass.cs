@@ -56,11 +56,11 @@ namespace MelriNo.Recording.VirtualChannel
                 short number = this.program[i].Number;
                 double value;
 
-                if ((40 <= number) && (number < 50))
+                if ((40 <= number) && (number < 60))
                 {
                     value = this.tokenProvider.GetLiteral(number);
                 }
-                else if ((50 <= number) && (number < 70))
+                else if ((60 <= number) && (number < 80))
                 {
                     value = this.variableProvider.GetVariableValue(this.tokenProvider.GetVariable(number));
                 }

@@ -7,7 +7,7 @@ namespace MelriNo.Recording.VirtualChannel
     /// <remarks>
     /// Token numbers as the lexers write them: 0 +, 1 -, 2 *, 3 /, 4 ^, 10 negation,
     /// 21 sqr, 22 sqrt, 23 ln (log), 25 abs, 26 sin, 27 cos, 28 tan, 29 asin, 30 acos, 31 atan,
-    /// 35 (, 36 ), 40..49 literals, 50..69 variables.
+    /// 35 (, 36 ), 40..59 literals, 60..79 variables.
     /// Grammar, lowest precedence first:
     /// expression = term { ("+" | "-") term }
     /// term       = unary { ("*" | "/") unary }
@@ -128,7 +128,7 @@ namespace MelriNo.Recording.VirtualChannel
         private bool ParsePrimary()
         {
             short number = this.Next();
-            if ((40 <= number) && (number < 70))
+            if ((40 <= number) && (number < 80))
             {
                 this.Emit(this.tokens[this.position++]);
                 return true;

@@ -2,7 +2,7 @@ namespace MelriNo.Recording.VirtualChannel
 {
     /// <summary>
     /// Base class of the lexers of a formula: hands the <see cref="InterpreterClass"/> the value of a
-    /// literal token (40..49) and the channel of a variable token (50..69).
+    /// literal token (40..59) and the channel of a variable token (60..79).
     /// </summary>
     public abstract class TokenProviderClass
     {

@@ -160,7 +160,7 @@ namespace MelriNo.Hmg4k.Device.Configurations.VirtualChannel
 
 		public override VariableStruct GetVariable(short token)
 		{
-			return this.variable[token - 50];
+			return this.variable[token - 60];
 		}
 
 		public TokenStruct[] GetTokenString()
@@ -386,7 +386,7 @@ namespace MelriNo.Hmg4k.Device.Configurations.VirtualChannel
 
 			variable[variableCount]	= var;
 			variableCount++;
-			return AddToken((sbyte)(50 + (variableCount - 1)));
+			return AddToken((sbyte)(60 + (variableCount - 1)));
 		}
 
 		private bool AddToken(short token)
