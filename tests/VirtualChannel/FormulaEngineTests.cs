@@ -52,6 +52,9 @@ namespace MelriNo.Tests.VirtualChannel
             Assert.Equal(0, lexer.GetVariable(60).Channel);
             Assert.Equal(2, lexer.GetVariable(61).Port);
             Assert.Equal(11, lexer.GetVariable(61).Channel);
+            Assert.True(lexer.Lex("e1 * e"));   // port E's first channel times Euler's number
+            Assert.Equal(4, lexer.GetVariable(60).Port);
+            Assert.Equal(3, lexer.GetTokenStringLength());
         }
     }
 }

@@ -186,8 +186,8 @@ namespace MelriNo.Hmg4k.Device.Configurations.VirtualChannel
 				return true;
 			}
 
-			// e
-			if (str.StartsWith("e") == true)
+			// e, außer vor einer Kanalnummer: e1 ist der erste Kanal von Port E
+			if (str.StartsWith("e") == true && char.IsDigit(GetNextChar(str.Substring(1))) == false)
 			{
 				str		= str.Substring(1);
 				value	= (float)Math.E;
