@@ -108,6 +108,14 @@ namespace MelriNo.Tests.RecordingForms
             Assert.Equal(2, dialog.Recording.MetaData.Common.ChannelCount);
             Assert.Equal("Pressure", dialog.Recording.MetaData.GetChannel(0).Name);
             Assert.Equal(22, dialog.Recording.Data.GetChannel(1).Values.GetValue(2), 6);
+
+            File.WriteAllText(path, "Time,Pressure\r\n0,12\r\n1,13\r\n2,15\r\n");   // comma separated whole numbers
+            import = new ImportRecordingClass();
+            Assert.True(import.LoadFromFile(path));
+            dialog = new ImportRecordingDialogClass(null, import);
+            Assert.True(dialog.CreateRecording());
+            Assert.Equal("Pressure", dialog.Recording.MetaData.GetChannel(0).Name);
+            Assert.Equal(13, dialog.Recording.Data.GetChannel(0).Values.GetValue(1), 6);
         }
 
         [Fact]

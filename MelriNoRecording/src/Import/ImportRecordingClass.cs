@@ -156,8 +156,8 @@ namespace MelriNo.Recording.Import
         }
 
         /// <summary>
-        /// Tries each candidate separator on the first field of line 1, and the last candidate that
-        /// yields a parsable field wins. The resulting priority is tab, then semicolon, then
+        /// Tries each candidate separator that line 1 holds on its first field, and the last candidate
+        /// that yields a parsable field wins. The resulting priority is tab, then semicolon, then
         /// vertical bar, then hash, then comma. Reordering these blocks changes which separator is
         /// chosen.
         /// </summary>
@@ -181,31 +181,31 @@ namespace MelriNo.Recording.Import
                 int index = 1;
 
                 string part = CsvParserClass.GetCsvPart(commaDelimiter, csvData[index], 0);
-                if (part.TryParseDateTime(out dt) || part.TryParseDouble(out dVal))
+                if (csvData[index].IndexOf(commaDelimiter) >= 0 && (part.TryParseDateTime(out dt) || part.TryParseDouble(out dVal)))
                 {
                     delimiter = commaDelimiter;
                 }
 
 				part = CsvParserClass.GetCsvPart(hashtagDelimiter, csvData[index], 0);
-                if (part.TryParseDateTime(out dt) || part.TryParseDouble(out dVal))
+                if (csvData[index].IndexOf(hashtagDelimiter) >= 0 && (part.TryParseDateTime(out dt) || part.TryParseDouble(out dVal)))
                 {
                     delimiter = hashtagDelimiter;
                 }
 
                 part = CsvParserClass.GetCsvPart(verticalBarDelimiter, csvData[index], 0);
-                if (part.TryParseDateTime(out dt) || part.TryParseDouble(out dVal))
+                if (csvData[index].IndexOf(verticalBarDelimiter) >= 0 && (part.TryParseDateTime(out dt) || part.TryParseDouble(out dVal)))
                 {
                     delimiter = verticalBarDelimiter;
                 }
 
                 part = CsvParserClass.GetCsvPart(semicolonDelimiter, csvData[index], 0);
-                if (part.TryParseDateTime(out dt) || part.TryParseDouble(out dVal))
+                if (csvData[index].IndexOf(semicolonDelimiter) >= 0 && (part.TryParseDateTime(out dt) || part.TryParseDouble(out dVal)))
                 {
                     delimiter = semicolonDelimiter;
                 }
 
                 part = CsvParserClass.GetCsvPart(tabDelimiter, csvData[index], 0);
-                if (part.TryParseDateTime(out dt) || part.TryParseDouble(out dVal))
+                if (csvData[index].IndexOf(tabDelimiter) >= 0 && (part.TryParseDateTime(out dt) || part.TryParseDouble(out dVal)))
                 {
                     delimiter = tabDelimiter;
                 }
