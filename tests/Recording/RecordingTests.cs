@@ -192,6 +192,16 @@ namespace MelriNo.Tests.Recording
             Assert.Equal(2, rawData.Count);   // the time channel, then the values channel
             Assert.Equal(0.05, rawData[0][5], 6);
             Assert.Equal(Math.Round(ExampleValue(0, 7, 10), 1), rawData[1][7], 6);
+
+            // A zoomed view: the waveform starts at the time of the first exported record.
+            RecordingViewClass zoomed = recording.ViewManager.CreateView();
+            zoomed.Time.CurrentRange = new RangeStruct(0.03, 0.08);
+            new ExportClass(settings, zoomed).Export();
+            latin1 = Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(settings.Path));
+            int offset = latin1.IndexOf("wf_start_offset", StringComparison.Ordinal) + "wf_start_offset".Length + 4;   // after the type
+            double waveformStart = BitConverter.ToDouble(File.ReadAllBytes(settings.Path), offset);
+            Assert.True(waveformStart > 0);
+            Assert.Equal(recording.Data.Time.GetValue(zoomed.Common.CurrentFirstRecord), waveformStart, 6);
         }
 
         [Fact]

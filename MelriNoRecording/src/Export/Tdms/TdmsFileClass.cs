@@ -21,7 +21,9 @@ namespace MelriNo.Recording.Export.Tdms
 
         #region WriteFile
 
-        private static readonly DateTime DateTimeBase = new DateTime(1904, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime();
+        // 1904-01-01 UTC in local standard time; ToLocalTime would use the zone's historical offset
+        // of 1904 where the time zone data has one (Paris +0:09), not the offset of today.
+        private static readonly DateTime DateTimeBase = new DateTime(1904, 1, 1).Add(TimeZoneInfo.Local.BaseUtcOffset);
         private static readonly Double FractionsPerMillisecond = 0.001 / Math.Pow(2, -64);
         private static readonly Double FractionsPerMicrosecond = 0.000001 / Math.Pow(2, -64);
         private static readonly Double FractionsPerNanosecond = 0.000000001 / Math.Pow(2, -64);
@@ -356,8 +358,10 @@ namespace MelriNo.Recording.Export.Tdms
             {
                 properties.Add(new TdmsPropertyStruct("wf_xname", TdmsDataType.String, Texts.TdmsTime));
                 properties.Add(new TdmsPropertyStruct("wf_xunit_string", TdmsDataType.String, timeUnit));
-                properties.Add(new TdmsPropertyStruct("wf_start_time", TdmsDataType.DateTime, recordingView.MetaData.Common.StartTime));
-                properties.Add(new TdmsPropertyStruct("wf_start_offset", TdmsDataType.Double, 0.0));
+                // The waveform starts at the first exported record, which is later than zero for a
+                // zoomed view.
+                properties.Add(new TdmsPropertyStruct("wf_start_time", TdmsDataType.DateTime, recordingView.Time.MetaData.DateTimeAtZero));
+                properties.Add(new TdmsPropertyStruct("wf_start_offset", TdmsDataType.Double, recordingView.Recording.Data.Time.GetValue(recordingView.Common.CurrentFirstRecord)));
                 properties.Add(new TdmsPropertyStruct("wf_increment", TdmsDataType.Double, recordingView.Time.MetaData.SecondsPerSample));
                 properties.Add(new TdmsPropertyStruct("wf_samples", TdmsDataType.Int32, recordingView.Common.CurrentRecordCount));
             }
